@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using NORDALIO.General.Domain;
+
+namespace NORDALIO.Player.Services.HW
+{
+    public class ShadowCtrlPKG : HardWareDataCacheBase
+    {
+
+        protected override bool UnPkg(ConcurrentQueue<byte> bufs, out byte[] buf)
+        {
+            if(bufs.Count > 8 && bufs.TryDequeue(out byte header0) && header0 == 0xaa && bufs.TryDequeue(out byte header1) && header1 == 0xaa)
+            {
+                byte[] pkgSizeArry = new byte[2];
+                byte resverv0, resverv1;
+                if (bufs.TryDequeue(out resverv0) && bufs.TryDequeue(out resverv1))
+                {
+                    pkgSizeArry[0] = resverv1;
+                    pkgSizeArry[1] = resverv0;
+                    var size = BitConverter.ToInt16(pkgSizeArry);
+                    if(size >0 && size < 50) 
+                    {
+                        if (bufs.Count >= size)
+                        {
+                            List<byte> bs = new List<byte>() { header0, header1, resverv0, resverv1 };
+                            for (int i = 0; i < size; i++)
+                            {
+                                if (!bufs.TryDequeue(out byte b))
+                                {
+                                    buf = null;
+                                    return false;
+                                }
+                                bs.Add( b );
+                            }
+                            if(bs[bs.Count-1]==0xee && bs[bs.Count - 2] == 0xee&&check(bs))
+                            {
+                                buf = bs.ToArray();
+                                return true;
+                            }
+                        }
+                    }
+                }
+            }
+
+            buf = null;
+            return false;
+        }
+        private bool check(List<byte> ls)
+        {
+            return true;
+        }
+    }
+}

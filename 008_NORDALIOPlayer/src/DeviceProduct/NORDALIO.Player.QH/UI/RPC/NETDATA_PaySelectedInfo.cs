@@ -1,0 +1,6 @@
+namespace NORDALIO.RPC;
+
+public class NETDATA_PaySelectedInfo
+{
+    public NETENUM_PAY_MODE PayMode { get; set; }
+}

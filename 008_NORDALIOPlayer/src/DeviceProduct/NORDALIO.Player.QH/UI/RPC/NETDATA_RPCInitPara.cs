@@ -1,0 +1,6 @@
+namespace NORDALIO.RPC;
+
+public class NETDATA_RPCInitPara
+{
+    public LANGUAGE_TYPE Languange { get; set; }
+}

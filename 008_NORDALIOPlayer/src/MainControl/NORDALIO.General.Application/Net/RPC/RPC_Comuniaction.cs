@@ -1,0 +1,74 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using NORDALIO.General.Share;
+
+namespace NORDALIO.General.Application.RPC
+{
+    public class RPC_Comuniaction
+    {
+        static int indexCount = 0;
+        static List<RPC_Result> rList = new List<RPC_Result>();
+        IRPCWriterReader s;
+
+        public RPC_Comuniaction(IRPCWriterReader s)
+        {
+
+            this.s = s;
+            s.Recive += S_recive;
+        }
+        internal string Send(string name, object[] args, InvokeType b, int timeout = 60000)
+        {
+            
+            var joinObj = JObject.FromObject(new RPC_JSON() { name = name, args = args, index= indexCount++ });
+            joinObj.Merge(JObject.FromObject(new { ask = true, invoke = b }));
+            var str = JsonConvert.SerializeObject(joinObj);
+           
+                if (b == InvokeType.异步返回)
+                {
+                    s.Write(str);
+                    return null;
+                }
+
+                var json = JsonConvert.DeserializeObject<RPC_Result>(str);
+
+                rList.Add(json);
+
+                s.Write(str);
+				if (json.reciveFlag.WaitOne(timeout))
+				{
+					rList.Remove(json);
+					if (json.success)
+						return json.result;
+					throw new Exception(json.msg);
+				}
+				else
+                    throw new Exception("响应超时");
+           
+        }
+
+        private void S_recive(object sender, string str)
+        {
+            try
+			{
+				var json = JsonConvert.DeserializeObject<RPC_Result>(str);
+
+				if (json.ask == true)
+					return;
+				var item = rList.FindIndex(o => o.index == json.index);
+				if (item >= 0)
+				{
+					rList[item].success = json.success;
+					rList[item].msg = json.msg;
+					rList[item].result = json.result;
+					rList[item].reciveFlag.Set();
+				}
+			}
+            catch (System.Runtime.InteropServices.SEHException ex)
+            {
+                Console.WriteLine(ex.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Volo.Abp.EventBus;
+
+namespace NORDALIO.Player.Services.PayMent
+{
+    public class PayMentEvent
+    {
+        public string Message { get; set; }
+        public decimal Money { get; set; }
+        public int Coin { get; set; }
+    }
+}

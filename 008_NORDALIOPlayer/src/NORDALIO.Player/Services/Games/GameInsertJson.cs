@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace NORDALIO.Player.Services.Games
+{
+    public class GameInsertJson
+    {
+        public GameInsertJson()
+        {
+        }
+    }
+}
