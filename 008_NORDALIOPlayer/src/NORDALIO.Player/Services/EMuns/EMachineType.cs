@@ -1,0 +1,9 @@
+namespace NORDALIO.Player.Services.EMuns
+{
+    public enum EMachineType
+    {
+        VR,
+        TimeMachine,
+        mini
+    }
+}
