@@ -43,16 +43,16 @@ namespace NORDALIO.General.Domain.YDComputerPower
                     Voltage = BitConverter.ToSingle(ar);
                     Power = (Voltage - 18.22f) / 4.7800007f;
 
-                    var ar2 = buf.Skip(9).Take(4).ToArray();
+                    var ar2 = buf.Skip(8).Take(4).ToArray();
                     Tem = BitConverter.ToSingle(ar2);
                 }
 
-                if (buf[8] == 0XFF)
+                if (buf[12] == 0XFF)
                 {
                     ChargePower = EYDChargePower.Charge;
                 }
 
-                if (buf[8] == 0X00)
+                if (buf[12] == 0X00)
                 {
                     ChargePower = EYDChargePower.Discharge;
                 }
