@@ -107,6 +107,7 @@ namespace NORDALIO.General.Application.RPC
             uint IOC_VENDOR = 0x18000000;
             uint SIO_UDP_CONNRESET = IOC_IN | IOC_VENDOR | 12;
 
+            if (OperatingSystem.IsWindows())
             udp.Client.IOControl(unchecked((int)SIO_UDP_CONNRESET), new byte[] { Convert.ToByte(false) }, null);
         }
     }

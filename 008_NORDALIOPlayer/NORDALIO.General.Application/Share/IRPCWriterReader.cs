@@ -1,0 +1,18 @@
+// NORDALIO.General.Share types the RPC files use but the first commit lacks (shapes from their callers).
+using System;
+
+namespace NORDALIO.General.Share
+{
+    // A text channel: Write sends one message, Recive is raised for each message that arrives.
+    public interface IRPCWriterReader
+    {
+        event EventHandler<string> Recive;
+        void Write(string str);
+    }
+
+    public interface IRPCUtil
+    {
+        T CreatClient<T>(IRPCWriterReader s);
+        void CreatServer<T>(IRPCWriterReader sender, Func<T> sold);
+    }
+}

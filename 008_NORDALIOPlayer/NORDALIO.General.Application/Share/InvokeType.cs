@@ -1,0 +1,10 @@
+// NORDALIO.General.Application.RPC.InvokeType, missing from the first commit. It travels as an int in RPC_Result.invoke.
+namespace NORDALIO.General.Application.RPC
+{
+    public enum InvokeType
+    {
+        同步等待 = 0,
+        异步返回 = 1,
+        Sync = 同步等待,
+    }
+}
