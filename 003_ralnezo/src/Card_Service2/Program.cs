@@ -27,7 +27,7 @@ namespace MDBService
                 hw.PayStart(money, (m) =>
                 {
 
-                    rpc.sender.StopPay();
+                    rpc.sender.ServerPayOver();
                     
                 }, 30);
 
@@ -48,6 +48,7 @@ namespace MDBService
             hw.OnDispense += Hw_OnDispense;
 
             hw.JsonCallBack("x");
+            Thread.Sleep(Timeout.Infinite);
         }
 
         private static void Hw_OnDispense(string e)

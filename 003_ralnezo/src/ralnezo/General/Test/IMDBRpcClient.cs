@@ -36,7 +36,7 @@ namespace MDBService
 
         public MDBService()
         {
-            udp = new NORDALIO.General.Application.RPC.RPC_UDP( 999,666);
+            udp = new NORDALIO.General.Application.RPC.RPC_UDP( 19210,19211);
 
             receiver = CreatServer();
             sender = CreatClient();

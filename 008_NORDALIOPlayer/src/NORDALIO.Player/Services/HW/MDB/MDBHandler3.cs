@@ -1,5 +1,6 @@
 using System;
 using NORDALIO.General.Application.RPC;
+using NORDALIO.Mdb.Card;
 
 namespace NORDALIO.Player.Services.HW.MDB
 {
@@ -17,7 +18,7 @@ namespace NORDALIO.Player.Services.HW.MDB
             RPCUtil2 rpc = new RPCUtil2();
             udp = new RPC_UDP(19211, 19210);
             client = rpc.CreatClient<IMDBRpcClient>(udp);
-            var s = rpc.CreatServer<IMDBRpcServer>(udp, () => { return this; });
+            rpc.CreatServer<IMDBRpcServer>(udp, () => { return this; });
         }
         /// <summary>
         /// 准备支付
