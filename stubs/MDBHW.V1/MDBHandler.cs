@@ -87,6 +87,7 @@ namespace MDBHW.V1
         /// <summary>Starts the reader's operator channel: each console line "tap" taps a card.</summary>
         public void JsonCallBack(string name)
         {
+            Log("operator channel open: type 'tap' to tap a card");
             new Thread(() =>
             {
                 string line;
