@@ -171,6 +171,7 @@ namespace AlvaLix
                     }
 
                 }
+                ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + gameCode + ".bin");
             }
         }
         #endregion
@@ -981,8 +982,6 @@ namespace AlvaLix
             int l = sFTP.Put(filestr + fileName, "/app/Documents/Movie/" + fileName);
             if (l == 1)
             {
-                ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + fileName);
-
                 return "操作成功！";
 
             }
@@ -1230,6 +1229,36 @@ namespace AlvaLix
 
         }
         /// <summary>
+        /// 写伺服参数文件：SFTP上传到模块的/app/Documents/（全部模块/指定模块/指定轴）
+        /// </summary>
+        public void WriteServoArg(string file)
+        {
+            foreach (var item in myLOTList)
+            {
+                WriteServoArg(file, item.name);
+            }
+        }
+        public void WriteServoArg(string file, string model)
+        {
+            WriteServoArg(file, model, 0);
+        }
+        public void WriteServoArg(string file, string model, int servo)
+        {
+            foreach (var item in myLOTList)
+            {
+                if (item.name == model)
+                {
+                    item.Socket.CloseAtime();
+                    SFTPOperation sFTP = new SFTPOperation(item.ip, "1699", "root", "<sftp-password>");
+                    sFTP.Put(file, "/app/Documents/" + (servo != 0 ? servo + "_" : "") + System.IO.Path.GetFileName(file));
+                    item.Socket.OpenAtime();
+                }
+            }
+        }
+        public void SetAxNumInOneModel(int v)
+        {
+        }
+        /// <summary>
         /// 启动系统更新状态
         /// </summary>
         public void Start()
@@ -1274,7 +1303,6 @@ namespace AlvaLix
             myLOTList = ReadFilejson.GetLotList(Cls_SocketUDP.resultStr);
             if (myLOTList.Count != 0)
             {
-                sockUDp.teFlag = true;
                 foreach (var item in myLOTList)
                 {
 
@@ -1430,6 +1458,7 @@ namespace AlvaLix
                         }
 
                     }
+                    ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + gameCode + ".bin");
                 }
             }
         }
@@ -1489,6 +1518,7 @@ namespace AlvaLix
                     }
 
                 }
+                ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + gameCode + ".bin");
             }
         }
 
@@ -1508,7 +1538,7 @@ namespace AlvaLix
                     {
                         if (ax == Convert.ToInt32(s.AxisIndex))
                         {
-                            value = Convert.ToDouble(s.CurrentLocation) / ReadFilejson.NumBer / 2d * 100 - 100;
+                            value = Convert.ToDouble(s.CurrentLocation) / ReadFilejson.NumBer * 2d * 100 - 100;
                         }
                     }
                 }
@@ -1533,7 +1563,7 @@ namespace AlvaLix
                     {
                         if (servo == Convert.ToInt32(s.AxisIndex))
                         {
-                            value = Convert.ToDouble(s.CurrentLocation) / ReadFilejson.NumBer / 2d * 100 - 100;
+                            value = Convert.ToDouble(s.CurrentLocation) / ReadFilejson.NumBer * 2d * 100 - 100;
                         }
                     }
                 }

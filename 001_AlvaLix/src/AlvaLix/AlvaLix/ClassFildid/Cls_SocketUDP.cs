@@ -24,11 +24,12 @@ namespace AlvaLix
         public event resultDelegate Getresult;
         public static string ShowStr = "";
         public static List<string> resultStr = new List<string>();
+        //广播地址设置（环境变量ALVALIX_BROADCAST_IP），为空时用本机IP的.255
+        public static string BroadcastIP = Environment.GetEnvironmentVariable("ALVALIX_BROADCAST_IP");
         //获取本机IP 
         public void GetSocketIP()
         {
-            IPAddress[] ip = Dns.GetHostByName(Dns.GetHostName()).AddressList;
-            string Ipbroadcast= SetIP(ip[0].ToString());
+            string Ipbroadcast = BroadcastIP ?? SetIP(Dns.GetHostByName(Dns.GetHostName()).AddressList[0].ToString());
              sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
              iep1 = new IPEndPoint(IPAddress.Parse(Ipbroadcast), 10011);
              data = Encoding.Default.GetBytes(Tempurl);
@@ -43,8 +44,7 @@ namespace AlvaLix
         //再次获取本机IP 
         public void GetIOTip()
         {
-            IPAddress[] ip = Dns.GetHostByName(Dns.GetHostName()).AddressList;
-            string Ipbroadcast = SetIP(ip[0].ToString());
+            string Ipbroadcast = BroadcastIP ?? SetIP(Dns.GetHostByName(Dns.GetHostName()).AddressList[0].ToString());
             iep1 = new IPEndPoint(IPAddress.Parse(Ipbroadcast), 10011);
             teFlag = false;
              data = Encoding.Default.GetBytes(Tempurl);
@@ -54,7 +54,7 @@ namespace AlvaLix
         public void CloseAtime()
         {
             teFlag = true;//关闭线程循环
-            FindT.Abort();
+            sock.Close();
         }
 
         //线程监听接受的数据

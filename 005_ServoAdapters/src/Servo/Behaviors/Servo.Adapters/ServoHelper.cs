@@ -9,7 +9,7 @@ namespace ServoAdpater
 	{
 		public static IServoController CreatHCInstance(this IServoController s)
 		{
-			string super = "AlvaLix.Class1,AlvaLix";
+			string super = "AlvaLix.MotionController,AlvaLix";
 			Type t = Type.GetType(super);
 			return (IServoController)Activator.CreateInstance(t);
 		}
