@@ -1265,8 +1265,8 @@ namespace AlvaLix
         {
 
             #region 启动UDP刷新线程，实时刷新当前网络中所有IO模块的基本数据
-            sockUDp.GetSocketIP();//开始接收UDP
             sockUDp.Getresult += SockUDp_Getresult;//设置响应事件
+            sockUDp.GetSocketIP();//开始接收UDP
             //启动定时
             OpenUDPtimer();
            
@@ -1893,8 +1893,8 @@ namespace AlvaLix
             }
             SendPosition = 0;
             #region 启动UDP刷新线程，实时刷新当前网络中所有IO模块的基本数据
-            sockUDp.GetSocketIP();//开始接收UDP
             sockUDp.Getresult += SockUDp_Getresult;//设置响应事件
+            sockUDp.GetSocketIP();//开始接收UDP
             //启动定时
             OpenUDPtimer();
             #endregion

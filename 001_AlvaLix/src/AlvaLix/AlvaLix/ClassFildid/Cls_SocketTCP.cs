@@ -146,7 +146,11 @@ namespace AlvaLix
                 }
                 servo.CurrentLocation = (frame[p + 1] << 24) | (frame[p + 2] << 16) | (frame[p + 3] << 8) | frame[p + 4];
                 bool home = (frame[p + 5] & 1) == 1;
-                if (home && (!OldHome.ContainsKey(ax) || !OldHome[ax]))
+                if (!OldHome.ContainsKey(ax))
+                {
+                    servo.GoZeroOver = home;
+                }
+                else if (home && !OldHome[ax])
                 {
                     servo.GoZeroOver = true;
                     if (!ZeroList.Contains(ax))
