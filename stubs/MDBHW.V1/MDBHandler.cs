@@ -92,7 +92,8 @@ namespace MDBHW.V1
             {
                 string line;
                 while ((line = Console.ReadLine()) != null)
-                    if (line.Trim() == "tap") Tap();
+                    if (line.Trim() == "tap")
+                        try { Tap(); } catch (Exception ex) { Console.WriteLine(ex.Message); }
             }) { IsBackground = true, Name = name }.Start();
         }
     }
