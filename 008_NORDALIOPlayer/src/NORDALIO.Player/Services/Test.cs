@@ -13,7 +13,6 @@ using System.Windows;
 
 using NORDALIO.Player.QH.UI;
 using NORDALIO.Player.Services.Database;
-using NORDALIO.Player.Services.Database.TablesModule;
 using NORDALIO.Player.Services.Excels;
 using NORDALIO.Player.Services.Options;
 

@@ -18,6 +18,7 @@ namespace NORDALIO.Player.Services.Games
         static GameConfigUtil()
         {
             string s = "";
+            Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "Config"));
             using (FileStream fileStream = File.Open(Path.Combine(Environment.CurrentDirectory, "Config", "GameInfo.json"), FileMode.OpenOrCreate, FileAccess.Read))
             {
                 byte[] bs = new byte[fileStream.Length];

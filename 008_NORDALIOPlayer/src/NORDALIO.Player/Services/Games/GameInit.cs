@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using NORDALIO.Player.Services.Database;

@@ -78,7 +78,7 @@ namespace NORDALIO.Player.Services.Games
             }).ToList();
             if(!string.IsNullOrEmpty(serach))
             {
-                data = data.Where(o=>(o.GameCode?.Contains(serach,StringComparison.OrdinalIgnoreCase) ?? false) || (o.GameName?.Contains(Search, StringComparison.OrdinalIgnoreCase) ?? false)).ToList();
+                data = data.Where(o=>(o.GameCode?.Contains(serach,StringComparison.OrdinalIgnoreCase) ?? false) || (o.GameName?.Contains(serach, StringComparison.OrdinalIgnoreCase) ?? false)).ToList();
             }
             foreach (var model in data)
             {

@@ -1,6 +1,5 @@
 using Dapper;
 using NormalModels;
-using Senparc.CO2NET.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using NORDALIO.Player.Services.Database;

@@ -2,7 +2,6 @@ using Quartz;
 using System;
 using System.Management;
 using NORDALIO.Player.Services.Database;
-using NORDALIO.Player.UI.Services;
 
 namespace NORDALIO.Player.Services.Games
 {
@@ -56,14 +55,14 @@ namespace NORDALIO.Player.Services.Games
 
         public void Dispose()
         {
-            watcher.Dispose();
-            watcher2.Dispose();
+            watcher?.Dispose();
+            watcher2?.Dispose();
         }
 
         ~LocalUSBGameUpdate()
         {
-            watcher.Stop();
-            watcher2.Stop();
+            watcher?.Stop();
+            watcher2?.Stop();
         }
     }
 }

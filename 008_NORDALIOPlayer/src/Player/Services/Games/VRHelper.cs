@@ -66,4 +66,11 @@ public static class VRHelper
         }
         return path.GetPicFiles().FirstOrDefault(o => Check5DName(o) == index);
     }
+    /// <summary>
+    /// 日志中文: \uXXXX 转义还原为汉字
+    /// </summary>
+    public static string ZHStr(string s)
+    {
+        return Regex.Replace(s, @"\\u([0-9a-fA-F]{4})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
+    }
 }
