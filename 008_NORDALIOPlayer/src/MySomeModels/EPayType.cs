@@ -12,6 +12,7 @@ namespace NormalModels
         硬币,
         刷卡,
         服务器点播,
-        现金
+        现金,
+        游戏代币
     }
 }

@@ -51,10 +51,11 @@ namespace NORDALIO.Player.Services.PayMent
 
         private void WaitPay()
         {
-            while (IsWxPaying)
+            var bll = CurrentPayBllNum;
+            while (IsWxPaying && bll == CurrentPayBllNum)
             {
                 System.Threading.Thread.Sleep(5000);
-                if (wx.GetResult(CurrentPayBllNum))
+                if (IsWxPaying && bll == CurrentPayBllNum && wx.GetResult(bll))
                 {
                     bus.PublishAsync(new PayMentEvent() { Message="wechat pay",Money=CurrentTotal}, false).Wait();
                     IsWxPaying = false;

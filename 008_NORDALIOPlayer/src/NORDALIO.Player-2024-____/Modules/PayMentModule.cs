@@ -7,15 +7,6 @@ using NORDALIO.Player.Services.PayMent;
 
 namespace NORDALIO.Player.Services.PayMent
 {
-    internal static class PayMentHelpers
-    {
-        public static int GetCurrentCoin(decimal money, decimal rate)
-        {
-            if (rate <= 0) { rate = 1; }
-            return (int)System.Math.Floor(money / rate);
-        }
-    }
-
     internal class PayMentModule : AbpModule
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
