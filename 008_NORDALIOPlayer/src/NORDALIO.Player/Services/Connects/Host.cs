@@ -21,10 +21,11 @@ namespace NORDALIO.Player.Services.Connects
 
 		protected readonly ILogger<Host> log;
 
-		public Host(ILogger<Host> log, IOptions<DebugConfig> op) : base(log)
+		public Host(ILogger<Host> log, IOptions<DebugConfig> op, IOptions<NetConfig> net) : base(log)
 		{
 			this.log = log;
 			Config.Trace = op.Value.TraceNet;
+			Config.Apply(net.Value);
 		}
 		~Host()
 		{
@@ -151,7 +152,7 @@ namespace NORDALIO.Player.Services.Connects
 			SendUdp = new UdpClient(new IPEndPoint(Config.LocalIPAddress, 0));
 			log.LogInformation($"Local - {Config.LocalUdpEp} Mult - {Config.MulticastEP}");
 
-			NetUdp.JoinMulticastGroup(Config.MulticastEP.Address);
+			NetUdp.JoinMulticastGroup(Config.MulticastEP.Address, Config.LocalIPAddress);
 			NetUdp.BeginReceive(UdpReciveServer, NetUdp);
 		}
 
@@ -188,7 +189,7 @@ namespace NORDALIO.Player.Services.Connects
 					if (RecivePackge != null)
 					{
 						var next = cmd;
-						new Task(() => RecivePackge?.Invoke(this, next)).Start();
+						new Task(() => RecivePackge?.Invoke(machine, next)).Start();
 					}
 				}
 			}
@@ -365,6 +366,14 @@ namespace NORDALIO.Player.Services.Connects
 			public static MachineName Machine { get; set; } = new MachineName("M160");
 			public static IPEndPoint MulticastEP { get; internal set; } = IPEndPoint.Parse("239.1.1.1:11001");
 			public static int TCPPort { get; internal set; } = 12001;
+			internal static void Apply(NetConfig c)
+			{
+				if (c.Multicast != null) MulticastEP = IPEndPoint.Parse(c.Multicast);
+				if (c.LocalIP == null) return;
+				LocalIPAddress = IPAddress.Parse(c.LocalIP);
+				LocalIPStr = c.LocalIP;
+				LocalTcpEp = new IPEndPoint(LocalIPAddress, TCPPort);
+			}
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace NORDALIO.Player.Services.Connects
 {
 	public class Host2 : Host
 	{
-		public Host2(ILogger<Host2> log, IOptions<DebugConfig> op) : base(log, op)
+		public Host2(ILogger<Host2> log, IOptions<DebugConfig> op, IOptions<NetConfig> net) : base(log, op, net)
 		{
 		}
 		protected override void InitUDP()
@@ -20,7 +20,7 @@ namespace NORDALIO.Player.Services.Connects
 			SendUdp = new UdpClient(new IPEndPoint(Config.LocalIPAddress, 0));
 			log.LogInformation($"Local - {Config.LocalUdpEp} Mult - {Config.MulticastEP}");
 
-			NetUdp.JoinMulticastGroup(Config.MulticastEP.Address);
+			NetUdp.JoinMulticastGroup(Config.MulticastEP.Address, Config.LocalIPAddress);
 
 			var task = new Task(() =>
 			{
@@ -39,7 +39,6 @@ namespace NORDALIO.Player.Services.Connects
 				}
 			});
 			task.Start();
-			NetUdp.BeginReceive(UdpReciveServer, NetUdp);
 		}
 		public override bool Init(object config = null)
 		{

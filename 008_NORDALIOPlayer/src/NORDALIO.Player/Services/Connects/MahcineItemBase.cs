@@ -106,6 +106,7 @@ namespace NORDALIO.Player.Services.Connects
 			try
             {
 				int num = client.EndReceive(ar);
+				if (num == 0) throw new SocketException((int)SocketError.Disconnecting);
 				var buf = new byte[num];
 				Array.Copy(buffers[0].Array, 0, buf, 0, num);
 				Client.BeginReceive(buffers, SocketFlags.None, ReciveServer, Client);
