@@ -2,7 +2,6 @@ using NORDALIO.Player.Services.Connects;
 using NORDALIO.Player.Services.Database;
 using Microsoft.Extensions.Logging;
 using NormalModels;
-using System.Windows;
 
 namespace NORDALIO.Player.Services.GameHandlers
 {
