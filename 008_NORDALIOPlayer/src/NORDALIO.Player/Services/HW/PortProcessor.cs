@@ -31,7 +31,7 @@ namespace NORDALIO.Player.Services.HW
                     try
                     {
 
-                        InitPort();
+                        if (!IsOpen) InitPort();
                     
                         if (port.IsOpen)
                         {

@@ -38,9 +38,12 @@ namespace NORDALIO.Player.Services
 
         internal void Init()
         {
-            h_Btn.Btn_DoublePreesed += Btn_DoublePreesed;
-            h_Btn.Btn_Preesed += Btn_Preesed;
-            h_Btn.Btn_LongPreesed += Btn_LongPreesed;
+            h_Btn.Btn_DoublePreesed += (s, e) => Btn_DoublePreesed?.Invoke(s, e);
+            h_Btn.Btn_Preesed += (s, e) => Btn_Preesed?.Invoke(s, e);
+            h_Btn.Btn_LongPreesed += (s, e) => Btn_LongPreesed?.Invoke(s, e);
+            h_Knod.CtrlLeft += (s, e) => CtrlLeft?.Invoke(this, e);
+            h_Knod.CtrlRight += (s, e) => CtrlRight?.Invoke(this, e);
+            h_Knod.StartRunBtn();
             h_Btn.SetLongTime(op.CurrentValue.KnobLongPressedInterval);
             h_Btn.SetDoubleTime(op.CurrentValue.KnobDoublePressedInterval);
 

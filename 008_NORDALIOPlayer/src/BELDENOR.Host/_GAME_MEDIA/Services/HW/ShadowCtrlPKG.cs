@@ -10,6 +10,7 @@ namespace NORDALIO.Player.Services.HW
 
         protected override bool UnPkg(ConcurrentQueue<byte> bufs, out byte[] buf)
         {
+            var head = bufs.ToArray(); if (head.Length > 8 && head[0] == 0xaa && head[1] == 0xaa && (short)(head[2] << 8 | head[3]) is > 0 and < 50 and var n && head.Length - 4 < n) { buf = null; return false; }//帧尾未到, 等待
             if(bufs.Count > 8 && bufs.TryDequeue(out byte header0) && header0 == 0xaa && bufs.TryDequeue(out byte header1) && header1 == 0xaa)
             {
                 byte[] pkgSizeArry = new byte[2];

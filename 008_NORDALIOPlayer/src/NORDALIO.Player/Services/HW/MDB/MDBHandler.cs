@@ -1,4 +1,3 @@
-using HardWareReaderWriter;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
