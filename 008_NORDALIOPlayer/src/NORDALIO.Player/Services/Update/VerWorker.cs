@@ -4,12 +4,10 @@ using Quartz;
 
 
 using Volo.Abp.BackgroundWorkers.Quartz;
-using Volo.Abp.Threading;
 
 using NORDALIO.General.Domain;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Update;
-using NORDALIO.UI.QH.Controls;
 
 namespace NORDALIO.Player
 {
