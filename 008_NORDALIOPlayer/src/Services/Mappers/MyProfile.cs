@@ -1,15 +1,12 @@
 using AutoMapper;
-using MimeKit.Tnef;
 using System;
 using System.Security.Policy;
 using System.Windows;
 using Volo.Abp.AutoMapper;
-using NORDALIO.Player.QH.UI.Admin;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services.Database;
-using NORDALIO.Player.Services.PadTransfer.Dtos;
 using NORDALIO.Player.Services.PlayReports;
-using NORDALIO.Player.UI.Tools.Setting_DataVM;
+using static NORDALIO.Player.UI.Tools.Setting_DataVM;
 using NORDALIO.Player._U3D;
 using NORDALIO.UI.QH.MainUI;
 using static NORDALIO.Player.Services.Database.DBHelper;

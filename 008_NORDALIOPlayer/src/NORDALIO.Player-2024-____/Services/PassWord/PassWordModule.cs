@@ -17,16 +17,4 @@ namespace NORDALIO.Player.Services.PassWord
             context.ServiceProvider.GetRequiredService<PassWordUIHanlder>().Init();
         }
     }
-
-    public class PassWordModuleV2 : AbpModule
-    {
-        public override void ConfigureServices(ServiceConfigurationContext context)
-        {
-            context.Services.AddSingleton<PassWordService>();
-        }
-
-        public override void OnApplicationInitialization(ApplicationInitializationContext context)
-        {
-        }
-    }
 }

@@ -80,6 +80,7 @@ public class LanInit
     {
         if (ls != null)
         {
+#if WINDOWS
             var defaultExcetptionDictionaryList = Application.Current.Resources.MergedDictionaries
                 .Where(o => o.Source.ToString().Contains("DefaultTrans.xaml")).ToList();
             var defaultExcetptionDictionary = defaultExcetptionDictionaryList
@@ -92,6 +93,7 @@ public class LanInit
                 defaultExcetptionDictionary[item.Name] = item.Translation;
             }
             Application.Current.Resources.MergedDictionaries.Add(defaultExcetptionDictionary);
+#endif
         }
     }
 
