@@ -1,4 +1,3 @@
-using Ats.IdCard;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.General.Application.RPC;
@@ -6,7 +5,7 @@ using NORDALIO.General.Share;
 using NORDALIO.Player._U3D;
 using NORDALIO.Player.QH.Worker;
 using NORDALIO.Player.QH.UI;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.QH;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Connects;
@@ -14,7 +13,6 @@ using NORDALIO.Player.Services.PassWord;
 using NORDALIO.Player.Services.Utils;
 using NORDALIO.RPC;
 using Volo.Abp;
-using Volo.Abp.AuditLogging;
 using Volo.Abp.AutoMapper;
 using Volo.Abp.Modularity;
 

@@ -1,5 +1,4 @@
 using Volo.Abp;
-using Volo.Abp.Domain.Services;
 using Volo.Abp.ObjectMapping;
 
 using NORDALIO.RPC;
@@ -14,12 +13,10 @@ using NORDALIO.Player.Services.Lan;
 using NORDALIO.Player.Services.Options;
 using NORDALIO.Player.Services.PassWord;
 using NORDALIO.Player.Services.PayMent;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.QH.UI;
-using TouchSocket.Core;
 using NORDALIO.Player.Services.Utils;
 using Microsoft.Extensions.Logging;
-using Volo.Abp.Cli;
 
 namespace NORDALIO.Player._U3D
 {

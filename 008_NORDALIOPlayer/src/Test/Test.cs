@@ -1,7 +1,7 @@
 using Dapper;
 using Quartz;
 using NORDALIO.General.Application.RPC;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.QH.Worker;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Connects;
@@ -14,9 +14,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using System.Net;
 using System.Text;
-using TouchSocket.Sockets;
 using Volo.Abp.EventBus;
-using Volo.Abp.EventBus.Distributed;
 using Volo.Abp.EventBus.Local;
 
 namespace NORDALIO.Player._U3D

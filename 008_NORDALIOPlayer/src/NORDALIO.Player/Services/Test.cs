@@ -307,8 +307,4 @@ namespace NORDALIO.Player
 
 
     }
-    public class TestConfig
-    {
-        public string Test { get; set; }
-    }
     }

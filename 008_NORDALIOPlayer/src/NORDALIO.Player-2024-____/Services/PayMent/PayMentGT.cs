@@ -8,4 +8,10 @@ namespace NORDALIO.Player.Services.PayMent
         public decimal Money { get; set; }
         public int Coin { get; set; }
     }
+
+    public class PayClickEvent
+    {
+        public bool Exit { get; internal set; }
+        public NormalModels.EPayType Type { get; set; }
+    }
 }

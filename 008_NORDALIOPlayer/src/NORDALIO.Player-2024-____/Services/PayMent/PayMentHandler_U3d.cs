@@ -8,12 +8,6 @@ using static NORDALIO.Player._U3D.AppStates;
 
 namespace NORDALIO.Player.Services.PayMent
 {
-    public class PayClickEvent
-    {
-        public bool Exit { get; internal set; }
-        public NormalModels.EPayType Type { get; set; }
-    }
-
     public class PayMentHandler_U3d : ILocalEventHandler<PayMentEvent>,
         ILocalEventHandler<PayClickEvent>
     {

@@ -3,7 +3,7 @@ using NormalModels;
 using System;
 using System.Linq;
 using NORDALIO.General.Domain;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services.EMail;
 using NORDALIO.Player.Services.PayMent;
 using NORDALIO.Player._U3D;

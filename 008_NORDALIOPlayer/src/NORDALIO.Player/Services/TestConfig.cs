@@ -1,0 +1,7 @@
+namespace NORDALIO.Player
+{
+    public class TestConfig
+    {
+        public string Test { get; set; }
+    }
+}
