@@ -76,30 +76,36 @@ namespace NORDALIO.Player.Services.Update
         {
             lock (locker)
             {
-                var ver = GetVer();
-                using var http = new HttpClient { Timeout = TimeSpan.FromMinutes(5) };
-                var files = JsonConvert.DeserializeObject<List<FileItem>>(http.GetStringAsync($"{Url}/files").Result)
-                    .Where(o =>
-                    {
-                        o.diskPath = Path.Combine(VerHelper.Dir, o.relativePath);
-                        return !File.Exists(o.diskPath) || Md5(File.ReadAllBytes(o.diskPath)) != o.md5;
-                    }).ToList();
-                Progress = new downloadpro { files = new downloaditem { total = files.Count }, download = new downloaditem() };
-                foreach (var item in files)
+                try
                 {
-                    var bs = http.GetByteArrayAsync($"{Url}/files/{item.relativePath.Replace('\\', '/')}").Result;
-                    if (Md5(bs) != item.md5)
+                    var ver = GetVer();
+                    using var http = new HttpClient { Timeout = TimeSpan.FromMinutes(5) };
+                    var files = JsonConvert.DeserializeObject<List<FileItem>>(http.GetStringAsync($"{Url}/files").Result)
+                        .Where(o =>
+                        {
+                            o.diskPath = Path.Combine(VerHelper.Dir, o.relativePath);
+                            return !File.Exists(o.diskPath) || Md5(File.ReadAllBytes(o.diskPath)) != o.md5;
+                        }).ToList();
+                    Progress = new downloadpro { files = new downloaditem { total = files.Count }, download = new downloaditem() };
+                    foreach (var item in files)
                     {
-                        throw new Exception($"md5 erro {item.relativePath}");
+                        var bs = http.GetByteArrayAsync($"{Url}/files/{item.relativePath.Replace('\\', '/')}").Result;
+                        if (Md5(bs) != item.md5)
+                        {
+                            throw new Exception($"md5 erro {item.relativePath}");
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(item.diskPath));
+                        File.WriteAllBytes(item.diskPath, bs);
+                        Progress.files.count++;
+                        Progress.download.count += bs.Length;
+                        log.LogInformation($"Update {item.relativePath} {Progress.files.count}/{Progress.files.total}");
                     }
-                    Directory.CreateDirectory(Path.GetDirectoryName(item.diskPath));
-                    File.WriteAllBytes(item.diskPath, bs);
-                    Progress.files.count++;
-                    Progress.download.count += bs.Length;
-                    Progress.download.total = Progress.download.count;
-                    log.LogInformation($"Update {item.relativePath} {Progress.files.count}/{Progress.files.total}");
+                    File.AppendAllText(VerHelper.LogPath, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {ver}{Environment.NewLine}");
                 }
-                File.AppendAllText(VerHelper.LogPath, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {ver}{Environment.NewLine}");
+                catch (Exception ex)
+                {
+                    log.LogError(ex, "Update");
+                }
             }
         }
 
