@@ -46,7 +46,12 @@ public sealed class CardServiceFixture : IDisposable
     }
 }
 
-public class CardPayTests : IClassFixture<CardServiceFixture>
+// One card link per test run (MDBHandler3's UDP port binds once): the pay tests share it.
+[CollectionDefinition("card service")]
+public class CardServiceCollection : ICollectionFixture<CardServiceFixture> { }
+
+[Collection("card service")]
+public class CardPayTests
 {
     readonly CardServiceFixture f;
     public CardPayTests(CardServiceFixture f) => this.f = f;
