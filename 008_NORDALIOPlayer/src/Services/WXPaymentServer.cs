@@ -41,7 +41,7 @@ namespace NORDALIO.Player.Services.PayMent
             {
                 CurrentPayBllNum = url.outTradeNo;
                 ui.ShowPayQR(url.url);
-                new Task(WaitPay).Start();
+                new Task(WaitPay, CurrentPayBllNum).Start();
             }
             else
             {
@@ -49,9 +49,9 @@ namespace NORDALIO.Player.Services.PayMent
             }
         }
 
-        private void WaitPay()
+        private void WaitPay(object order)
         {
-            var bll = CurrentPayBllNum;
+            var bll = (string)order;
             while (IsWxPaying && bll == CurrentPayBllNum)
             {
                 System.Threading.Thread.Sleep(5000);

@@ -72,12 +72,15 @@ public class PayTests
     readonly CardServiceFixture card;
     readonly PayRig rig;
     readonly UIRpcService ui;
+    readonly MainTriggers triggers;
 
     public PayTests(CardServiceFixture card)
     {
         this.card = card;
         rig = PayRig.Get(card);
         ui = rig.Sp.GetRequiredService<UIRpcService>();
+        triggers = rig.Sp.GetRequiredService<MainTriggers>();
+        while (triggers.Got.TryTake(out _)) { }
         while (rig.Ui.Available > 0) { IPEndPoint from = null; rig.Ui.Receive(ref from); }
         // a game for 30 chosen, nothing paid yet
         AppStates.Pay.Pay(AppStates.Pay.CurrentMoney);
@@ -126,22 +129,25 @@ public class PayTests
     {
         var wx = rig.Sp.GetRequiredService<WXPaymentServer>();
         ui.SelectPayMode(new NETDATA_PaySelectedInfo { PayMode = NETENUM_PAY_MODE.扫码支付 });
-        Assert.StartsWith("weixin://wxpay/", (string)PayInfo(o => o["QRCode"].Type == JTokenType.String)["QRCode"]);
-
+        var left = (string)PayInfo(o => o["QRCode"].Type == JTokenType.String)["QRCode"];
+        Assert.StartsWith("weixin://wxpay/", left);
         Thread.Sleep(5500); // the server's first look at the order (every 5 s)
         Assert.Equal(0, AppStates.Pay.CurrentMoney);
 
-        Assert.True(TenPayV3.SetPaid(wx.CurrentPayBllNum)); // the guest pays
+        ui.PayResult(new NETDATA_PayResult { result = false }); // that guest leaves; the next one picks WeChat and pays
+        ui.SelectPayMode(new NETDATA_PaySelectedInfo { PayMode = NETENUM_PAY_MODE.扫码支付 });
+        PayInfo(o => (string)o["QRCode"] != left);
+        Assert.True(TenPayV3.SetPaid(wx.CurrentPayBllNum));
         PayInfo(o => (decimal)o["AmountPaid"] == 30);
+        Thread.Sleep(2000); // the left order's poll, had it gone on, would find this one paid too
         Assert.Equal(30, AppStates.Pay.CurrentMoney);
-        Assert.True(SpinWait.SpinUntil(() => !wx.IsWxPaying, 2000)); // no further look at the order
+        Assert.False(wx.IsWxPaying);
     }
 
     [Fact]
     public void Leaving_the_pay_stops_card_and_WeChat_and_frees_the_player()
     {
         var wx = rig.Sp.GetRequiredService<WXPaymentServer>();
-        var triggers = rig.Sp.GetRequiredService<MainTriggers>();
         ui.SelectPayMode(new NETDATA_PaySelectedInfo { PayMode = NETENUM_PAY_MODE.刷卡支付 });
         card.Line("PayStart 3000 cents");
         ui.SelectPayMode(new NETDATA_PaySelectedInfo { PayMode = NETENUM_PAY_MODE.扫码支付 });
