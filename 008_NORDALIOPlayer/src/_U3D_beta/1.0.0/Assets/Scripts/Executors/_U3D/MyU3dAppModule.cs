@@ -16,34 +16,20 @@ using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player.Services.EMuns;
 using Quartz;
 using NORDALIO.Player.Services;
-using NORDALIO.General.UI.Abstraction;
 using NORDALIO.Player.Services.Lan;
-using NormalConnts;
 using Microsoft.Extensions.Logging;
 using NORDALIO.RPC;
 using NORDALIO.Player.QH.UI;
-using NORDALIO.Player.Services.UDP;
 using NORDALIO.Player.Services.PayMent;
-using NORDALIO.Player.Services.Connects.Events;
-using NORDALIO.Player.Services.HWs;
 using NORDALIO.Player.Services.HW;
 using System.Collections.Concurrent;
-using NORDALIO.Player.Services.Thirds;
 using Microsoft.Extensions.Options;
 using NORDALIO.Player.Services.Options;
-using NORDALIO.Player.Services.Pays;
-using Volo.Abp.Threading;
-using NORDALIO.Player.Services.Share;
 using NORDALIO.Player.Services.Update;
 using NORDALIO.Player.Services.HW.MDB;
 using NormalModels;
 using NORDALIO.Player.Services.Utils;
-using NormalModels.YMsgs;
 using NORDALIO.General.Domain;
-using NORDALIO.Player.Services.HWRPCs;
-using NORDALIO.Player.Services.PassWords;
-using NORDALIO.Player.Services.Reports;
-using NORDALIO.Player.Services.Passwords;
 
 namespace NORDALIO.Player._U3D
 {
@@ -63,7 +49,7 @@ namespace NORDALIO.Player._U3D
 	[DependsOn(typeof(NORDALIO.Player.Services.ReplayModuleV2))]
 	[DependsOn(typeof(NORDALIO.Player.Services.Connects.UIControlModuleV2))]
 	[DependsOn(typeof(NORDALIO.Player.Services.EMail.EmailModule2))]
-	[DependsOn(typeof(NORDALIO.Player.Services.PayMent.PayMentModule_U3d))]
+//TMP	[DependsOn(typeof(NORDALIO.Player.Services.PayMent.PayMentModule_U3d))]
 	[DependsOn(typeof(NORDALIO.Player.Services.Update.UpdateModule))]
 	internal class MyU3dAppModule : AbpModule
 	{
