@@ -49,7 +49,7 @@ namespace NORDALIO.Player._U3D
 	[DependsOn(typeof(NORDALIO.Player.Services.ReplayModuleV2))]
 	[DependsOn(typeof(NORDALIO.Player.Services.Connects.UIControlModuleV2))]
 	[DependsOn(typeof(NORDALIO.Player.Services.EMail.EmailModule2))]
-//TMP	[DependsOn(typeof(NORDALIO.Player.Services.PayMent.PayMentModule_U3d))]
+	[DependsOn(typeof(NORDALIO.Player.Services.PayMent.PayMentModule_U3d))]
 	[DependsOn(typeof(NORDALIO.Player.Services.Update.UpdateModule))]
 	internal class MyU3dAppModule : AbpModule
 	{
