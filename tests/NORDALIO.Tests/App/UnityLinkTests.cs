@@ -1,0 +1,174 @@
+using System.Collections.Concurrent;
+using System.Net;
+using Dapper;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using NORDALIO.General.Application.RPC;
+using NORDALIO.Player._U3D;
+using NORDALIO.Player.QH.Worker;
+using NORDALIO.Player.Services;
+using NORDALIO.Player.Services.Connects;
+using NORDALIO.Player.Services.Database;
+using NORDALIO.Player.Services.EMail;
+using NORDALIO.Player.Services.Games;
+using NORDALIO.Player.Services.Lan;
+using NORDALIO.Player.Services.Mappers;
+using NORDALIO.Player.Services.PayMent;
+using NORDALIO.RPC;
+using NormalModels;
+using Volo.Abp;
+using Volo.Abp.EventBus;
+using Volo.Abp.BackgroundWorkers.Quartz;
+using Volo.Abp.Modularity;
+
+namespace NORDALIO.Tests.App
+{
+    // The Unity UI link as UIModule sets it up (player 0.0.0.0:19214 → UI 127.0.0.1:19213), UIConnectInit.Init as StateService calls it;
+    // the test is the Unity side: an RPC_UDP on 127.0.0.1:19213 with an RPCUtil2 client of IRPCSend and a server of IRPCReceive.
+    public class UnityLinkFixture : IDisposable
+    {
+        [DependsOn(typeof(UIModule), typeof(DataBaseModule), typeof(LanModule), typeof(MapperModule), typeof(GameModuleV2), typeof(EmailModule2), typeof(AbpEventBusModule), typeof(AbpBackgroundWorkersQuartzModule))]
+        public class LinkTestModule : AbpModule
+        {
+            public override void ConfigureServices(ServiceConfigurationContext context) => context.Services.AddSingleton<Seen>();
+        }
+
+        public class Seen : ILocalEventHandler<PayClickEvent>, ILocalEventHandler<FSMEvent<EMainTrigger>>
+        {
+            public readonly BlockingCollection<object> Events = new();
+            public Task HandleEventAsync(PayClickEvent e) { Events.Add(e); return Task.CompletedTask; }
+            public Task HandleEventAsync(FSMEvent<EMainTrigger> e) { Events.Add(e); return Task.CompletedTask; }
+        }
+
+        public class UnitySide : IRPCReceive
+        {
+            public readonly BlockingCollection<(string name, object arg)> Calls = new();
+            public void GameInfoList(List<NETDATA_GameInfo> list) => Calls.Add((nameof(GameInfoList), list));
+            public void GameInfoSendOver(int count) => Calls.Add((nameof(GameInfoSendOver), count));
+            public void StatisticsList(List<NETDATA_Statistics> list) => Calls.Add((nameof(StatisticsList), list));
+            public void StatisticsSendOver(int count) => Calls.Add((nameof(StatisticsSendOver), count));
+            public void PlayingGameProgressInfo(NETDATA_PlayingGameProgressInfo info) => Calls.Add((nameof(PlayingGameProgressInfo), info));
+            public void PayInfo(NETDATA_PayInfo info) => Calls.Add((nameof(PayInfo), info));
+            public void ShowEMC(bool stop) => Calls.Add((nameof(ShowEMC), stop));
+            public void PlayOver() => Calls.Add((nameof(PlayOver), null));
+            public void GameState(NETENUM_GAME_STATE state) => Calls.Add((nameof(GameState), state));
+            public void PrepareGame() => Calls.Add((nameof(PrepareGame), null));
+            public void PlayGame() => Calls.Add((nameof(PlayGame), null));
+        }
+
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "nordalio-app-" + Guid.NewGuid().ToString("N"));
+        public readonly string GameA = "A" + Guid.NewGuid().ToString("N")[..6];
+        public readonly AbpApplication App;
+        public readonly UnitySide Unity = new();
+        public readonly IRPCSend Player;
+        public readonly BlockingCollection<string> NeedSend = new();
+
+        public UnityLinkFixture()
+        {
+            Directory.CreateDirectory(Dir);
+            App = AbpApplicationFactory.Create<LinkTestModule>(o => o.Configuration = new ConfigurationBuilder()
+                .AddInMemoryCollection(new Dictionary<string, string> { ["nordalio2:db"] = Path.Combine(Dir, "nordalio.db") }).Build());
+            App.Initialize();
+            var db = App.ServiceProvider.GetRequiredService<DBHelper>();
+            File.WriteAllText(Path.Combine(Dir, GameA + ".jpg"), "");
+            db.Handler(s => s.Execute(@"insert into game (Id, PicPath, Price, ""Index"") values (@a, @pa, 3.5, 1);
+                insert into GameTranslation (GameCode, Name, Introduce, ThisLanID) values (@a, 'Jungle Ride', 'Into the jungle', 1);
+                insert into GameClass (GameCode, ClassIndex, IsBelong) values (@a, 2, 1);
+                insert into NameTranslation (Name, Translation, ThisLanID) values ('分页2', 'Action', 1);",
+                new { a = GameA, pa = Path.Combine(Dir, GameA + ".jpg") }));
+            db.SetVal("语言", 1);
+
+            App.ServiceProvider.GetRequiredService<UIConnectInit>().Init();
+            App.ServiceProvider.GetRequiredService<UIRpcService>().NeedSend += (s, e) => { if (e.Parent) NeedSend.Add(e.cmd); };
+
+            var udp = new RPC_UDP(new IPEndPoint(IPAddress.Loopback, 19213), new IPEndPoint(IPAddress.Loopback, 19214));
+            var util = new RPCUtil2();
+            util.CreatServer<IRPCReceive>(udp, () => Unity);
+            Player = util.CreatClient<IRPCSend>(udp);
+        }
+
+        public T Get<T>() => App.ServiceProvider.GetRequiredService<T>();
+
+        public void Dispose()
+        {
+            App.Dispose();
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    public class UnityLinkTests : IClassFixture<UnityLinkFixture>
+    {
+        private readonly UnityLinkFixture f;
+
+        public UnityLinkTests(UnityLinkFixture f) => this.f = f;
+
+        static T Take<T>(BlockingCollection<T> c)
+        {
+            Assert.True(c.TryTake(out var item, 5000), "nothing arrived");
+            return item;
+        }
+
+        (string name, object arg) Call() => Take(f.Unity.Calls);
+
+        [Fact]
+        public void UnityCalls_ReachStateServiceAndSelectionAndPay()
+        {
+            var seen = f.Get<UnityLinkFixture.Seen>();
+            f.Get<GameInit>().Init();
+
+            f.Player.LoadGames();
+            Assert.Equal("LoadGames", Take(f.NeedSend));
+            Assert.True(f.Get<UIRpcService>().Connected);
+            f.Player.GetReports();
+            Assert.Equal("GetReports", Take(f.NeedSend));
+
+            f.Player.SelectGame(new NETDATA_SelectGameInfo { GameCode = f.GameA, GameName = "Jungle Ride", PlayerIndexList = { true, false, true } });
+            Assert.Equal("Game", Take(f.NeedSend));
+            var sel = AppStates.CurrentSelected;
+            Assert.Equal((f.GameA, 2, 3.5m, 7m), (sel.GameCode, sel.Players, sel.UnitPrice, sel.TotalPrice));
+
+            f.Player.SelectPayMode(new NETDATA_PaySelectedInfo { PayMode = NETENUM_PAY_MODE.扫码支付 });
+            var click = Assert.IsType<PayClickEvent>(Take(seen.Events));
+            Assert.Equal((EPayType.微信, false), (click.Type, click.Exit));
+            Assert.Equal((NETENUM_PAY_MODE.扫码支付, EPayType.微信), (AppStates.U3D_PayInfo.PayMode, sel.PayType));
+
+            f.Player.PayResult(new NETDATA_PayResult { result = true });
+            Assert.Equal(EMainTrigger.ReadyPlay, Assert.IsType<FSMEvent<EMainTrigger>>(Take(seen.Events)).Trigger);
+            Assert.NotSame(sel, AppStates.CurrentPlay);
+            Assert.Equal((f.GameA, 7m, EPayType.微信), (AppStates.CurrentPlay.GameCode, AppStates.CurrentPlay.TotalPrice, AppStates.CurrentPlay.PayType));
+
+            f.Player.PayResult(new NETDATA_PayResult { result = false });
+            Assert.True(Assert.IsType<PayClickEvent>(Take(seen.Events)).Exit);
+
+            f.Player.SetEmail(new NETDATA_EmailInfo { EnableEmail = false, ReceiveEmailAddress = "boss@example.org", SendEmailType = EMAIL_SEND_TYPE.按周 });
+            var db = f.Get<DBHelper>();
+            Assert.True(SpinWait.SpinUntil(() => db.GetVal("接收邮件地址") == "boss@example.org", 5000));
+            Assert.Equal((int)EMAIL_SEND_TYPE.按周, db.GetVal<int>("邮件发送类型"));
+        }
+
+        [Fact]
+        public void AdapterCalls_ReachUnity_InBatches()
+        {
+            var adapter = f.Get<UIRpcClientAdapter>();
+            f.Player.States();
+            Assert.Equal("States", Take(f.NeedSend));
+
+            adapter.LoadGames(f.Get<GameInit>().Init());
+            var (name, arg) = Call();
+            Assert.Equal("GameInfoList", name);
+            var game = Assert.Single((List<NETDATA_GameInfo>)arg);
+            Assert.Equal((f.GameA, "Jungle Ride", 3.5m, "Action"), (game.GameCode, game.GameName, game.Price, game.CategoryFlagList.Single()));
+            Assert.Equal(("GameInfoSendOver", (object)1), Call());
+
+            adapter.SendReports(Enumerable.Range(0, 150).Select(i => new NETDATA_Statistics { Name = "g" + i }).ToList());
+            Assert.Equal(100, ((List<NETDATA_Statistics>)Call().arg).Count);
+            Assert.Equal(50, ((List<NETDATA_Statistics>)Call().arg).Count);
+            Assert.Equal(("StatisticsSendOver", (object)150), Call());
+
+            AppStates.CurrentPlay = new SelectInfo { GameName = "Jungle Ride" };
+            adapter.ShowProcess(new C_ProgressMSG_Timespan { time = TimeSpan.FromSeconds(60), now = TimeSpan.FromSeconds(15) });
+            var p = Assert.IsType<NETDATA_PlayingGameProgressInfo>(Call().arg);
+            Assert.Equal(("Jungle Ride", 60, 15), (p.GameName, p.Duration, p.PlayTime));
+        }
+    }
+}
