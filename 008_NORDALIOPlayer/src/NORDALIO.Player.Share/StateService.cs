@@ -374,7 +374,7 @@ namespace NORDALIO.Player._U3D
 				
 				.OnEntry((o) =>
 				{
-					if (o.Trigger != EMainTrigger.ImmediatedReady)
+					if (o.Trigger != EMainTrigger.ImmediatedReady && o.Trigger != EMainTrigger.CurrentPlay)
 					{
 						replay.playingReport = new PlayReport
 						{
