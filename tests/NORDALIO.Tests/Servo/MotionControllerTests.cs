@@ -1,0 +1,74 @@
+using AlvaLix;
+using ServoAdpater;
+
+namespace NORDALIO.Tests.Servo
+{
+    [Collection("Servo boards")]
+    public class MotionControllerTests(ServoBoardsFixture f)
+    {
+        [Fact]
+        public void Discovery_finds_both_boards()
+        {
+            Assert.Equal(new[] { "BoardA", "BoardB" }, f.Models.Keys.Order());
+            Assert.Equal(new[] { "127.0.0.11", "127.0.0.12" }, MotionController.myLOTList.Select(l => l.ip).Order());
+            Assert.All(f.Models.Values, m => Assert.Equal(6, m.Servos.Count));
+        }
+
+        [Fact]
+        public void ActionAx_sends_the_position_frame_and_reads_the_position_back()
+        {
+            var board = f.Host["BoardA"];
+            lock (board.Frames) board.Frames.Clear();
+            f.Servo.ActionAx(2, 50, 0.5);
+            // axis 2 -> address 528+2, (50+100)/100*28000/2 = 21000 pulses, speed 0.5*4000, CRC16
+            var expected = Convert.FromHexString("010C0004000002120000520807D00000E475");
+            Assert.True(ServoBoardsFixture.Wait(() => { lock (board.Frames) return board.Frames.Any(x => x.SequenceEqual(expected)); }));
+            Assert.Equal(21000, board.Position[2]);
+            Assert.True(ServoBoardsFixture.Wait(() => Math.Abs(f.Servo.GetPosition(2, "BoardA") - 50) < 1e-9));
+        }
+
+        [Fact]
+        public void Motion_json_is_encoded_to_the_bin_the_board_plays()
+        {
+            const string json = """
+                {"Actions":{"1":[{"Time":0,"Value":-100},{"Time":50,"Value":0}]},
+                 "Effects":{"1":[{"Time":0,"Index":0,"Value":false},{"Time":50,"Index":1,"Value":true}]}}
+                """;
+            f.Servo.SendFileStrToAllModel("enc", json);
+            var board = f.Host["BoardA"];
+            // 26 bytes a point: [time][axis][03][01][0000 0000][DO][00] [time][axis][position][speed][state][io]; 25 ms filler point between
+            var expected = Convert.FromHexString(
+                "00000000010301000000000000" + "0000000001000002BC00000000" +
+                "00000019010301000000000000" + "000000190100001C2A00000000" +
+                "00000032010301000000000200" + "00000032010000359800000000");
+            Assert.Equal(expected, File.ReadAllBytes(Path.Combine(board.MovieDir, "enc.bin")));
+
+            Assert.True(f.Servo.CheckFile("enc"));
+            Assert.Equal(TimeSpan.FromMilliseconds(50), f.Servo.GetFileTime("enc"));
+            f.Servo.StartAction("enc");
+            List<(int Time, int Axis, int Position, int Effect)> played = null;
+            Assert.True(ServoBoardsFixture.Wait(() => { lock (board.Played) played = board.Played.ToList(); return played.Count == 3; }));
+            Assert.Equal(new[] { (0, 1, 700, 0), (25, 1, 7210, 0), (50, 1, 13720, 2) }, played);
+        }
+
+        [Fact]
+        public void Motion_file_is_uploaded_to_both_boards()
+        {
+            f.Servo.DownLoadStopAction();
+            foreach (var board in f.Host.Boards)
+                Assert.Equal(6 * 41 * 26, new FileInfo(Path.Combine(board.MovieDir, "stop_action.bin")).Length);
+            Assert.False(File.Exists(Path.Combine(AppContext.BaseDirectory, "stop_action.bin")));
+        }
+
+        [Fact]
+        public void Alarm_is_raised_and_reset()
+        {
+            var board = f.Host["BoardB"];
+            board.RaiseAlarm(3, 7);
+            Assert.True(ServoBoardsFixture.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 3 && a.IsErro)));
+            f.Servo.ResetAlarm("BoardB");
+            Assert.True(ServoBoardsFixture.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 3 && !a.IsErro)));
+            Assert.Equal(0, board.AlarmCode[3]);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Concurrent;
+using AlvaLix;
+using ServoAdpater;
+using ServoBoards;
+
+namespace NORDALIO.Tests.Servo
+{
+    /// <summary>Two stand-in boards on 127.0.0.11/12 and one MotionController (made as ServoHelper makes it) that found them.</summary>
+    public sealed class ServoBoardsFixture : IDisposable
+    {
+        public BoardHost Host { get; }
+        public IServoController Servo { get; }
+        public ConcurrentDictionary<string, ModelInfo> Models { get; } = new();
+        public ConcurrentQueue<ServoInfo> Alarms { get; } = new();
+        readonly string root = Path.Combine(Path.GetTempPath(), "servoboards-" + Guid.NewGuid().ToString("N"));
+
+        public ServoBoardsFixture()
+        {
+            Board.Log = _ => { };
+            Host = new BoardHost("127.0.0.1", root, ("127.0.0.11", "BoardA"), ("127.0.0.12", "BoardB"));
+            Cls_SocketUDP.BroadcastIP = "127.0.0.1";
+            Servo = ((IServoController)null).CreatHCInstance();
+            Servo.ModelStateChanged += m => { if (m.IsOnline) Models[m.Name] = m; };
+            Servo.Alarm += a => Alarms.Enqueue(a);
+            Servo.Start(28000);
+            Wait(() => Models.Count == 2 && MotionController.myLOTList.Count == 2);
+        }
+
+        public static bool Wait(Func<bool> done, int ms = 5000)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20))
+                if (done()) return true;
+            return done();
+        }
+
+        public void Dispose()
+        {
+            ((MotionController)Servo).sockUDp.CloseAtime();
+            Host.Dispose();
+            Directory.Delete(root, true);
+        }
+    }
+
+    [CollectionDefinition("Servo boards")]
+    public class ServoBoardsCollection : ICollectionFixture<ServoBoardsFixture> { }
+}
