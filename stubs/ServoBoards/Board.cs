@@ -29,7 +29,7 @@ namespace ServoBoards
         public byte DI { get; set; }
         public int Mode { get; private set; }
         public string FileName { get; private set; }
-        /// <summary>Frames received, status queries left out.</summary>
+        /// <summary>Frames received and handled, status queries left out.</summary>
         public List<byte[]> Frames { get; } = new();
         /// <summary>Points of the file being played: (time ms, axis, position, effect).</summary>
         public List<(int Time, int Axis, int Position, int Effect)> Played { get; } = new();
@@ -120,7 +120,6 @@ namespace ServoBoards
         {
             if (f[3] == 0x06)
                 return Status();
-            lock (Frames) Frames.Add(f);
             switch (f[3])
             {
                 case 0x04:
@@ -146,6 +145,7 @@ namespace ServoBoards
                     Log($"[{Name}] play time set to {BE(f, 4)} ms");
                     break;
             }
+            lock (Frames) Frames.Add(f);
             return null;
         }
 

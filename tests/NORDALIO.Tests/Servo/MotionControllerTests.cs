@@ -9,9 +9,22 @@ namespace NORDALIO.Tests.Servo
         [Fact]
         public void Discovery_finds_both_boards()
         {
-            Assert.Equal(new[] { "BoardA", "BoardB" }, f.Models.Keys.Order());
+            Assert.Contains("BoardA", f.Models.Keys);
+            Assert.Contains("BoardB", f.Models.Keys);
             Assert.Equal(new[] { "127.0.0.11", "127.0.0.12" }, MotionController.myLOTList.Select(l => l.ip).Order());
             Assert.All(f.Models.Values, m => Assert.Equal(6, m.Servos.Count));
+        }
+
+        [Fact]
+        public void Rename_is_confirmed_and_the_board_list_follows()
+        {
+            string Names() => string.Join(",", MotionController.myLOTList.Select(l => l.name).Order());
+            foreach (var (name, expected) in new[] { ("BoardC", "BoardA,BoardC"), ("BoardB", "BoardA,BoardB") })
+            {
+                var before = MotionController.myLOTList;
+                Assert.True(f.Servo.ChangeModelName("127.0.0.12", name));
+                Assert.True(ServoBoardsFixture.Wait(() => MotionController.myLOTList != before && Names() == expected, 6000), Names());
+            }
         }
 
         [Fact]

@@ -184,15 +184,15 @@ namespace AlvaLix
                 {
                     if (!IsLoop)
                     {
-                        SetControl("1297");//下位机控制状态
+                        SetControl("1297", item);//下位机控制状态
                         Thread.Sleep(20);
-                        StartOrStopPlay("01");//开始移动
+                        StartOrStopPlay("01", item);//开始移动
                     }
                     else
                     {
-                        SetControl("1297");//下位机控制状态
+                        SetControl("1297", item);//下位机控制状态
                         Thread.Sleep(20);
-                        StartOrStopPlay("02");//开始移动
+                        StartOrStopPlay("02", item);//开始移动
                     }
                 }
 
@@ -317,6 +317,7 @@ namespace AlvaLix
             {
                 ResultFlg = true;
                 sockUDp.resultChange -= MotionController_resultChange;
+                Cls_SocketUDP.resultStr.Clear();//旧名称的回复作废，下次查询重建模块列表
 
 
                 foreach (var item in myLOTList)
@@ -1216,7 +1217,7 @@ namespace AlvaLix
 
         public void ResetAlarm(string modelname, int servo)
         {
-            ClearAlarm(servo.ToString());
+            ClearAlarm((servo + 272).ToString());
         }
 
         public void ResetAlarm(string modelname)
@@ -1300,6 +1301,10 @@ namespace AlvaLix
         private void SockUDp_Getresult(object obj, EventArgs e)
         {
 
+            foreach (var item in myLOTList)
+            {
+                item.Socket.CloseAtime();//旧的模块连接停止查询
+            }
             myLOTList = ReadFilejson.GetLotList(Cls_SocketUDP.resultStr);
             if (myLOTList.Count != 0)
             {
