@@ -229,6 +229,7 @@ namespace ServoBoards
                     }
                 } while (loop && !cts.IsCancellationRequested);
                 if (!cts.IsCancellationRequested) Log($"[{Name}] {FileName} played to the end");
+                cts.Cancel();
             }) { IsBackground = true }.Start();
         }
 
