@@ -16,7 +16,7 @@ namespace NORDALIO.Tests.Servo
 
         public ServoBoardsFixture()
         {
-            Board.Log = _ => { };
+            ServoBoards.Board.Log = _ => { };
             Host = new BoardHost("127.0.0.1", root, ("127.0.0.11", "BoardA"), ("127.0.0.12", "BoardB"));
             Cls_SocketUDP.BroadcastIP = "127.0.0.1";
             Servo = ((IServoController)null).CreatHCInstance();
