@@ -7,19 +7,14 @@ using NORDALIO.Player.Services.Dog;
 using NORDALIO.Player.Services.Games;
 using NORDALIO.Player.Services.HW;
 using NORDALIO.Player.Services.Lan;
-using NORDALIO.Player.Services.Share;
-using NORDALIO.Player.Services.UI;
 using NORDALIO.Player.QH.UI;
-using NORDALIO.Player.QH.UI.UIModels;
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using NORDALIO.Player.QH.Worker;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services.PayMent;
 using NORDALIO.Player.Services.PassWord;
-using NORDALIO.Player.Services.Reports;
 using NORDALIO.Player.Services.Options;
-using NormalConnts;
 using Microsoft.Extensions.Options;
 using NORDALIO.Player.Services.EMuns;
-using NORDALIO.Player.Services.FSMHandler;
 using NORDALIO.Player.Services.Database;
 using Microsoft.Extensions.Logging;
 using Volo.Abp.EventBus;
@@ -31,23 +26,11 @@ using System.Net.Sockets;
 using static NORDALIO.Player.Services.GameHandlers.GAMERPC;
 using NORDALIO.Player.Services.Utils;
 using Volo.Abp;
-using NORDALIO.Player.Services.Thirds;
-using NORDALIO.Player.Services.HWs;
 using NORDALIO.RPC;
-using NORDALIO.Player.QH.UI.Share;
-using NORDALIO.General.Share.Models.ViewModels;
 using NORDALIO.General.Domain;
-using NORDALIO.General.Share.NetGears;
 using NPOI.Util;
 using Microsoft.Extensions.DependencyInjection;
-using Volo.Abp.Threading;
-using NORDALIO.Player.Services.PassWords;
 using System.Windows;
-using NORDALIO.Player.Services.Pays;
-using Senparc.Weixin.TenPay.V3;
-using NORDALIO.Player.Share.Share;
-using NORDALIO.General.Share.Helpers;
-using Senparc.CO2NET.Extensions;
 using System.Reflection.PortableExecutable;
 using Newtonsoft.Json.Linq;
 using NORDALIO.Player.Services.HW.MDB;
@@ -391,7 +374,7 @@ namespace NORDALIO.Player._U3D
 				
 				.OnEntry((o) =>
 				{
-					if (o.Trigger != EMainTrigger.ImmediatedReady)
+					if (o.Trigger != EMainTrigger.ImmediatedReady && o.Trigger != EMainTrigger.CurrentPlay)
 					{
 						replay.playingReport = new PlayReport
 						{

@@ -16,34 +16,20 @@ using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player.Services.EMuns;
 using Quartz;
 using NORDALIO.Player.Services;
-using NORDALIO.General.UI.Abstraction;
 using NORDALIO.Player.Services.Lan;
-using NormalConnts;
 using Microsoft.Extensions.Logging;
 using NORDALIO.RPC;
 using NORDALIO.Player.QH.UI;
-using NORDALIO.Player.Services.UDP;
 using NORDALIO.Player.Services.PayMent;
-using NORDALIO.Player.Services.Connects.Events;
-using NORDALIO.Player.Services.HWs;
 using NORDALIO.Player.Services.HW;
 using System.Collections.Concurrent;
-using NORDALIO.Player.Services.Thirds;
 using Microsoft.Extensions.Options;
 using NORDALIO.Player.Services.Options;
-using NORDALIO.Player.Services.Pays;
-using Volo.Abp.Threading;
-using NORDALIO.Player.Services.Share;
 using NORDALIO.Player.Services.Update;
 using NORDALIO.Player.Services.HW.MDB;
 using NormalModels;
 using NORDALIO.Player.Services.Utils;
-using NormalModels.YMsgs;
 using NORDALIO.General.Domain;
-using NORDALIO.Player.Services.HWRPCs;
-using NORDALIO.Player.Services.PassWords;
-using NORDALIO.Player.Services.Reports;
-using NORDALIO.Player.Services.Passwords;
 
 namespace NORDALIO.Player._U3D
 {
