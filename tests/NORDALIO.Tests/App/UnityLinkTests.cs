@@ -96,6 +96,7 @@ namespace NORDALIO.Tests.App
         }
     }
 
+    [Collection("card service")] // AppStates (static) is shared with the pay tests
     public class UnityLinkTests : IClassFixture<UnityLinkFixture>
     {
         private readonly UnityLinkFixture f;

@@ -5,7 +5,9 @@ using System.Text;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using NORDALIO.General.Application.RPC;
 using NORDALIO.Player._U3D;
+using NORDALIO.Player.QH.UI;
 using NORDALIO.Player.QH.Worker;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Database;
@@ -27,11 +29,19 @@ using Volo.Abp.Modularity;
 
 namespace NORDALIO.Tests.Pay;
 
-[DependsOn(typeof(PayMentModule_U3d), typeof(UIModule), typeof(DataBaseModule), typeof(LanModule), typeof(MapperModule), typeof(GameModuleV2),
-    typeof(EmailModule2), typeof(AbpEventBusModule), typeof(AbpBackgroundWorkersQuartzModule))]
+[DependsOn(typeof(PayMentModule_U3d), typeof(DataBaseModule), typeof(LanModule), typeof(MapperModule), typeof(GameModuleV2), typeof(EmailModule2),
+    typeof(AbpEventBusModule), typeof(AbpBackgroundWorkersQuartzModule))]
 public class PayTestModule : AbpModule
 {
-    public override void ConfigureServices(ServiceConfigurationContext context) => context.Services.AddSingleton<MainTriggers>();
+    public override void ConfigureServices(ServiceConfigurationContext context)
+    {
+        context.Services.AddSingleton<MainTriggers>();
+        // UIModule's registrations that the pay part uses; its link (IRPCReceive) comes from PayRig on free ports,
+        // since UIModule's fixed 19214/19213 are bound for good by the Unity link tests.
+        context.Services.AddSingleton<UIRpcService>();
+        context.Services.AddSingleton<UIRpcClientAdapter>();
+        context.Services.AddSingleton<IUI_Client_Pay>(s => s.GetRequiredService<UIRpcClientAdapter>());
+    }
 }
 
 // Where the player's state machine hears FSMEvent<EMainTrigger>.
@@ -41,16 +51,16 @@ public class MainTriggers : ILocalEventHandler<FSMEvent<EMainTrigger>>
     public Task HandleEventAsync(FSMEvent<EMainTrigger> e) { Got.Add(e.Trigger); return Task.CompletedTask; }
 }
 
-// The pay part as the Unity-UI player joins it (PayMentModule_U3d, the Unity link, the store), on a temporary store. It is built once per test
-// run: UIModule binds the link's UDP port 19214 for good, and the card link is the card tests' MDBHandler3 (its port, too, binds once).
-// The test is the Unity UI on 127.0.0.1:19213 and the guest at the card reader (the card service's operator channel).
+// The pay part as the Unity-UI player joins it (PayMentModule_U3d, the Unity UI adapter, the store) on a temporary store, built once per
+// test run: the card link is the card tests' MDBHandler3, whose UDP port binds once. The test is the Unity UI (Ui) and the guest at the
+// card reader (the card service's operator channel).
 public sealed class PayRig
 {
     static PayRig rig;
     public static PayRig Get(CardServiceFixture card) => rig ??= new PayRig(card);
 
     public readonly IServiceProvider Sp;
-    public readonly UdpClient Ui = new(new IPEndPoint(IPAddress.Loopback, 19213)) { Client = { ReceiveTimeout = 10000 } };
+    public readonly UdpClient Ui = new(new IPEndPoint(IPAddress.Loopback, 0)) { Client = { ReceiveTimeout = 10000 } };
 
     PayRig(CardServiceFixture card)
     {
@@ -59,6 +69,7 @@ public sealed class PayRig
         {
             o.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["nordalio2:db"] = db }).Build();
             o.Services.AddSingleton(card.Mdb);
+            o.Services.AddSingleton(new RPCUtil2().CreatClient<IRPCReceive>(new RPC_UDP(new IPEndPoint(IPAddress.Loopback, 0), (IPEndPoint)Ui.Client.LocalEndPoint)));
         });
         app.Initialize();
         Sp = app.ServiceProvider;
@@ -66,6 +77,7 @@ public sealed class PayRig
     }
 }
 
+// In the card service's collection: the card link is shared, and AppStates (static) is not touched by the Unity link tests meanwhile.
 [Collection("card service")]
 public class PayTests
 {
