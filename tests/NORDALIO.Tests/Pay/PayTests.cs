@@ -13,7 +13,6 @@ using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Database;
 using NORDALIO.Player.Services.EMail;
 using NORDALIO.Player.Services.Games;
-using NORDALIO.Player.Services.HW.MDB;
 using NORDALIO.Player.Services.Lan;
 using NORDALIO.Player.Services.Mappers;
 using NORDALIO.Player.Services.PayMent;
