@@ -38,11 +38,11 @@ namespace NORDALIO.Player.Services
     public static class FSMHelper
     {
         /// <summary>
-        /// 把状态图 (dot) 写到程序目录
+        /// 状态图 (dot) 输出到调试窗口
         /// </summary>
         public static void SetGraph<TState, TTrigger>(StateMachine<TState, TTrigger> sm)
         {
-            File.WriteAllText(Path.Combine(AppContext.BaseDirectory, typeof(TState).Name + ".dot"), UmlDotGraph.Format(sm.GetInfo()));
+            System.Diagnostics.Debug.WriteLine(UmlDotGraph.Format(sm.GetInfo()));
         }
     }
 
