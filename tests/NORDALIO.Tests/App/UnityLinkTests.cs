@@ -23,10 +23,6 @@ using Volo.Abp.Modularity;
 
 namespace NORDALIO.Tests.App
 {
-    // UIModule binds 19214 for the life of the process (RPC_UDP never closes): tests that need it join this collection and share the fixture.
-    [CollectionDefinition("UnityUI")]
-    public class UnityUICollection : ICollectionFixture<UnityLinkFixture> { }
-
     // The Unity UI link as UIModule sets it up (player 0.0.0.0:19214 → UI 127.0.0.1:19213), UIConnectInit.Init as StateService calls it;
     // the test is the Unity side: an RPC_UDP on 127.0.0.1:19213 with an RPCUtil2 client of IRPCSend and a server of IRPCReceive.
     public class UnityLinkFixture : IDisposable
@@ -100,8 +96,8 @@ namespace NORDALIO.Tests.App
         }
     }
 
-    [Collection("UnityUI")]
-    public class UnityLinkTests
+    [Collection("card service")] // AppStates (static) is shared with the pay tests
+    public class UnityLinkTests : IClassFixture<UnityLinkFixture>
     {
         private readonly UnityLinkFixture f;
 
