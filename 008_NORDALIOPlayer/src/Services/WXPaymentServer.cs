@@ -41,7 +41,7 @@ namespace NORDALIO.Player.Services.PayMent
             {
                 CurrentPayBllNum = url.outTradeNo;
                 ui.ShowPayQR(url.url);
-                new Task(WaitPay).Start();
+                new Task(WaitPay, CurrentPayBllNum).Start();
             }
             else
             {
@@ -49,12 +49,13 @@ namespace NORDALIO.Player.Services.PayMent
             }
         }
 
-        private void WaitPay()
+        private void WaitPay(object order)
         {
-            while (IsWxPaying)
+            var bll = (string)order;
+            while (IsWxPaying && bll == CurrentPayBllNum)
             {
                 System.Threading.Thread.Sleep(5000);
-                if (wx.GetResult(CurrentPayBllNum))
+                if (IsWxPaying && bll == CurrentPayBllNum && wx.GetResult(bll))
                 {
                     bus.PublishAsync(new PayMentEvent() { Message="wechat pay",Money=CurrentTotal}, false).Wait();
                     IsWxPaying = false;
