@@ -37,6 +37,7 @@ namespace NORDALIO.Player.Services.EMail
 
         public override Task Execute(IJobExecutionContext context)
         {
+            lock (this) // the every-minute run and a run from outside must not both send the same report
             try
             {
                 if (!db.GetVal<bool>("启用EMAIL"))
