@@ -36,7 +36,6 @@ public sealed class BoardRig : IDisposable
 
     public BoardRig(params (string, string)[] settings)
     {
-        ThreadPool.SetMinThreads(64, 64); // HWRPC, its button/knob controllers, PortProcessor and ShadowCtrlPKG each park a pool thread for good
         string b = Path.Combine(dir, "board"), p = Path.Combine(dir, "player");
         socat = Process.Start("socat", $"pty,raw,echo=0,link={b} pty,raw,echo=0,link={p}");
         for (int i = 0; i < 50 && !(File.Exists(b) && File.Exists(p)); i++) Thread.Sleep(100);
