@@ -9,46 +9,37 @@ namespace Volo.Abp
 {
     public class AbpApplicationCreationOptions
     {
-        // The file ConfigEventHandler / ConfigFileHelper write the settings to; read relative to ConfigurationBasePath.
+        // The file ConfigEventHandler / ConfigFileHelper write the settings to; read relative to the current folder.
         public const string ConfigurationFile = @"D:\Config\NORDALIO\app.json";
-
-        public IServiceCollection Services { get; }
 
         // Used as the application's IConfiguration when set; otherwise it is built from ConfigurationFile.
         public IConfiguration Configuration { get; set; }
-
-        public string ConfigurationBasePath { get; set; } = Directory.GetCurrentDirectory();
-
-        public AbpApplicationCreationOptions(IServiceCollection services) => Services = services;
     }
 
     public static class AbpApplicationFactory
     {
         public static AbpApplication Create<TStartupModule>(Action<AbpApplicationCreationOptions> optionsAction = null) where TStartupModule : AbpModule
             => new AbpApplication(typeof(TStartupModule), optionsAction);
-
-        public static Task<AbpApplication> CreateAsync<TStartupModule>(Action<AbpApplicationCreationOptions> optionsAction = null) where TStartupModule : AbpModule
-            => Task.FromResult(Create<TStartupModule>(optionsAction));
     }
 
     public class AbpApplication : IDisposable
     {
         private readonly IDisposable ownConfiguration;
 
-        public IServiceCollection Services { get; }
-        public IReadOnlyList<AbpModule> Modules { get; }
+        private IServiceCollection Services { get; }
+        private IReadOnlyList<AbpModule> Modules { get; }
         public IServiceProvider ServiceProvider { get; private set; }
 
         internal AbpApplication(Type startupModule, Action<AbpApplicationCreationOptions> optionsAction)
         {
             Services = new ServiceCollection();
-            var options = new AbpApplicationCreationOptions(Services);
+            var options = new AbpApplicationCreationOptions();
             optionsAction?.Invoke(options);
             var configuration = options.Configuration;
             if (configuration == null)
             {
                 var root = new ConfigurationBuilder()
-                    .AddJsonFile(Path.Combine(options.ConfigurationBasePath, AbpApplicationCreationOptions.ConfigurationFile), optional: true, reloadOnChange: true)
+                    .AddJsonFile(Path.Combine(Directory.GetCurrentDirectory(), AbpApplicationCreationOptions.ConfigurationFile), optional: true, reloadOnChange: true)
                     .Build();
                 ownConfiguration = root as IDisposable;
                 configuration = root;
@@ -74,14 +65,6 @@ namespace Volo.Abp
             var context = new ApplicationInitializationContext(ServiceProvider);
             foreach (var module in Modules) await module.OnPreApplicationInitializationAsync(context);
             foreach (var module in Modules) await module.OnApplicationInitializationAsync(context);
-        }
-
-        public void Shutdown() => Dispose();
-
-        public Task ShutdownAsync()
-        {
-            Dispose();
-            return Task.CompletedTask;
         }
 
         public void Dispose()

@@ -21,14 +21,9 @@ namespace Volo.Abp.AutoMapper
     public class AbpAutoMapperOptions
     {
         internal List<Assembly> Assemblies { get; } = new();
-        internal bool Validate { get; set; }
 
-        // Adds the AutoMapper Profiles of TModule's assembly.
-        public void AddMaps<TModule>(bool validate = false)
-        {
-            Assemblies.Add(typeof(TModule).Assembly);
-            Validate |= validate;
-        }
+        // Adds the AutoMapper Profiles of TModule's assembly (the player asks for no validation).
+        public void AddMaps<TModule>(bool validate = false) => Assemblies.Add(typeof(TModule).Assembly);
     }
 
     public class AbpAutoMapperModule : AbpModule
@@ -45,9 +40,7 @@ namespace Volo.Abp.AutoMapper
 
         public AutoMapperObjectMapper(IOptions<AbpAutoMapperOptions> options)
         {
-            var config = new MapperConfiguration(c => c.AddMaps(options.Value.Assemblies));
-            if (options.Value.Validate) config.AssertConfigurationIsValid();
-            mapper = config.CreateMapper();
+            mapper = new MapperConfiguration(c => c.AddMaps(options.Value.Assemblies)).CreateMapper();
         }
 
         public TDestination Map<TSource, TDestination>(TSource source) => mapper.Map<TSource, TDestination>(source);

@@ -1,0 +1,8 @@
+namespace NormalModels
+{
+    public class Language
+    {
+        public int Id { get; set; }
+        public string ShowName { get; set; }
+    }
+}
