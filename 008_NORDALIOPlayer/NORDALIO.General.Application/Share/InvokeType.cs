@@ -5,6 +5,5 @@ namespace NORDALIO.General.Application.RPC
     {
         同步等待 = 0,
         异步返回 = 1,
-        Sync = 同步等待,
     }
 }
