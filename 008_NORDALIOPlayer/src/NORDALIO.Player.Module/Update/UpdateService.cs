@@ -43,8 +43,6 @@ namespace NORDALIO.Player.Services.Update
 
         public string VerStr { get; private set; }
 
-        public downloadpro Progress { get; private set; }
-
         private string Url => $"{config["nordalio2:update:url"]?.TrimEnd('/')}/{state}";
 
         public void Init(EVerState state)
@@ -86,7 +84,6 @@ namespace NORDALIO.Player.Services.Update
                             o.diskPath = Path.Combine(VerHelper.Dir, o.relativePath);
                             return !File.Exists(o.diskPath) || Md5(File.ReadAllBytes(o.diskPath)) != o.md5;
                         }).ToList();
-                    Progress = new downloadpro { files = new downloaditem { total = files.Count }, download = new downloaditem() };
                     foreach (var item in files)
                     {
                         var bs = http.GetByteArrayAsync($"{Url}/files/{item.relativePath.Replace('\\', '/')}").Result;
@@ -96,9 +93,7 @@ namespace NORDALIO.Player.Services.Update
                         }
                         Directory.CreateDirectory(Path.GetDirectoryName(item.diskPath));
                         File.WriteAllBytes(item.diskPath, bs);
-                        Progress.files.count++;
-                        Progress.download.count += bs.Length;
-                        log.LogInformation($"Update {item.relativePath} {Progress.files.count}/{Progress.files.total}");
+                        log.LogInformation($"Update {item.relativePath} {files.IndexOf(item) + 1}/{files.Count}");
                     }
                     File.AppendAllText(VerHelper.LogPath, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {ver}{Environment.NewLine}");
                 }
