@@ -89,7 +89,8 @@ public class ControlBoard : IDisposable
 
     public static void Main(string[] args)
     {
-        var name = args.Length > 0 ? args[0] : "/tmp/nordalio-board";
+        if (args.Length == 0) { Console.WriteLine("usage: ControlBoard <serial port>; " + Help); return; }
+        var name = args[0];
         using var board = new ControlBoard(name, Console.Out);
         Console.WriteLine($"control board on {name}; {Help}");
         string line;
