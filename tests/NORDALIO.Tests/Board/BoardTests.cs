@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player._Config;
 using NORDALIO.Player.Services;
@@ -39,10 +38,7 @@ public sealed class BoardRig : IDisposable
         string b = Path.Combine(dir, "board"), p = Path.Combine(dir, "player");
         socat = Process.Start("socat", $"pty,raw,echo=0,link={b} pty,raw,echo=0,link={p}");
         for (int i = 0; i < 50 && !(File.Exists(b) && File.Exists(p)); i++) Thread.Sleep(100);
-        var cfg = new ConfigurationBuilder().AddInMemoryCollection(
-            settings.Select(s => KeyValuePair.Create("nordalio2:hw:" + s.Item1, s.Item2)).Append(KeyValuePair.Create("nordalio2:hw:com_name", p))).Build();
-        app = AbpApplicationFactory.Create<BoardTestModule>(o => o.Configuration = cfg);
-        app.Initialize();
+        app = TestApp.Start<BoardTestModule>(settings.Select(s => ("nordalio2:hw:" + s.Item1, s.Item2)).Append(("nordalio2:hw:com_name", p)).ToArray());
         Hw = app.ServiceProvider.GetRequiredService<HWRPC>();
         Hw.Init();
         Hw.EMCRecived += (s, e) => Emc.Add(e);

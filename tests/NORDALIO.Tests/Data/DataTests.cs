@@ -1,5 +1,4 @@
 using Dapper;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player.Services.Database;
 using NORDALIO.Player.Services.Excels;
@@ -24,9 +23,7 @@ namespace NORDALIO.Tests.Data
         public DataTests()
         {
             Directory.CreateDirectory(dir);
-            app = AbpApplicationFactory.Create<DataTestModule>(o => o.Configuration = new ConfigurationBuilder()
-                .AddInMemoryCollection(new Dictionary<string, string> { ["nordalio2:db"] = Path.Combine(dir, "nordalio.db") }).Build());
-            app.Initialize();
+            app = TestApp.Start<DataTestModule>(("nordalio2:db", Path.Combine(dir, "nordalio.db")));
             db = app.ServiceProvider.GetRequiredService<DBHelper>();
             File.WriteAllText(Path.Combine(dir, a + ".jpg"), "");
             File.WriteAllText(Path.Combine(dir, b + ".jpg"), "");

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using MimeKit;
 using NORDALIO.Player.Services.Database;
@@ -65,9 +64,7 @@ namespace NORDALIO.Tests.Email
         // The player with EmailModule2 on its own database; the settings come as the Unity UI saves them.
         private EmailWorker2 Start(bool enable, string to)
         {
-            app = AbpApplicationFactory.Create<EmailTestModule>(o => o.Configuration = new ConfigurationBuilder()
-                .AddInMemoryCollection(new Dictionary<string, string> { ["nordalio2:db"] = dbFile }).Build());
-            app.Initialize();
+            app = TestApp.Start<EmailTestModule>(("nordalio2:db", dbFile));
             app.ServiceProvider.GetRequiredService<IEmailWorker>().SaveEmail(new EmailSendDto
             {
                 EnableEmail = enable, EmailSendPeriod = 1, SendEmailType = 0, ReceiveEmailAddress = to, SendEmailAddress = "player@nordalio.test",

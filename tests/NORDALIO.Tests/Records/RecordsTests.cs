@@ -1,5 +1,4 @@
 using Dapper;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using NormalModels;
 using NORDALIO.Player.Services;
@@ -45,9 +44,7 @@ namespace NORDALIO.Tests.Records
 
         public RecordsTests()
         {
-            app = AbpApplicationFactory.Create<RecordsTestModule>(o => o.Configuration = new ConfigurationBuilder()
-                .AddInMemoryCollection(new Dictionary<string, string> { ["nordalio2:db"] = Path.Combine(dir, "nordalio.db") }).Build());
-            app.Initialize();
+            app = TestApp.Start<RecordsTestModule>(("nordalio2:db", Path.Combine(dir, "nordalio.db")));
             db = app.ServiceProvider.GetRequiredService<DBHelper>();
             ui = app.ServiceProvider.GetRequiredService<PwLogoUi>();
         }

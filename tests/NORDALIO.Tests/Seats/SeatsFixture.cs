@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Net;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Connects;
@@ -44,14 +43,8 @@ namespace NORDALIO.Tests.Seats
 
         public SeatsFixture()
         {
-            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
-            {
-                ["nordalio2:net:LocalIP"] = "127.0.0.1",
-                ["nordalio2:net:Multicast"] = "239.1.1.1:11001",
-                ["nordalio2:db"] = Path.Combine(dir, "t.db"),
-            }).Build();
-            app = AbpApplicationFactory.Create<SeatsTestModule>(o => o.Configuration = config);
-            app.Initialize();
+            app = TestApp.Start<SeatsTestModule>(("nordalio2:net:LocalIP", "127.0.0.1"), ("nordalio2:net:Multicast", "239.1.1.1:11001"),
+                ("nordalio2:db", Path.Combine(dir, "t.db")));
             Assert.True(Get<NetInit>().Init());
         }
 

@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player;
 using NORDALIO.Player.Services;
@@ -56,12 +55,7 @@ namespace NORDALIO.Tests.Update
             l.Stop();
             http = UpdateServer.Program.Start(ServerDir, port);
 
-            App = AbpApplicationFactory.Create<UpdateTestModule>(o => o.Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
-            {
-                ["nordalio2:update:url"] = $"http://127.0.0.1:{port}",
-                ["nordalio2:update:dir"] = AppDir,
-            }).Build());
-            App.Initialize();
+            App = TestApp.Start<UpdateTestModule>(("nordalio2:update:url", $"http://127.0.0.1:{port}"), ("nordalio2:update:dir", AppDir));
             Ui = App.ServiceProvider.GetRequiredService<VerUi>();
             ActivatorUtilities.CreateInstance<VerWorker>(App.ServiceProvider).Execute(null).Wait();
             var server = App.ServiceProvider.GetRequiredService<UpdateService>();
