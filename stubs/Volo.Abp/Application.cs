@@ -67,6 +67,12 @@ namespace Volo.Abp
             foreach (var module in Modules) await module.OnApplicationInitializationAsync(context);
         }
 
+        public Task ShutdownAsync()
+        {
+            Dispose();
+            return Task.CompletedTask;
+        }
+
         public void Dispose()
         {
             (ServiceProvider as IDisposable)?.Dispose();
