@@ -14,5 +14,13 @@ namespace NORDALIO.Tests
             app.Initialize();
             return app;
         }
+
+        // Polls cond until it holds or ms have passed; its last value.
+        public static bool Wait(Func<bool> cond, int ms = 5000)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20))
+                if (cond()) return true;
+            return cond();
+        }
     }
 }

@@ -72,12 +72,7 @@ namespace NORDALIO.Tests.Seats
             WaitFor(() => Host.GetOnlineCharts.Length == 0);
         }
 
-        public static void WaitFor(Func<bool> cond, int ms = 5000)
-        {
-            var end = DateTime.UtcNow.AddMilliseconds(ms);
-            while (!cond() && DateTime.UtcNow < end) Thread.Sleep(20);
-            Assert.True(cond());
-        }
+        public static void WaitFor(Func<bool> cond, int ms = 5000) => Assert.True(TestApp.Wait(cond, ms));
 
         public void Dispose()
         {

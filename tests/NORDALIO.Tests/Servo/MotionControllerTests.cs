@@ -23,7 +23,7 @@ namespace NORDALIO.Tests.Servo
             {
                 var before = MotionController.myLOTList;
                 Assert.True(f.Servo.ChangeModelName("127.0.0.12", name));
-                Assert.True(ServoBoardsFixture.Wait(() => MotionController.myLOTList != before && Names() == expected, 6000), Names());
+                Assert.True(TestApp.Wait(() => MotionController.myLOTList != before && Names() == expected, 6000), Names());
             }
         }
 
@@ -35,9 +35,9 @@ namespace NORDALIO.Tests.Servo
             f.Servo.ActionAx(2, 50, 0.5);
             // axis 2 -> address 528+2, (50+100)/100*28000/2 = 21000 pulses, speed 0.5*4000, CRC16
             var expected = Convert.FromHexString("010C0004000002120000520807D00000E475");
-            Assert.True(ServoBoardsFixture.Wait(() => { lock (board.Frames) return board.Frames.Any(x => x.SequenceEqual(expected)); }));
+            Assert.True(TestApp.Wait(() => { lock (board.Frames) return board.Frames.Any(x => x.SequenceEqual(expected)); }));
             Assert.Equal(21000, board.Position[2]);
-            Assert.True(ServoBoardsFixture.Wait(() => Math.Abs(f.Servo.GetPosition(2, "BoardA") - 50) < 1e-9));
+            Assert.True(TestApp.Wait(() => Math.Abs(f.Servo.GetPosition(2, "BoardA") - 50) < 1e-9));
         }
 
         [Fact]
@@ -60,7 +60,7 @@ namespace NORDALIO.Tests.Servo
             Assert.Equal(TimeSpan.FromMilliseconds(50), f.Servo.GetFileTime("enc"));
             f.Servo.StartAction("enc");
             List<(int Time, int Axis, int Position, int Effect)> played = null;
-            Assert.True(ServoBoardsFixture.Wait(() => { lock (board.Played) played = board.Played.ToList(); return played.Count == 3; }));
+            Assert.True(TestApp.Wait(() => { lock (board.Played) played = board.Played.ToList(); return played.Count == 3; }));
             Assert.Equal(new[] { (0, 1, 700, 0), (25, 1, 7210, 0), (50, 1, 13720, 2) }, played);
         }
 
@@ -78,9 +78,9 @@ namespace NORDALIO.Tests.Servo
         {
             var board = f.Host["BoardB"];
             board.RaiseAlarm(3, 7);
-            Assert.True(ServoBoardsFixture.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 3 && a.IsErro)));
+            Assert.True(TestApp.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 3 && a.IsErro)));
             f.Servo.ResetAlarm("BoardB");
-            Assert.True(ServoBoardsFixture.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 3 && !a.IsErro)));
+            Assert.True(TestApp.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 3 && !a.IsErro)));
             Assert.Equal(0, board.AlarmCode[3]);
         }
     }

@@ -23,14 +23,7 @@ namespace NORDALIO.Tests.Servo
             Servo.ModelStateChanged += m => { if (m.IsOnline) Models[m.Name] = m; };
             Servo.Alarm += a => Alarms.Enqueue(a);
             Servo.Start(28000);
-            Wait(() => Models.Count == 2 && MotionController.myLOTList.Count == 2);
-        }
-
-        public static bool Wait(Func<bool> done, int ms = 5000)
-        {
-            for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(20))
-                if (done()) return true;
-            return done();
+            TestApp.Wait(() => Models.Count == 2 && MotionController.myLOTList.Count == 2);
         }
 
         public void Dispose()
