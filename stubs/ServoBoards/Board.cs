@@ -51,8 +51,7 @@ namespace ServoBoards
             listener = new TcpListener(IPAddress.Parse(ip), 502);
             listener.Start();
             new Thread(Accept) { IsBackground = true }.Start();
-            var python = Environment.GetEnvironmentVariable("SERVOBOARDS_PYTHON") ?? "/usr/bin/python3";
-            var psi = new ProcessStartInfo(python) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            var psi = new ProcessStartInfo("/usr/bin/python3") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "sftp_board.py"), ip, "1699", root, sftpUser, sftpPassword })
                 psi.ArgumentList.Add(a);
             sftp = Process.Start(psi);
