@@ -14,6 +14,13 @@ namespace NORDALIO.Tests.Email
     [DependsOn(typeof(EmailModule2), typeof(DataBaseModule), typeof(AbpBackgroundWorkersQuartzModule))]
     public class EmailTestModule : AbpModule
     {
+        // The tests run the worker's period themselves: its scheduled start is put an hour off, so it cannot send alongside them.
+        public override void ConfigureServices(ServiceConfigurationContext context) => context.Services.AddSingleton(sp =>
+        {
+            var w = ActivatorUtilities.CreateInstance<EmailWorker2>(sp);
+            w.Trigger = Quartz.TriggerBuilder.Create().StartAt(DateTimeOffset.Now.AddHours(1)).Build();
+            return w;
+        });
     }
 
     // The mail server: Debian's aiosmtpd keeping every mail in a Maildir.
