@@ -12,8 +12,12 @@ namespace Volo.Abp
         // The file ConfigEventHandler / ConfigFileHelper write the settings to; read relative to the current folder.
         public const string ConfigurationFile = @"D:\Config\NORDALIO\app.json";
 
+        public IServiceCollection Services { get; }
+
         // Used as the application's IConfiguration when set; otherwise it is built from ConfigurationFile.
         public IConfiguration Configuration { get; set; }
+
+        public AbpApplicationCreationOptions(IServiceCollection services) => Services = services;
     }
 
     public static class AbpApplicationFactory
@@ -33,7 +37,7 @@ namespace Volo.Abp
         internal AbpApplication(Type startupModule, Action<AbpApplicationCreationOptions> optionsAction)
         {
             Services = new ServiceCollection();
-            var options = new AbpApplicationCreationOptions();
+            var options = new AbpApplicationCreationOptions(Services);
             optionsAction?.Invoke(options);
             var configuration = options.Configuration;
             if (configuration == null)
