@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using NORDALIO.UI.QH;
 
 namespace NORDALIO.Player.UI.Tools
 {
     /// <summary>
     /// 设置 - 数据页 (播放记录)
     /// </summary>
-    public class Setting_DataVM
+    public class Setting_DataVM : VMBase
     {
         public List<ReportDTO_VM> b_data { get; set; }
         public string b_search { get; set; }

@@ -1,12 +1,13 @@
 using System;
 using NORDALIO.Player.QH.UI;
+using NORDALIO.UI.QH;
 
 namespace NORDALIO.UI.QH.MainUI
 {
     /// <summary>
     /// 主界面上的一个游戏 (Img: the WPF UI puts an ImageSource there)
     /// </summary>
-    public class GameDto
+    public class GameDto : VMBase
     {
         public object Img { get; set; }
         public string HotStr { get; set; }
