@@ -38,6 +38,9 @@ namespace NORDALIO.Tests.Servo
             Assert.True(TestApp.Wait(() => { lock (board.Frames) return board.Frames.Any(x => x.SequenceEqual(expected)); }));
             Assert.Equal(21000, board.Position[2]);
             Assert.True(TestApp.Wait(() => Math.Abs(f.Servo.GetPosition(2, "BoardA") - 50) < 1e-9));
+            f.Host["BoardB"].Position[2] = 7000; // BoardB's axis 2 elsewhere: 7000/28000*2*100-100 = -50
+            Assert.True(TestApp.Wait(() => Math.Abs(f.Servo.GetPosition(2, "BoardB") + 50) < 1e-9));
+            Assert.Equal(50, f.Servo.GetPosition(2, "BoardA"), 9);
         }
 
         [Fact]

@@ -1562,7 +1562,7 @@ namespace AlvaLix
             double value = 0;
             foreach (var item in myLOTList)
             {
-                if (item.ServoList.Count != 0)
+                if (item.name == modelname && item.ServoList.Count != 0)
                 {
                     foreach (var s in item.ServoList)
                     {
