@@ -1,5 +1,4 @@
 using System.Windows;
-using NORDALIO.General.Share.Interface;
 
 namespace NORDALIO.Player._Config
 {
@@ -11,6 +10,11 @@ namespace NORDALIO.Player._Config
         public Window_Config()
         {
             InitializeComponent();
+        }
+
+        private void AuthKey_Click(object sender, RoutedEventArgs e)
+        {
+            new AuthKey().Show();
         }
     }
 }
