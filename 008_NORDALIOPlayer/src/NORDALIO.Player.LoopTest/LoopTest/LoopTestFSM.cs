@@ -1,4 +1,4 @@
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Connects;
 using NORDALIO.Player.Services.Games;
@@ -11,7 +11,6 @@ using Stateless;
 using System.Windows;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.EventBus;
-using Volo.Abp.EventBus.Distributed;
 using Volo.Abp.EventBus.Local;
 using Volo.Abp.ObjectMapping;
 

@@ -1,4 +1,4 @@
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services;
 
 using Microsoft.Extensions.DependencyInjection;
@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Volo.Abp;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.EventBus;
-using Volo.Abp.EventBus.Distributed;
 using Volo.Abp.EventBus.Local;
 using Volo.Abp.Modularity;
 using NORDALIO.Player.Services.GameHandlers;

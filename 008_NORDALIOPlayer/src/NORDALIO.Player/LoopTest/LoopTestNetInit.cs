@@ -1,4 +1,4 @@
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Connects;
 

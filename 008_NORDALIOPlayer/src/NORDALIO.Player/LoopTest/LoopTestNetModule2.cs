@@ -1,7 +1,9 @@
 using NORDALIO.Player.Services.Connects;
 using NORDALIO.Player._Config;
 
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using NORDALIO.Player.Services.Options;
 
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.Modularity;
@@ -13,6 +15,7 @@ namespace NORDALIO.Player.LoopTest
     {
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
+            context.Services.Configure<NetConfig>(context.Services.GetConfiguration().GetSection("nordalio2").GetSection("net"));
             context.Services.AddSingleton<Host2>();
             context.Services.AddTransient<Host>(o =>
             {

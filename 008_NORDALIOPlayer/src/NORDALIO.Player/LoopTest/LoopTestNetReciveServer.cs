@@ -1,6 +1,7 @@
-using NORDALIO.Player.QH.UI.UIRPC_Client;
+using static NORDALIO.Player.QH.UI.UIRPC_Client;
 using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Connects;
+using NORDALIO.Player.Services.Games;
 using NORDALIO.Player.Services.Share;
 
 using Microsoft.Extensions.Logging;

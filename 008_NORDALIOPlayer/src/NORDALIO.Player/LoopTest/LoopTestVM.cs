@@ -93,7 +93,7 @@ namespace NORDALIO.Player.LoopTest
         {
             get
             {
-                return new UI.QH.RelayCommand(() =>
+                return new RelayCommand(() =>
                 {
                     var dto = new C_Servo() { Index = 0, Height = 0 };
                     host.Send(new BaseEventArg<EAppCmd>(EAppCmd.Settinguptheelectriccylinderparameters, dto));
@@ -106,7 +106,7 @@ namespace NORDALIO.Player.LoopTest
         {
             get
             {
-                return new UI.QH.RelayCommand(() =>
+                return new RelayCommand(() =>
                 {
                     db.Handler(s =>
                     {
@@ -121,7 +121,7 @@ namespace NORDALIO.Player.LoopTest
         {
             get
             {
-                return new UI.QH.RelayCommand(() =>
+                return new RelayCommand(() =>
                 {
                     bus.PublishAsync(new FSMEvent<LoopTestFSM.ETrigger>(LoopTestFSM.ETrigger.开始)).Wait();
 
@@ -133,7 +133,7 @@ namespace NORDALIO.Player.LoopTest
         {
             get
             {
-                return new UI.QH.RelayCommand(() =>
+                return new RelayCommand(() =>
                 {
                     bus.PublishAsync(new FSMEvent<LoopTestFSM.ETrigger>(LoopTestFSM.ETrigger.停止)).Wait();
                     this.host.Send(new BaseEventArg<EAppCmd>(EAppCmd.Stopplaying));
@@ -158,7 +158,7 @@ namespace NORDALIO.Player.LoopTest
         {
             get
             {
-                return new UI.QH.RelayCommand(() =>
+                return new RelayCommand(() =>
                 {
                     var dto = new C_Servo() { Index = 0, Height = 1023 };
                     host.Send(new BaseEventArg<EAppCmd>(EAppCmd.Settinguptheelectriccylinderparameters, dto));
