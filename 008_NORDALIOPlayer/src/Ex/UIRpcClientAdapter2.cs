@@ -125,8 +125,13 @@ namespace NORDALIO.Player._U3D
         {
         }
 
+        /// <summary>
+        /// v: "Local Ver : 本地{换行}Server Ver : 服务器" (VerWorker)
+        /// </summary>
         public void SetVerInfo(string v)
         {
+            var vers = v.Split(Environment.NewLine).Select(o => o.Split(" : ").Last()).ToArray();
+            _ui.VersionInfo(new NETDATA_VersionInfo { Local = vers[0], Server = vers[1] });
         }
 
         public void ShowApproach(bool v)

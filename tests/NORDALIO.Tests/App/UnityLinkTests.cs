@@ -13,6 +13,7 @@ using NORDALIO.Player.Services.EMail;
 using NORDALIO.Player.Services.Games;
 using NORDALIO.Player.Services.Lan;
 using NORDALIO.Player.Services.Mappers;
+using NORDALIO.Player.Services.PassWord;
 using NORDALIO.Player.Services.PayMent;
 using NORDALIO.RPC;
 using NormalModels;
@@ -27,7 +28,7 @@ namespace NORDALIO.Tests.App
     // the test is the Unity side: an RPC_UDP on 127.0.0.1:19213 with an RPCUtil2 client of IRPCSend and a server of IRPCReceive.
     public class UnityLinkFixture : IDisposable
     {
-        [DependsOn(typeof(UIModule), typeof(DataBaseModule), typeof(LanModule), typeof(MapperModule), typeof(GameModuleV2), typeof(EmailModule2), typeof(AbpEventBusModule), typeof(AbpBackgroundWorkersQuartzModule))]
+        [DependsOn(typeof(UIModule), typeof(DataBaseModule), typeof(LanModule), typeof(MapperModule), typeof(GameModuleV2), typeof(EmailModule2), typeof(PassWordModuleV2), typeof(AbpEventBusModule), typeof(AbpBackgroundWorkersQuartzModule))]
         public class LinkTestModule : AbpModule
         {
             public override void ConfigureServices(ServiceConfigurationContext context) => context.Services.AddSingleton<Seen>();
@@ -54,6 +55,7 @@ namespace NORDALIO.Tests.App
             public void GameState(NETENUM_GAME_STATE state) => Calls.Add((nameof(GameState), state));
             public void PrepareGame() => Calls.Add((nameof(PrepareGame), null));
             public void PlayGame() => Calls.Add((nameof(PlayGame), null));
+            public void VersionInfo(NETDATA_VersionInfo info) => Calls.Add((nameof(VersionInfo), info));
         }
 
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "nordalio-app-" + Guid.NewGuid().ToString("N"));
@@ -170,6 +172,59 @@ namespace NORDALIO.Tests.App
             adapter.ShowProcess(new C_ProgressMSG_Timespan { time = TimeSpan.FromSeconds(60), now = TimeSpan.FromSeconds(15) });
             var p = Assert.IsType<NETDATA_PlayingGameProgressInfo>(Call().arg);
             Assert.Equal(("Jungle Ride", 60, 15), (p.GameName, p.Duration, p.PlayTime));
+        }
+
+        [Fact]
+        public void VersionTab_AndUpdate_RaiseVerEvents_VersionTextReachesUnity()
+        {
+            var ver = f.Get<IUI_Server_Ver>();
+            var raised = new BlockingCollection<object>();
+            ver.TabChanged += (s, e) => raised.Add(e);
+            ver.Update += (s, e) => raised.Add("Update");
+            f.Player.ChangeTab(ETabName.Update);
+            Assert.Equal(ETabName.Update, Take(raised));
+            f.Player.UpdateSoftWare();
+            Assert.Equal("Update", Take(raised));
+
+            f.Get<IUI_Client_Ver>().SetVerInfo($"Local Ver : 1.2.13{Environment.NewLine}Server Ver : 1.2.14");
+            var v = Assert.IsType<NETDATA_VersionInfo>(Call().arg);
+            Assert.Equal(("1.2.13", "1.2.14"), (v.Local, v.Server));
+        }
+
+        [Fact]
+        public void GameSettings_SetExportImport_ThenGamesResent()
+        {
+            var xlsx = Path.Combine(f.Dir, "games.xlsx");
+            f.Player.OutPutGameSetting(xlsx);
+            f.Player.SetGameSetting(new NETDATA_GameSettingPara { GameCode = f.GameA, Price = 6, Sort = 4, StarLevel = 9, Duration = 90, IsCollected = true });
+            Assert.Equal("LoadGames", Take(f.NeedSend));
+            var game = f.Get<GameInit>().Init().Single(o => o.GameCode == f.GameA);
+            Assert.Equal((6m, 4, 5, 90, true), (game.Price, game.Index, game.Star, game.Duration, game.Favorite));
+
+            f.Player.InputGameSetting(xlsx); // the export from before the change
+            Assert.Equal("LoadGames", Take(f.NeedSend));
+            game = f.Get<GameInit>().Init().Single(o => o.GameCode == f.GameA);
+            Assert.Equal((3.5m, 1), (game.Price, game.Index));
+        }
+
+        [Fact]
+        public void Settings_PasswordsPaymentLanguage_SavedWhereThePlayerReadsThem()
+        {
+            var db = f.Get<DBHelper>();
+            f.Player.SetSystemSettings(new NETDATA_SystemSettings { OperatorPassword = "1111", ManagerPassword = "2222", PlayTime = 42.5f });
+            f.Player.SetPaymentSettings(new NETDATA_PaymentSettings { APPID = "wxapp", KEY = "key", MACHID = "mch", CoinMoneyConversionRate = 2,
+                UseGameTokens = true, EnableCoinPayment = true, EnableICCardPayment = false, EnableWXPayment = true });
+            Assert.Equal(PassWordService.PWState.有管理员密码, f.Player.InputPw("2222"));
+            Assert.Equal(("1111", 42.5), (db.GetVal("操作员密码"), db.GetVal<double>("播放时间")));
+            Assert.Equal(("wxapp", "key", "mch", 2m), (db.GetVal("微信公众号"), db.GetVal("商户号密匙"), db.GetVal("微信商户号"), db.GetVal<decimal>("一个币多少钱")));
+            Assert.Equal((true, true, false, true), (db.GetVal<bool>("使用游戏代币"), db.GetVal<bool>("使用投币"), db.GetVal<bool>("使用刷卡"), db.GetVal<bool>("使用SSL")));
+
+            db.SetVal("语言", 0);
+            f.Get<GameInit>().Init();
+            f.Player.SetLanguage(new NETDATA_RPCInitPara { Languange = LANGUAGE_TYPE.English });
+            Assert.Equal("LoadGames", Take(f.NeedSend));
+            Assert.Equal(1, db.GetVal<int>("语言"));
+            Assert.Equal("Jungle Ride", f.Get<GameInit>().AllDtos.Single(o => o.GameCode == f.GameA).Name);
         }
     }
 }

@@ -1,8 +1,12 @@
+using Microsoft.Extensions.DependencyInjection;
 using NORDALIO.Player._U3D;
 using NORDALIO.Player.QH.UI;
 using NORDALIO.Player.Services;
+using NORDALIO.Player.Services.Database;
 using NORDALIO.Player.Services.EMail;
 using NORDALIO.Player.Services.Games;
+using NORDALIO.Player.Services.Lan;
+using NORDALIO.Player.Services.PassWord;
 using NORDALIO.Player.Services.PayMent;
 using NORDALIO.RPC;
 using Volo.Abp.EventBus.Local;
@@ -27,13 +31,22 @@ namespace NORDALIO.Player.QH.Worker
         private readonly IObjectMapper mapper;
         private readonly GameInit gameserver;
         private readonly IEmailWorker2 email;
+        private readonly DBHelper db;
+        private readonly LanInit lan;
+        private readonly GamePriceInptOutputHelper gameSetting;
+        private readonly IServiceProvider sp;
 
-        public UIRpcService(ILocalEventBus bus, IObjectMapper mapper, GameInit gameserver, IEmailWorker2 email)
+        /// <param name="sp">PassWordService 用时再取 (它经 IUI_Client_PassWord 依赖本类)</param>
+        public UIRpcService(ILocalEventBus bus, IObjectMapper mapper, GameInit gameserver, IEmailWorker2 email, DBHelper db, LanInit lan, GamePriceInptOutputHelper gameSetting, IServiceProvider sp)
         {
             this.bus = bus;
             this.mapper = mapper;
             this.gameserver = gameserver;
             this.email = email;
+            this.db = db;
+            this.lan = lan;
+            this.gameSetting = gameSetting;
+            this.sp = sp;
         }
 
         public event EventHandler<RPCNeedSend> NeedSend;
@@ -107,6 +120,102 @@ namespace NORDALIO.Player.QH.Worker
         {
             Connected = true;
             email.SaveEmail(mapper.Map<NETDATA_EmailInfo, EmailSendDto>(info));
+        }
+
+        /// <summary>
+        /// 设置页换了页签 (VerWorker: Update 页签 → SetVerInfo)
+        /// </summary>
+        public void ChangeTab(ETabName tab)
+        {
+            Connected = true;
+            TabChanged?.Invoke(this, tab);
+        }
+
+        /// <summary>
+        /// 点了更新
+        /// </summary>
+        public void UpdateSoftWare()
+        {
+            Connected = true;
+            Update?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 一个游戏的设置 (单价, 排序, 星级, 时长, 收藏), 然后重发游戏列表
+        /// </summary>
+        public void SetGameSetting(NETDATA_GameSettingPara para)
+        {
+            db.UpdatePrice(para.GameCode, (float)Math.Max(0, para.Price));
+            db.UpdateSorting(para.GameCode, Math.Max(0, para.Sort));
+            GameConfigUtil.SetStars(para.GameCode, Math.Clamp(para.StarLevel, 1, 5));
+            GameConfigUtil.SetTime(para.GameCode, Math.Max(0, para.Duration));
+            gameserver.SetFavorite(para.GameCode, para.IsCollected);
+            LoadGames();
+        }
+
+        /// <summary>
+        /// 游戏设置导出到 Excel 文件
+        /// </summary>
+        public void OutPutGameSetting(string file)
+        {
+            Connected = true;
+            gameSetting.Ui_OutPutGameSetting(this, file);
+        }
+
+        /// <summary>
+        /// 从 Excel 文件导入游戏设置, 然后重发游戏列表
+        /// </summary>
+        public void InputGameSetting(string file)
+        {
+            gameSetting.Ui_InputGameSetting(this, file);
+            LoadGames();
+        }
+
+        /// <summary>
+        /// 输入密码. 回答: 有管理员密码 = 管理员, 无管理员密码 = 操作员, 无操控员密码 = 密码不对
+        /// </summary>
+        public PassWordService.PWState InputPw(string pw)
+        {
+            Connected = true;
+            var service = sp.GetRequiredService<PassWordService>();
+            return service.InputPw(pw) ? service.State : PassWordService.PWState.无操控员密码;
+        }
+
+        /// <summary>
+        /// 保存密码与播放时间 (同 PassWordUIHanlder 的 SavePW)
+        /// </summary>
+        public void SetSystemSettings(NETDATA_SystemSettings settings)
+        {
+            Connected = true;
+            db.SetVal("操作员密码", settings.OperatorPassword);
+            db.SetVal("管理员密码", settings.ManagerPassword);
+            db.SetVal("播放时间", settings.PlayTime);
+        }
+
+        /// <summary>
+        /// 保存付款设置 (PayMentWorker_U3d, UIRpcClientAdapter.SendPayInfo, StateService 读取)
+        /// </summary>
+        public void SetPaymentSettings(NETDATA_PaymentSettings settings)
+        {
+            Connected = true;
+            db.SetVal("微信公众号", settings.APPID);
+            db.SetVal("商户号密匙", settings.KEY);
+            db.SetVal("微信商户号", settings.MACHID);
+            db.SetVal("一个币多少钱", settings.CoinMoneyConversionRate);
+            db.SetVal("使用游戏代币", settings.UseGameTokens);
+            db.SetVal("使用投币", settings.EnableCoinPayment);
+            db.SetVal("使用刷卡", settings.EnableICCardPayment);
+            db.SetVal("使用SSL", settings.EnableWXPayment);
+        }
+
+        /// <summary>
+        /// 切换语言 (数据库 语言), 然后重发游戏列表
+        /// </summary>
+        public void SetLanguage(NETDATA_RPCInitPara para)
+        {
+            lan.ChangeLan((int)para.Languange);
+            gameserver.ChangedLan((int)para.Languange);
+            LoadGames();
         }
     }
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using NORDALIO.Player.Services;
+using NORDALIO.Player.Services.PassWord;
 
 namespace NORDALIO.RPC;
 
@@ -18,6 +20,7 @@ public interface IRPCReceive
     void GameState(NETENUM_GAME_STATE state);
     void PrepareGame();
     void PlayGame();
+    void VersionInfo(NETDATA_VersionInfo info);
 }
 
 /// <summary>
@@ -32,6 +35,15 @@ public interface IRPCSend
     void SelectPayMode(NETDATA_PaySelectedInfo info);
     void PayResult(NETDATA_PayResult result);
     void SetEmail(NETDATA_EmailInfo info);
+    void ChangeTab(ETabName tab);
+    void UpdateSoftWare();
+    void SetGameSetting(NETDATA_GameSettingPara para);
+    void OutPutGameSetting(string file);
+    void InputGameSetting(string file);
+    PassWordService.PWState InputPw(string pw);
+    void SetSystemSettings(NETDATA_SystemSettings settings);
+    void SetPaymentSettings(NETDATA_PaymentSettings settings);
+    void SetLanguage(NETDATA_RPCInitPara para);
 }
 
 public enum NETENUM_GAME_STATE
