@@ -113,7 +113,7 @@ namespace NORDALIO.Player._U3D
 
         public void SetOnline(int v, bool connected)
         {
-
+            _ui.PlayerInfo(new NETDATA_PlayerInfo { PlayerId = v, IsOnline = connected });
         }
 
         public void SetTabShow(ETabName tab, bool s)

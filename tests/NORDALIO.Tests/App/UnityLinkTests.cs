@@ -56,6 +56,7 @@ namespace NORDALIO.Tests.App
             public void PrepareGame() => Calls.Add((nameof(PrepareGame), null));
             public void PlayGame() => Calls.Add((nameof(PlayGame), null));
             public void VersionInfo(NETDATA_VersionInfo info) => Calls.Add((nameof(VersionInfo), info));
+            public void PlayerInfo(NETDATA_PlayerInfo info) => Calls.Add((nameof(PlayerInfo), info));
         }
 
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "nordalio-app-" + Guid.NewGuid().ToString("N"));
@@ -172,6 +173,10 @@ namespace NORDALIO.Tests.App
             adapter.ShowProcess(new C_ProgressMSG_Timespan { time = TimeSpan.FromSeconds(60), now = TimeSpan.FromSeconds(15) });
             var p = Assert.IsType<NETDATA_PlayingGameProgressInfo>(Call().arg);
             Assert.Equal(("Jungle Ride", 60, 15), (p.GameName, p.Duration, p.PlayTime));
+
+            adapter.SetOnline(1, false);
+            var seat = Assert.IsType<NETDATA_PlayerInfo>(Call().arg);
+            Assert.Equal((1, false), (seat.PlayerId, seat.IsOnline));
         }
 
         [Fact]

@@ -24,6 +24,13 @@ namespace NORDALIO.Tests.Seats
         }
     }
 
+    /// <summary>What the UI is told of the seats.</summary>
+    public class OnlineRecorder : IUI_Client_Net
+    {
+        public ConcurrentQueue<(int, bool)> Calls { get; } = new();
+        public void SetOnline(int num, bool connected) => Calls.Enqueue((num, connected));
+    }
+
     /// <summary>The player's seat part as the U3D root joins it: NetModule2, the data module, GAMERPC.</summary>
     [DependsOn(typeof(AbpEventBusModule), typeof(DataBaseModule), typeof(NetModule2))]
     public class SeatsTestModule : AbpModule
@@ -32,6 +39,8 @@ namespace NORDALIO.Tests.Seats
         {
             context.Services.AddSingleton<GAMERPC>();
             context.Services.AddSingleton<FsmRecorder>();
+            context.Services.AddSingleton<OnlineRecorder>();
+            context.Services.AddSingleton<IUI_Client_Net>(s => s.GetRequiredService<OnlineRecorder>());
         }
     }
 
@@ -51,6 +60,7 @@ namespace NORDALIO.Tests.Seats
         public T Get<T>() => app.ServiceProvider.GetRequiredService<T>();
         public Host Host => Get<Host>();
         public FsmRecorder Fsm => Get<FsmRecorder>();
+        public ConcurrentQueue<(int, bool)> Online => Get<OnlineRecorder>().Calls;
 
         /// <summary>Seats M16n on 127.0.0.(10+n), searching the multicast group.</summary>
         public Seat[] StartSeats(params int[] nums)

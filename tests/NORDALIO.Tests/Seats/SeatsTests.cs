@@ -94,9 +94,11 @@ namespace NORDALIO.Tests.Seats
         }
 
         [Fact]
-        public void A_seat_that_drops_is_seen_offline()
+        public void A_seat_that_drops_is_seen_offline_and_the_UI_told()
         {
             Link();
+            WaitFor(() => f.Online.Contains((0, true)) && f.Online.Contains((1, true)));
+            f.Online.Clear();
             var changes = new List<bool>();
             f.Host.ConnectedChanged += (s, e) => { lock (changes) changes.Add(e); };
 
@@ -105,6 +107,7 @@ namespace NORDALIO.Tests.Seats
             WaitFor(() => !f.Host.IsOnline(new MachineName("M162")));
             Assert.Equal(new[] { 1 }, f.Host.GetOnlineCharts);
             WaitFor(() => { lock (changes) return changes.Contains(false); });
+            WaitFor(() => f.Online.Contains((1, false)));
         }
 
         /// <summary>Two packets in one TCP read: the second is handed on with its seat too (ReadyGO needs the seat).</summary>

@@ -17,11 +17,21 @@ namespace NORDALIO.Player.Services.Connects
 	{
 		private readonly ILocalEventBus bus;
 		private readonly ILogger<NetReciveServer> log;
+		private readonly IUI_Client_Net ui;
 
-		public NetReciveServer(ILocalEventBus bus, ILogger<NetReciveServer> log)
+		public NetReciveServer(ILocalEventBus bus, ILogger<NetReciveServer> log, IUI_Client_Net ui)
 		{
 			this.bus = bus;
 			this.log = log;
+			this.ui = ui;
+		}
+
+		/// <summary>
+		/// 从机连上/断开 (从机 M16n → 座位 n-1)
+		/// </summary>
+		public void Connectionstatus(bool connected, MachineName m)
+		{
+			ui.SetOnline(m.Num - 1, connected);
 		}
 
 		/// <summary>

@@ -21,6 +21,7 @@ public interface IRPCReceive
     void PrepareGame();
     void PlayGame();
     void VersionInfo(NETDATA_VersionInfo info);
+    void PlayerInfo(NETDATA_PlayerInfo info);
 }
 
 /// <summary>
