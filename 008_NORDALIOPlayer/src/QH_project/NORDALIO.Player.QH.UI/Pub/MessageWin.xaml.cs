@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace NORDALIO.UI.QH.Pub
+{
+    public partial class MessageWin : UserControl
+    {
+        public MessageWin()
+        {
+            InitializeComponent();
+        }
+    }
+}
