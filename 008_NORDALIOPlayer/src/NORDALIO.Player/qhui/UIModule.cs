@@ -10,7 +10,6 @@ using NORDALIO.UI.QH.MainUI;
 using NORDALIO.UI.QH.PayMentUI;
 using NORDALIO.UI.QH.ProcessUI;
 using NORDALIO.UI.QH.Pub;
-using NORDALIO.UI.QHView.ConfigSettingUI;
 
 using NORDALIO.Player.QH.UI.CastScreen;
 
@@ -25,6 +24,7 @@ internal class UIModule : AbpModule
     public override void ConfigureServices(ServiceConfigurationContext context)
     {
         context.Services.AddSingleton<MainVM>();
+        context.Services.AddSingleton<MainWindow>();
         context.Services.AddSingleton<ContentDetails>();
         context.Services.AddSingleton<ContentDetailsVM>();
         context.Services.AddSingleton<ContentDetailsVMHandler>();
@@ -48,6 +48,7 @@ internal class UIModule : AbpModule
         context.Services.AddSingleton<USBCamera>();
         context.Services.AddSingleton<EMCView>();
 
+        context.Services.AddSingleton<VLCView>();
         context.Services.AddTransient<ICastScreen>(s => s.GetRequiredService<VLCView>());
         context.Services.AddSingleton<ToolVMBase, ToolVM>();
     }

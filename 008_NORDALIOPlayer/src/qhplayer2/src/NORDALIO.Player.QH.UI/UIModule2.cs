@@ -24,6 +24,7 @@ namespace NORDALIO.Player.QH.UI
         {
             //主页面
             context.Services.AddSingleton<MainVM>();
+            context.Services.AddSingleton<MainWindow>();
             context.Services.AddSingleton<ContentDetailsV2>();
             context.Services.AddSingleton<ContentDetails>();
             context.Services.AddSingleton<ContentDetailsVM2>();
@@ -91,6 +92,7 @@ namespace NORDALIO.Player.QH.UI
                 configurationCastSection.Bind(castConfig);
             }
             var castType = castConfig.CastScreen_Type;
+            context.Services.AddSingleton<USBCamera>();
             switch (castType)
             {
                 case ECastType.VLCViewPath:
@@ -103,7 +105,6 @@ namespace NORDALIO.Player.QH.UI
                 case ECastType.USBCamera:
                 default:
                     {
-                        context.Services.AddSingleton<USBCamera>();
                         context.Services.AddTransient<ICastScreen>(s => s.GetRequiredService<USBCamera>());
                     }
                     break;
