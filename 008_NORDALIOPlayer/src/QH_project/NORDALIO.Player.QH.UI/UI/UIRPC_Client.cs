@@ -26,13 +26,9 @@ using NORDALIO.UI.QH.ConfigSettingUI.Tools;
 using NORDALIO.UI.QH.EMC;
 using NORDALIO.Player.UI.Tools;
 using System.ComponentModel.DataAnnotations;
-using NORDALIO.Player.General;
 using NORDALIO.Player.QH.UI.CastScreen;
-using NORDALIO.Player.QH.UI.Tool;
 using MimeKit;
 using Volo.Abp.BackgroundWorkers;
-using NORDALIO.Player.QH.BackGround;
-using TouchSocket.WebApi;
 using MailKit;
 using NORDALIO.Player.Services;
 
