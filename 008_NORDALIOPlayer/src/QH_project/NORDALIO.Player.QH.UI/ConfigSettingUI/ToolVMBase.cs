@@ -44,9 +44,9 @@ namespace NORDALIO.UI.QH.ConfigSettingUI
         }
 
         /// <summary>
-        /// 各页签按钮是否显示, 以 (int)ETabName 为索引
+        /// 各页签按钮是否显示, 以 (int)ETabName 为索引; 改一项界面就刷新
         /// </summary>
-        public Visibility[] b_leftbtnv { get; } = new Visibility[Enum.GetValues<ETabName>().Length];
+        public ObservableCollection<Visibility> b_leftbtnv { get; } = new ObservableCollection<Visibility>(new Visibility[Enum.GetValues<ETabName>().Length]);
 
         public ImageSource b_Logo { get; set; }
         /// <summary>
