@@ -13,3 +13,16 @@ namespace Volo.Abp.DependencyInjection
                 .Select(d => d.ServiceType).Distinct().ToArray();
     }
 }
+
+namespace Volo.Abp.DependencyInjection
+{
+    // Names another service type that the class stands for. Only a mark here: the stand-in's DI does not read it
+    // (ReadyPlayStates, which carries it, is registered by hand).
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class ServiceAliasAttribute : Attribute
+    {
+        public Type Type { get; }
+
+        public ServiceAliasAttribute(Type type) => Type = type;
+    }
+}

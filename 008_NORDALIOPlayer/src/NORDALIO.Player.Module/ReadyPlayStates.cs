@@ -20,7 +20,7 @@ namespace NORDALIO.Player.Services
     }
 
    
-    public class ReadyPlayStates
+    public partial class ReadyPlayStates
     {
         public List<int> CurrentPlayPeople { get; } = new List<int>();
         private List<int> CurrentReadyPeople { get; } = new List<int>();

@@ -9,7 +9,7 @@ namespace NORDALIO.Player.Services
 
     [ServiceAlias(typeof(ReadyPlayStates))]
     [ServiceAlias(typeof(NetReadyState))]
-    public class ReadyPlayStates:NetReadyState
+    public partial class ReadyPlayStates:NetReadyState
     {
         public bool IsReadyStatesOk
         {
