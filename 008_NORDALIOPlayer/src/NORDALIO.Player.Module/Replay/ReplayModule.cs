@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Volo.Abp;
 using Volo.Abp.Modularity;
 using NORDALIO.Player.Services.PlayReports;
 
@@ -16,6 +17,11 @@ namespace NORDALIO.Player.Services
                             .GetSection("nordalio2")
                             .GetSection("replay")
                         );
+        }
+
+        public override void OnApplicationInitialization(ApplicationInitializationContext context)
+        {
+            context.ServiceProvider.GetRequiredService<ReportUIHanlder>().Init();
         }
     }
 }

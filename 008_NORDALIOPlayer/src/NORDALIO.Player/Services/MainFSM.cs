@@ -58,6 +58,14 @@ namespace NORDALIO.Player.Services
         // C# 只在接收者类型固定时接受单个类型实参 (Action<int>), 所以每个状态机一行
         public static StateMachine<EMainState, EMainTrigger>.StateConfiguration Action<TArg>(this StateMachine<EMainState, EMainTrigger>.StateConfiguration config, EMainTrigger trigger, Action<TArg> action)
             => config.ActionArg(trigger, action);
+#if WINDOWS
+        public static StateMachine<MainUISelectedStates.ESelectedStates, MainUISelectedStates.ESelectedE>.StateConfiguration Action<TArg>(this StateMachine<MainUISelectedStates.ESelectedStates, MainUISelectedStates.ESelectedE>.StateConfiguration config, MainUISelectedStates.ESelectedE trigger, Action<TArg> action)
+            => config.ActionArg(trigger, action);
+
+        // 旋钮的状态机以触发和参数 Fire<int>(trigger, arg)
+        public static void Fire<TArg>(this StateMachine<MainUISelectedStates.ESelectedStates, MainUISelectedStates.ESelectedE> sm, MainUISelectedStates.ESelectedE trigger, TArg arg)
+            => sm.Fire(new StateMachine<MainUISelectedStates.ESelectedStates, MainUISelectedStates.ESelectedE>.TriggerWithParameters<TArg>(trigger), arg);
+#endif
 
         public static StateMachine<TState, TTrigger>.StateConfiguration ActionArg<TState, TTrigger, TArg>(this StateMachine<TState, TTrigger>.StateConfiguration config, TTrigger trigger, Action<TArg> action)
             => config.PermitReentryIf(new StateMachine<TState, TTrigger>.TriggerWithParameters<TArg>(trigger), a => { action(a); return false; });

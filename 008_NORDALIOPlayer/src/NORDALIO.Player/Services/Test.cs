@@ -12,6 +12,7 @@ using System.IO;
 using System.Windows;
 
 using NORDALIO.Player.QH.UI;
+using NORDALIO.Player.Services;
 using NORDALIO.Player.Services.Database;
 using NORDALIO.Player.Services.Excels;
 using NORDALIO.Player.Services.Options;
