@@ -41,6 +41,8 @@ namespace NORDALIO.Tests.Servo
             f.Host["BoardB"].Position[2] = 7000; // BoardB's axis 2 elsewhere: 7000/28000*2*100-100 = -50
             Assert.True(TestApp.Wait(() => Math.Abs(f.Servo.GetPosition(2, "BoardB") + 50) < 1e-9));
             Assert.Equal(50, f.Servo.GetPosition(2, "BoardA"), 9);
+            Assert.Equal(25, f.Servo.GetAxisPosition_Rotation(2, "BoardB"), 9); // 7000/28000*100
+            Assert.Equal(150, f.Servo.GetAxisPositionAbs_Rotation(2, "BoardA"), 9); // 21000/28000*200
         }
 
         [Fact]

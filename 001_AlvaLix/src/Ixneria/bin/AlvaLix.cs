@@ -1840,7 +1840,7 @@ namespace AlvaLix
             double inte = 0;
             foreach (var item in myLOTList)
             {
-                if (item.ServoList.Count != 0)
+                if (item.name == modelName && item.ServoList.Count != 0)
                 {
                     foreach (var s in item.ServoList)
                     {
@@ -1874,7 +1874,7 @@ namespace AlvaLix
             double value = 0;
             foreach (var item in myLOTList)
             {
-                if (item.ServoList.Count != 0)
+                if (item.name == modelName && item.ServoList.Count != 0)
                 {
                     foreach (var s in item.ServoList)
                     {
