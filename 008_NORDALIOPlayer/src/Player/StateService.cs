@@ -172,7 +172,7 @@ namespace NORDALIO.Player
 		}
 
 		#region 界面的命令 (UIRPC_Server), 控制板, 从机
-		protected virtual void SetEvents()
+		protected void SetEvents()
 		{
 			hw.EMCRecived += (s, e) =>
 			{
@@ -260,14 +260,14 @@ namespace NORDALIO.Player
 			}
 		}
 
-		protected virtual void ShowCategory(int category)
+		protected void ShowCategory(int category)
 		{
 			gameserver.CurrentCategoryIndex = category;
 			gameserver.CurrentIndex = 0;
 			uiClient.LoadGames(gameserver.GetCurrentDtos());
 		}
 
-		protected virtual void ShowContent(int index)
+		protected void ShowContent(int index)
 		{
 			gameserver.CurrentIndex = index;
 			var dto = gameserver.GetCurrentDto();
@@ -284,7 +284,7 @@ namespace NORDALIO.Player
 		/// <summary>
 		/// 进入详情页: 选中所有在线的座位
 		/// </summary>
-		protected virtual void InitSeats()
+		protected void InitSeats()
 		{
 			var old = selectes.Count;
 			var online = host.GetOnlineCharts;
@@ -319,7 +319,7 @@ namespace NORDALIO.Player
 		/// <summary>
 		/// 详情页确认: 付款信息交给 PayMentWorker, 然后 ReadyPlay (要付款时进付款页, 否则直接准备)
 		/// </summary>
-		protected virtual void ConfirmContent()
+		protected void ConfirmContent()
 		{
 			var dto = gameserver.GetCurrentDto();
 			if (dto == null)
@@ -336,7 +336,7 @@ namespace NORDALIO.Player
 			Trigger(EMainTrigger.ReadyPlay);
 		}
 
-		protected virtual void EnterTool()
+		protected void EnterTool()
 		{
 			pw.EnterPW();
 			if (pw.State == PassWordService.PWState.无操控员密码)
@@ -348,7 +348,7 @@ namespace NORDALIO.Player
 			uiClient.EnterTool(true);
 		}
 
-		protected virtual void InputPW(string e)
+		protected void InputPW(string e)
 		{
 			if (!pw.InputPw(e))
 			{
@@ -361,7 +361,7 @@ namespace NORDALIO.Player
 			uiClient.EnterTool(true);
 		}
 
-		protected virtual void ChangeLan(int e)
+		protected void ChangeLan(int e)
 		{
 			lan.ChangeLan(e);
 			gameserver.ChangedLan(e);
@@ -371,7 +371,7 @@ namespace NORDALIO.Player
 		/// <summary>
 		/// 投屏: CastVLCArg 的第一项是要播放的路径, 其余是 VLC 的参数
 		/// </summary>
-		protected virtual void SetCast(bool e)
+		protected void SetCast(bool e)
 		{
 			uiClient.ShowCast(e);
 			var arg = op_Cast.CurrentValue.CastVLCArg ?? new string[0];
@@ -422,7 +422,7 @@ namespace NORDALIO.Player
 			return !emc && playSeats.Count > 0 && playSeats[0];
 		}
 
-		protected virtual void SetFSMMain()
+		protected void SetFSMMain()
 		{
 			fsm_main.Configure(EMainState.Null)
 				.Permit(EMainTrigger.Init, EMainState.AfterInit);
@@ -484,8 +484,8 @@ namespace NORDALIO.Player
 					uiClient.ShowMSG(lan.GetTrans("提示"), lan.GetTrans(emc ? "急停中" : "1号座位未选"));
 				}
 			});
-			fsm_main.Configure(EMainState.NeedPay).PermitIf(EMainTrigger.ReadyPlay, EMainState.NotReady, () => CanStart() && CheckNeedPay());
-			fsm_main.Configure(EMainState.NeedPay).PermitIf(EMainTrigger.ReadyPlay, EMainState.PrepareReady, () => CanStart() && !CheckNeedPay());
+			fsm_main.Configure(EMainState.NeedPay).PermitIf(EMainTrigger.ReadyPlay, EMainState.NotReady, () => CanStart() && pay.Total > 0);
+			fsm_main.Configure(EMainState.NeedPay).PermitIf(EMainTrigger.ReadyPlay, EMainState.PrepareReady, () => CanStart() && pay.Total == 0);
 
 			fsm_main.Configure(EMainState.NotReady)
 				.OnEntry(() =>
