@@ -12,10 +12,7 @@ namespace Volo.Abp.DependencyInjection
                 .Where(d => implementationMatches(d.ImplementationType ?? d.ImplementationInstance?.GetType() ?? d.ServiceType))
                 .Select(d => d.ServiceType).Distinct().ToArray();
     }
-}
 
-namespace Volo.Abp.DependencyInjection
-{
     // Names another service type that the class stands for. Only a mark here: the stand-in's DI does not read it
     // (ReadyPlayStates, which carries it, is registered by hand).
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
