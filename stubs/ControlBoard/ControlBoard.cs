@@ -70,6 +70,7 @@ public class ControlBoard : IDisposable
     {
         lock (incoming)
         {
+            if (!port.IsOpen) return;
             var buf = new byte[port.BytesToRead];
             incoming.AddRange(buf[..port.Read(buf, 0, buf.Length)]);
             for (int i = 1; i < incoming.Count; i++)
@@ -85,7 +86,7 @@ public class ControlBoard : IDisposable
         }
     }
 
-    public void Dispose() => port.Dispose();
+    public void Dispose() { lock (incoming) port.Dispose(); }
 
     public static void Main(string[] args)
     {
