@@ -21,6 +21,7 @@ using NORDALIO.Player.Services.Options;
 using NORDALIO.Player.Services.PassWord;
 using NORDALIO.Player.Services.PayMent;
 using NORDALIO.Player.Services.Utils;
+using NORDALIO.RPC;
 using static NORDALIO.Player.QH.UI.UIRPC_Client;
 
 namespace NORDALIO.Player
@@ -220,6 +221,8 @@ namespace NORDALIO.Player
 			uiServer.ClickExitTool += (s, e) => UI(EMainState.NeedPay, () =>
 			{
 				uiClient.EnterTool(false);
+				gameserver.Init();
+				ShowCategory(gameserver.CurrentCategoryIndex);
 				uiClient.EnterIdle(true);
 			});
 			uiServer.ChangeLan += (s, e) => UI(EMainState.NeedPay, () => ChangeLan(e));
@@ -345,7 +348,7 @@ namespace NORDALIO.Player
 				uiClient.EnterInputPW(true);
 				return;
 			}
-			uiClient.EnterTool(true);
+			ShowTool();
 		}
 
 		protected void InputPW(string e)
@@ -358,6 +361,27 @@ namespace NORDALIO.Player
 			}
 			uiClient.EnterInputPW(false);
 			uiClient.ClearInputPW();
+			ShowTool();
+		}
+
+		/// <summary>
+		/// 进入设置页: 邮件页显示存着的设置 (EmailWorker2 读的键)
+		/// </summary>
+		protected void ShowTool()
+		{
+			uiClient.SetEmail(new EMailDto
+			{
+				useEmail = db.GetVal<bool>("启用EMAIL"),
+				freq = db.GetVal<int>("Email发送周期"),
+				type = db.GetVal<int>("邮件发送类型"),
+				reciveAddress = db.GetVal("接收邮件地址"),
+				senderAddress = db.GetVal("发送邮件地址"),
+				senderserver = db.GetVal("发送服务器"),
+				senderPort = db.GetVal<int>("发送端口"),
+				senderpw = db.GetVal("发送邮件密码"),
+				senderssl = db.GetVal<bool>("使用SSL"),
+				sendTypes = Enum.GetNames<EMAIL_SEND_TYPE>().Select(lan.GetTrans).ToArray(),
+			});
 			uiClient.EnterTool(true);
 		}
 
@@ -366,6 +390,15 @@ namespace NORDALIO.Player
 			lan.ChangeLan(e);
 			gameserver.ChangedLan(e);
 			uiClient.LoadGames(gameserver.GetCurrentDtos());
+			ShowCategories();
+		}
+
+		/// <summary>
+		/// 分类按钮的名字: 分类的翻译 "分页" + 分类号 (同 UIRpcClientAdapter.LoadGames)
+		/// </summary>
+		protected void ShowCategories()
+		{
+			uiClient.ShowCategories(Enumerable.Range(0, 6).Select(i => lan.GetTrans("分页" + i)).ToArray());
 		}
 
 		/// <summary>
@@ -457,6 +490,7 @@ namespace NORDALIO.Player
 					uiClient.SetLanNames(lan.GetLanNames());
 					uiClient.SetCurrentLan(lan.GetCurrentLan());
 					uiClient.LoadGames(gameserver.Init());
+					ShowCategories();
 					readyPlayStates.IsReadyOk = true;
 
 					Trigger(EMainTrigger.Skip);

@@ -164,6 +164,8 @@ namespace NORDALIO.Player.Services
                 {
                     gameserver.CurrentCategoryIndex = currentCategory;
                     uiClient.ChangeCategory(gameserver.CurrentCategoryIndex);
+                    gameserver.CurrentIndex = 0;
+                    uiClient.LoadGames(gameserver.GetCurrentDtos());
                 });
             }
 

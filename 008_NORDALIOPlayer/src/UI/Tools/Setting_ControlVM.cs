@@ -58,6 +58,8 @@ namespace NORDALIO.Player.UI.Tools
         public ICommand ServoUp => new RelayCommand(() => ui.SendServoUp());
         public ICommand ServoDown => new RelayCommand(() => ui.SendServoDown());
         public ICommand Origin => new RelayCommand(() => ui.SendOrigin());
+        public ICommand CloseLocal => new RelayCommand(() => ui.SendCloseLocal());
+        public ICommand RebootLocal => new RelayCommand(() => ui.SendRebootLocal());
     }
 
     /// <summary>

@@ -22,6 +22,10 @@ namespace NORDALIO.UI.QH.DetailsUI
         public class SeatDto
         {
             public int Index { get; set; }
+            /// <summary>
+            /// 座位号, 从 1 起 (M161 是 1)
+            /// </summary>
+            public int Number => Index + 1;
             public bool Online { get; set; }
             public bool Selected { get; set; }
         }

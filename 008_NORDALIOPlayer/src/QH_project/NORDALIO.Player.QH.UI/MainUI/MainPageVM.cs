@@ -79,5 +79,9 @@ namespace NORDALIO.UI.QH.MainUI
         public System.Windows.Input.ICommand c_Next => new RelayCommand(ClickNext);
 
         public System.Windows.Input.ICommand c_ClickCategory => new RelayCommand(o => ui.SendClickCategory(Bind_Cats.IndexOf((CategoryDto)o)));
+
+        public System.Windows.Input.ICommand c_ClickSearch => new RelayCommand(o => ui.SendClickSearch((string)o));
+
+        public System.Windows.Input.ICommand c_tool => new RelayCommand(() => ui.SendClickTool());
     }
 }
