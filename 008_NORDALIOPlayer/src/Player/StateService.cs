@@ -61,6 +61,11 @@ namespace NORDALIO.Player
 		protected bool emc = false;
 
 		/// <summary>
+		/// 投屏中
+		/// </summary>
+		protected bool casting = false;
+
+		/// <summary>
 		/// 详情页选中的座位 (下标 = 座位号 - 1)
 		/// </summary>
 		protected List<bool> selectes = new List<bool>();
@@ -227,6 +232,8 @@ namespace NORDALIO.Player
 			});
 			uiServer.ChangeLan += (s, e) => UI(EMainState.NeedPay, () => ChangeLan(e));
 			uiServer.SetCast += (s, e) => UI(EMainState.NeedPay, () => SetCast(e));
+			// 进度页的 投屏: 开/关
+			uiServer.ClickProjected += (s, e) => UI(EMainState.Ready, () => SetCast(!casting));
 
 			// 设置页的电缸和特效, 经 Host 发给从机 (同 LoopTestVM)
 			uiServer.ControlAx += (s, e) => UI(EMainState.NeedPay, () => SetServo(e.AxIndex, (int)e.Value));
@@ -406,6 +413,7 @@ namespace NORDALIO.Player
 		/// </summary>
 		protected void SetCast(bool e)
 		{
+			casting = e;
 			uiClient.ShowCast(e);
 			var arg = op_Cast.CurrentValue.CastVLCArg ?? new string[0];
 			Application.Current.Dispatcher.Invoke(() =>
@@ -566,6 +574,10 @@ namespace NORDALIO.Player
 						}
 					}).Start();
 					game.Stop();
+					if (casting)
+					{
+						SetCast(false);
+					}
 					uiClient.EnterGaming(false);
 				})
 				.OnEntry(() =>

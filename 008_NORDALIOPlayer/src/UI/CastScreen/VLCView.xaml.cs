@@ -35,7 +35,7 @@ namespace NORDALIO.Player.UI.CastScreen
             w = con.CastScreen_width;
             h = con.CastScreen_height;
             Core.Initialize();
-            lib = new LibVLC(con.CastVLCArg);
+            lib = new LibVLC((con.CastVLCArg ?? new string[0]).Skip(1).ToArray());
             player = new MediaPlayer(lib);
             bmp = new WriteableBitmap(w, h, 96, 96, PixelFormats.Bgr32, null);
             img.Source = bmp;

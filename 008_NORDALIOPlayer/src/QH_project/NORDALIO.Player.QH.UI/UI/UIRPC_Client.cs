@@ -147,7 +147,7 @@ namespace NORDALIO.Player.QH.UI
             this.vm_Inputpw = vm_inputpw;
             this.vm_Sys = vm_sys;
             this.ui_Content = ui_content;
-            this.c_CastScreen = c_CastScreen;
+            this.c_CastScreen = (FrameworkElement)vm_CastScreen;
             this.c_EMC = c_EMC;
         }
         /// <summary>
