@@ -43,7 +43,7 @@ namespace NORDALIO.Player._Config
             var data = new SetConfigDto()
             {
                 Name = "nordalio2.cast.CastVLCArg",
-                Value = tmp
+                Value = tmp.Select(o => o.Value).ToArray()
             };
             this.bus.PublishAsync(data).Wait();
             MessageBox.Show("Save completion", "Info");
