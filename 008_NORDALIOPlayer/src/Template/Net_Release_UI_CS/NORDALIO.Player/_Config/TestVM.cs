@@ -17,6 +17,7 @@ namespace NORDALIO.Player._Config
 
             _b_TraceNet = c.TraceNet;
             _b_TraceUINet = c.TraceUINet;
+            _b_TraceUIUdp = c.TraceUIUdp;
             _b_TraceEmergencyKey = c.TraceEmergencyKey;
 
             this.bus = bus;
