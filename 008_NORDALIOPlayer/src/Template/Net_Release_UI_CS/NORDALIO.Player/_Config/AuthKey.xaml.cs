@@ -27,7 +27,7 @@ namespace NORDALIO.Player._Config
             var sn = await Task.Run(() => db.GetVal("加密SN"));
 
             cc.Text = await Task.Run(() 
-                =>  DogSNHelper.DecSN(sn)
+                =>  string.IsNullOrEmpty(sn) ? "|" : DogSNHelper.DecSN(sn)
             );
 
             int idx = 0;
