@@ -9,7 +9,9 @@ using Volo.Abp.Modularity;
 namespace NORDALIO.Tests.Data
 {
     // The game list and the game settings on a store in a temporary folder, through DataBaseModule/GameModuleV2.
-    // Config/GameInfo.json is the process's (current folder), so game codes are new on every run.
+    // Config/GameInfo.json is the process's (current folder), so game codes are new on every run,
+    // and the tests run in the collection of UnityLinkTests, which writes it too (SetGameSetting).
+    [Collection("card service")]
     public class DataTests : IDisposable
     {
         [DependsOn(typeof(GameModuleV2))]
