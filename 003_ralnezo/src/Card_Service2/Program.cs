@@ -2,6 +2,7 @@ using MDBHW.V1;
 using MDBService;
 using System;
 using System.Diagnostics;
+using System.Threading;
 
 namespace MDBService
 {
