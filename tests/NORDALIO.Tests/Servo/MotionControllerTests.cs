@@ -79,6 +79,16 @@ namespace NORDALIO.Tests.Servo
         }
 
         [Fact]
+        public void Delayed_motion_is_led_in_at_the_bottom_and_interpolated_in_time_order()
+        {
+            var file = new ActionFileItem { Actions = new() { [1] = new() { new() { Time = 0, Value = 50 }, new() { Time = 1000, Value = 50 } } } };
+            file.SetActionRelay(1500);
+            var points = file.Actions[1];
+            Assert.Equal(new[] { 0, 1000, 1500, 2500 }, points.Select(o => o.Time));
+            Assert.Equal(-25, points.CalculationValue(TimeSpan.FromMilliseconds(1250)), 9); // -100 at 1000 ms, 50 at 1500 ms
+        }
+
+        [Fact]
         public void Alarm_is_raised_and_reset()
         {
             var board = f.Host["BoardB"];

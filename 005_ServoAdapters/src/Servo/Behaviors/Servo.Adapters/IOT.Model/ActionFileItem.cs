@@ -132,7 +132,7 @@ namespace ServoAdpater
                 int min = action.Value.Min(o => o.Time);
                 for (int i = 0; i < min; i += 1000)
                 {
-                    action.Value.Add(new ActionPointItem { Time = i, Value = -100 });
+                    action.Value.Insert(i / 1000, new ActionPointItem { Time = i, Value = -100 });
                 }
             }
         }
