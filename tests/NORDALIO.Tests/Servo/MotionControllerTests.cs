@@ -79,6 +79,34 @@ namespace NORDALIO.Tests.Servo
         }
 
         [Fact]
+        public void Boards_are_polled_again_after_a_failed_upload_and_a_missing_file()
+        {
+            var board = f.Host["BoardB"];
+            Directory.Move(board.MovieDir, board.MovieDir + ".off"); // BoardB refuses the upload
+            try { f.Servo.SendFileStrToAllModel("lost", """{"Actions":{"1":[{"Time":0,"Value":0}]},"Effects":{"1":[]}}"""); }
+            finally { Directory.Move(board.MovieDir + ".off", board.MovieDir); }
+            board.RaiseAlarm(4, 9);
+            Assert.True(TestApp.Wait(() => f.Alarms.Any(a => a.ModelName == "BoardB" && a.Number == 4 && a.IsErro)));
+            f.Servo.ResetAlarm("BoardB");
+
+            var first = f.Host[MotionController.myLOTList[0].name];
+            Assert.Equal("没有动作文件", Assert.Throws<Exception>(() => f.Servo.GetFileTime("none")).Message);
+            first.RaiseAlarm(5, 9);
+            Assert.True(TestApp.Wait(() => f.Alarms.Any(a => a.ModelName == first.Name && a.Number == 5 && a.IsErro)));
+            f.Servo.ResetAlarm(first.Name);
+        }
+
+        [Fact]
+        public void Input_change_of_each_board_is_reported()
+        {
+            f.Host["BoardA"].DI = 5;
+            Assert.True(TestApp.Wait(() => f.Inputs.Any(d => d.ModelName == "BoardA" && d.DOStates[0] && d.DOStates[2])));
+            f.Host["BoardB"].DI = 5;
+            Assert.True(TestApp.Wait(() => f.Inputs.Any(d => d.ModelName == "BoardB" && d.DOStates[0] && d.DOStates[2])));
+            f.Host["BoardA"].DI = f.Host["BoardB"].DI = 0;
+        }
+
+        [Fact]
         public void Delayed_motion_is_led_in_at_the_bottom_and_interpolated_in_time_order()
         {
             var file = new ActionFileItem { Actions = new() { [1] = new() { new() { Time = 0, Value = 50 }, new() { Time = 1000, Value = 50 } } } };

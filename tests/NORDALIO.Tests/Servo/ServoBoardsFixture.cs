@@ -12,6 +12,7 @@ namespace NORDALIO.Tests.Servo
         public IServoController Servo { get; }
         public ConcurrentDictionary<string, ModelInfo> Models { get; } = new();
         public ConcurrentQueue<ServoInfo> Alarms { get; } = new();
+        public ConcurrentQueue<ServoInfo> Inputs { get; } = new();
         readonly string root = Path.Combine(Path.GetTempPath(), "servoboards-" + Guid.NewGuid().ToString("N"));
 
         public ServoBoardsFixture()
@@ -22,6 +23,7 @@ namespace NORDALIO.Tests.Servo
             Servo = ((IServoController)null).CreatHCInstance();
             Servo.ModelStateChanged += m => { if (m.IsOnline) Models[m.Name] = m; };
             Servo.Alarm += a => Alarms.Enqueue(a);
+            Servo.DIChanged += d => Inputs.Enqueue(d);
             Servo.Start(28000);
             TestApp.Wait(() => Models.Count == 2 && MotionController.myLOTList.Count == 2);
         }

@@ -33,6 +33,7 @@ namespace AlvaLix
         int Looplock = 0;
         public Cls_SocketUDP sockUDp = new Cls_SocketUDP();
         bool TempFlg = false;
+        string TempGameID = "";//TempFlg时 t 所属的动作文件
         TimeSpan t = new TimeSpan();
         bool TFlag = false;
         bool ResultFlg = false;
@@ -165,10 +166,8 @@ namespace AlvaLix
                 foreach (var item in myLOTList)
                 {
                     item.Socket.CloseAtime();
-                    if (PutFile(AppDomain.CurrentDomain.BaseDirectory, gameCode + ".bin", item.ip) == "操作成功！")
-                    {
-                        item.Socket.OpenAtime();
-                    }
+                    PutFile(AppDomain.CurrentDomain.BaseDirectory, gameCode + ".bin", item.ip);
+                    item.Socket.OpenAtime();//上传失败也恢复查询
 
                 }
                 ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + gameCode + ".bin");
@@ -208,8 +207,6 @@ namespace AlvaLix
 
         public TimeSpan GetFileTime(string gameID)
         {
-            string TempGameID = "";
-
             if (TempGameID != gameID)
             {
                 TempFlg = false;
@@ -235,6 +232,7 @@ namespace AlvaLix
                         else
                         {
                             TempFlg = false;
+                            item.Socket.OpenAtime();
                             throw new Exception(string.Format("没有动作文件"));
                         }
                         item.Socket.OpenAtime();
@@ -480,16 +478,14 @@ namespace AlvaLix
         void Socket_DIChange(object obj, EventArgs e)
         {
             Cls_ServoDIInfo info = (Cls_ServoDIInfo)obj;
-            string Str = info.DIindex;
+            string Str = info.Modelname + "/" + info.DIindex;//各模块各自的输入
             if (OldStr != "")
             {
-                if (OldStr == Str)
+                if (OldStr != Str || Oldbuff != new string(info.DIbuffer))
                 {
-                    if (Oldbuff != new string(info.DIbuffer))
-                    {
-                        SetDI(info);
-                        Oldbuff = new string(info.DIbuffer);
-                    }
+                    SetDI(info);
+                    OldStr = Str;
+                    Oldbuff = new string(info.DIbuffer);
                 }
             }
             else
@@ -1403,7 +1399,7 @@ namespace AlvaLix
 
         public void SendFileToAllModel(string gameCode, ActionFileItem fileObject)
         {
-
+            TempFlg = false;
             if (fileObject != null)
             {
                 List<Cls_Servo> servers = new List<Cls_Servo>();//对象集合
@@ -1456,11 +1452,8 @@ namespace AlvaLix
                     foreach (var item in myLOTList)
                     {
                         item.Socket.CloseAtime();
-                        if (PutFile(AppDomain.CurrentDomain.BaseDirectory, gameCode + ".bin",item.ip) == "操作成功！")
-                        {
-                            item.Socket.OpenAtime();
-                            
-                        }
+                        PutFile(AppDomain.CurrentDomain.BaseDirectory, gameCode + ".bin",item.ip);
+                        item.Socket.OpenAtime();//上传失败也恢复查询
 
                     }
                     ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + gameCode + ".bin");
@@ -1510,17 +1503,15 @@ namespace AlvaLix
         /// <param name="jsonString"></param>
         public void SendFileStrToAllModel(string gameCode, string jsonString)
         {
+            TempFlg = false;
             ReadFilejson.ReadjsonStr(gameCode, jsonString);
             if (myLOTList.Count != 0)
             {
                 foreach (var item in myLOTList)
                 {
                     item.Socket.CloseAtime();
-                    if (PutFile(AppDomain.CurrentDomain.BaseDirectory, gameCode + ".bin", item.ip) == "操作成功！")
-                    {
-                        item.Socket.OpenAtime();
-
-                    }
+                    PutFile(AppDomain.CurrentDomain.BaseDirectory, gameCode + ".bin", item.ip);
+                    item.Socket.OpenAtime();//上传失败也恢复查询
 
                 }
                 ReadFilejson.DeleteDirectory(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.BaseDirectory + gameCode + ".bin");
@@ -1585,7 +1576,7 @@ namespace AlvaLix
         
         public void DeletedActionForAllIOT(string gameId)
         {
-
+            TempFlg = false;
 
             if (myLOTList.Count != 0)
             {

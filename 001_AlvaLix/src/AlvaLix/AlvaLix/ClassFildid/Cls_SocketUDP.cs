@@ -172,7 +172,7 @@ namespace AlvaLix
                 ISChangName = true;
                 //请求格式，传入的名和id
                 SetLotNameJson = "{\"url\":\"system/deviceName\",\"type\": \"PUT\", \"data\": {\"name\":" + JsonConvert.ToString(Name) + ", \"id\": \"" + id + "\"} }";
-                 data = Encoding.Default.GetBytes(SetLotNameJson);
+                 data = Encoding.UTF8.GetBytes(SetLotNameJson);//回复按UTF8读，名称也按UTF8发
                 teFlag = false;
                 sock.SendTo(data, iep1);
             }
