@@ -42,9 +42,14 @@ namespace NORDALIO.General.Domain
                 reciveFlag.WaitOne();//不接受都一直循环
                 while (!bufs.IsEmpty)
                 {
+                    var count = bufs.Count;
                     if (UnPkg(bufs, out var buf))
                     {
                         PackageRecive?.Invoke(this, buf);
+                    }
+                    else if (bufs.Count == count)
+                    {
+                        break;//半包: 等收到更多数据再解
                     }
                 }
             }

@@ -30,6 +30,26 @@ public class YDPowTests
         Assert.Equal(EYDChargePower.Charge, info.ChargePower);
     }
 
+    class CountingPkg : YDDataPkg
+    {
+        public int Calls;
+        protected override bool UnPkg(System.Collections.Concurrent.ConcurrentQueue<byte> bufs, out byte[] buf) { Interlocked.Increment(ref Calls); return base.UnPkg(bufs, out buf); }
+    }
+
+    [Fact]
+    public void HalfAFrame_WaitsForTheRest_WithoutSpinning()
+    {
+        var pkg = new CountingPkg();
+        using var done = new ManualResetEventSlim();
+        pkg.PackageRecive += (s, b) => done.Set();
+        pkg.Start();
+        pkg.HandleData(this, new byte[] { 0x77, 0x0D, 0x01, 0x9D });
+        Thread.Sleep(300);
+        Assert.InRange(pkg.Calls, 1, 10);
+        pkg.HandleData(this, new byte[8].Append((byte)0xFF).Append(unchecked((byte)(0x0D + 0x01 + 0x9D + 0xFF))).ToArray());
+        Assert.True(done.Wait(TimeSpan.FromSeconds(5)));
+    }
+
     [Fact]
     public void CalPow_AveragesReadingsOfTheLastMinute()
     {
