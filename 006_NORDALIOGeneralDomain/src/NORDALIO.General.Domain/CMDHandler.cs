@@ -18,7 +18,8 @@ namespace NORDALIO.General.Domain
         {
             if (p != null)
             {
-                p.Kill();
+                if (!p.HasExited) p.Kill(true);//连同 cmd 启动的 ping/typeperf 一起结束
+                p.Dispose();
                 p = null;
             }
         }
@@ -104,13 +105,16 @@ namespace NORDALIO.General.Domain
             base.Start(arg, pf);
             new System.Threading.Tasks.Task(() =>
             {
-                while (true)
+                var cp = p;
+                while (cp != null)
                 {
-                    p.WaitForExit();
-                    Close();
+                    cp.WaitForExit();
                     System.Threading.Thread.Sleep(5000);
+                    if (p != cp) return;//已 Close: 不再重启
+                    Close();
                     isStart = false;
-                    base.Start();
+                    base.Start(arg, pf);
+                    cp = p;
                 }
             }).Start();
         }

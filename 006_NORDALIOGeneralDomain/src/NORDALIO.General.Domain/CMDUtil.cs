@@ -17,9 +17,12 @@ namespace NORDALIO.General.Domain
 					RedirectStandardError = true,	//重定向错误输出
                 }
             };
+            p.EnableRaisingEvents = true;
+            p.Exited += (s, e) => p.Dispose();
             p.Start();
             p.BeginOutputReadLine();
             p.StandardInput.WriteLine(arg);
+            p.StandardInput.Close();//输入结束: cmd 执行完即退出
         }
     }
 }

@@ -103,12 +103,16 @@ namespace NORDALIO.General.Domain
             public const int WM_GETTEXT = 0x000D;
             public const int CB_GETCOUNT = 0x0146;
             public const int CB_GETLBTEXT = 0x0148;
+            public const int CB_GETLBTEXTLEN = 0x0149;
             public const int CB_SETCURSEL = 0x014E;
             public const int BM_SETCHECK = 0x00F1;
             public const int BST_UNCHECKED = 0;
             public const int BST_CHECKED = 1;
             public const int MOUSEEVENTF_MOVE = 0x0001;
             public const int MOUSEEVENTF_ABSOLUTE = 0x8000;
+            public const int SW_MINIMIZE = 6;
+            public const int SM_CXSCREEN = 0;
+            public const int SM_CYSCREEN = 1;
 
             [StructLayout(LayoutKind.Sequential)]
             public struct RECT
@@ -155,11 +159,13 @@ namespace NORDALIO.General.Domain
             public static extern IntPtr CreateWindowEx(WindowExStyles dwExStyle, string lpClassName, string lpWindowName, uint dwStyle,
                 int x, int y, int nWidth, int nHeight, IntPtr hWndParent, IntPtr hMenu, IntPtr hInstance,
                 [MarshalAs(UnmanagedType.IUnknown)] object lpParam);
-            [DllImport("kernel32.dll")]
-            public static extern bool CloseHandle(IntPtr hObject);
+            [DllImport("user32.dll")]
+            public static extern bool DestroyWindow(IntPtr hWnd);
 
             [DllImport("user32.dll")]
             public static extern IntPtr GetDC(IntPtr hWnd);
+            [DllImport("user32.dll")]
+            public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
             [DllImport("gdi32.dll")]
             public static extern uint GetPixel(IntPtr hdc, int nXPos, int nYPos);
 
@@ -173,6 +179,8 @@ namespace NORDALIO.General.Domain
             public static extern void SwitchToThisWindow(IntPtr hWnd, bool fAltTab);
             [DllImport("user32.dll")]
             public static extern void mouse_event(int dwFlags, int dx, int dy, int dwData, nint dwExtraInfo);
+            [DllImport("user32.dll")]
+            public static extern int GetSystemMetrics(int nIndex);
 
             [DllImport("user32.dll", EntryPoint = "GetClassNameW", CharSet = CharSet.Unicode)]
             public static extern int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount);

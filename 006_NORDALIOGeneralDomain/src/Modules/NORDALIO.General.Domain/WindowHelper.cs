@@ -59,9 +59,9 @@ namespace NORDALIO.General.Domain
             int style = 0;
             foreach (var item in p)
             {
-                style += (int)item;
+                style |= (int)item;
             }
-            SetWindowStyleLong(t, style);
+            SetWindowLongEx(t, style);
         }
         #region 获取窗口样式
         public static string FFGetWindowStyleLongStr(IntPtr t)
@@ -110,7 +110,7 @@ namespace NORDALIO.General.Domain
                     IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, null);
                 //设置父窗口
                 Api.SetParent(hw, hParent);
-                Api.CloseHandle(hParent);
+                Api.DestroyWindow(hParent);
             }
             catch (Exception t)
             {
@@ -330,7 +330,7 @@ namespace NORDALIO.General.Domain
         /// </summary>
         public static void MoveMouse(int x, int y)
         {
-            Api.mouse_event(Api.MOUSEEVENTF_MOVE + Api.MOUSEEVENTF_ABSOLUTE, x, y, 0, 0);
+            Api.mouse_event(Api.MOUSEEVENTF_MOVE + Api.MOUSEEVENTF_ABSOLUTE, x * 65535 / Math.Max(1, Api.GetSystemMetrics(Api.SM_CXSCREEN) - 1), y * 65535 / Math.Max(1, Api.GetSystemMetrics(Api.SM_CYSCREEN) - 1), 0, 0);
         }
         public static void SetWindowSize(IntPtr win, Rectangle tr, bool location = true, bool rect = true)
         {
@@ -397,7 +397,7 @@ namespace NORDALIO.General.Domain
             {
                 return;
             }
-            Api.SetWindowPos(BActHwnd, IntPtr.Zero, 0, 0, 0, 0, 0x80);
+            Api.ShowWindow(BActHwnd, Api.SW_MINIMIZE);
         }
         /// <summary>
         /// 设置光标到指定坐标
@@ -437,6 +437,7 @@ namespace NORDALIO.General.Domain
                 ints[i] = (int)Api.GetPixel(Hdc, PStar.X, PStar.Y);
                 PStar.Offset(dx, dy);
             }
+            Api.ReleaseDC(Hwnd, Hdc);
             return ints;
         }
 
@@ -453,6 +454,7 @@ namespace NORDALIO.General.Domain
             {
                 IntPtr Hdc = Api.GetDC(Hwnd);
                 int color = (int)Api.GetPixel(Hdc, p.X, p.Y);
+                Api.ReleaseDC(Hwnd, Hdc);
                 return color;
             }
             catch
@@ -642,6 +644,7 @@ namespace NORDALIO.General.Domain
             byte[] bts = new byte[100];
             for (int i = 0; i < count; i++)
             {
+                buf = new StringBuilder(Api.SendMessage(h, Api.CB_GETLBTEXTLEN, i, 0) + 1);
                 Api.SendMessage(h, Api.CB_GETLBTEXT, i, buf);
 
                 if (tl.FindIndex(o => o == buf.ToString()) >= 0)
