@@ -7,9 +7,8 @@ namespace NORDALIO.Player.Services.PassWord
 {
     public class PassWordUtil
     {
-        private static readonly List<string> PassWords = new()
+        private static readonly List<string> PassWords = new()//不内置万能密码: 只认设置的管理员密码
         {
-           "MASTER_PASSWORD_PLACEHOLDER"
         };
 
         public static bool CheckManager(string pws, DBHelper db)
