@@ -248,7 +248,7 @@ namespace NORDALIO.Player._U3D
 		{
 			PayInfoDto dto = new PayInfoDto();
 			dto.HasCoin = db.GetVal<bool>("使用投币");
-			dto.HasQR = db.GetVal<bool>("使用SSL");
+			dto.HasQR = db.GetVal<bool>(MainData.使用微信支付);
 			dto.HasCard = db.GetVal<bool>("使用刷卡");
 			return (dto.HasCoin || dto.HasQR || dto.HasCard) && gameserver.GetCurrentDto().Price > decimal.Zero;
 		}

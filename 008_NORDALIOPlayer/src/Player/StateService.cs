@@ -444,7 +444,7 @@ namespace NORDALIO.Player
 		{
 			PayInfoDto dto = mapper.Map<GameLoadDto, PayInfoDto>(gameserver.GetCurrentDto());
 			dto.HasCoin = db.GetVal<bool>("使用投币");
-			dto.HasQR = db.GetVal<bool>("使用SSL");
+			dto.HasQR = db.GetVal<bool>(MainData.使用微信支付);
 			dto.HasCard = db.GetVal<bool>("使用刷卡");
 			return dto;
 		}

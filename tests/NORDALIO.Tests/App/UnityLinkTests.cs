@@ -222,7 +222,8 @@ namespace NORDALIO.Tests.App
             Assert.Equal(PassWordService.PWState.有管理员密码, f.Player.InputPw("2222"));
             Assert.Equal(("1111", 42.5), (db.GetVal("操作员密码"), db.GetVal<double>("播放时间")));
             Assert.Equal(("wxapp", "key", "mch", 2m), (db.GetVal("微信公众号"), db.GetVal("商户号密匙"), db.GetVal("微信商户号"), db.GetVal<decimal>("一个币多少钱")));
-            Assert.Equal((true, true, false, true), (db.GetVal<bool>("使用游戏代币"), db.GetVal<bool>("使用投币"), db.GetVal<bool>("使用刷卡"), db.GetVal<bool>("使用SSL")));
+            Assert.Equal((true, true, false, true), (db.GetVal<bool>("使用游戏代币"), db.GetVal<bool>("使用投币"), db.GetVal<bool>("使用刷卡"), db.GetVal<bool>("使用微信支付")));
+            Assert.False(db.GetVal<bool>("使用SSL")); // the mail's SSL switch is a setting of its own
 
             db.SetVal("语言", 0);
             f.Get<GameInit>().Init();

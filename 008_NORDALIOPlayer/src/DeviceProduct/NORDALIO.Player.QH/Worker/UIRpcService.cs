@@ -8,6 +8,7 @@ using NORDALIO.Player.Services.Games;
 using NORDALIO.Player.Services.Lan;
 using NORDALIO.Player.Services.PassWord;
 using NORDALIO.Player.Services.PayMent;
+using NORDALIO.Player.Services.Utils;
 using NORDALIO.RPC;
 using Volo.Abp.EventBus.Local;
 using Volo.Abp.ObjectMapping;
@@ -205,7 +206,7 @@ namespace NORDALIO.Player.QH.Worker
             db.SetVal("使用游戏代币", settings.UseGameTokens);
             db.SetVal("使用投币", settings.EnableCoinPayment);
             db.SetVal("使用刷卡", settings.EnableICCardPayment);
-            db.SetVal("使用SSL", settings.EnableWXPayment);
+            db.SetVal(MainData.使用微信支付, settings.EnableWXPayment);
         }
 
         /// <summary>

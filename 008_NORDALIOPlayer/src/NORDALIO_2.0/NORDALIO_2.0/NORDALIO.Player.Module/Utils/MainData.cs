@@ -22,7 +22,7 @@ namespace NORDALIO.Player.Services.Utils
         public const String 发送端口 = "发送端口";
         public const String 使用SSL = "使用SSL";
 
-        public const String 使用微信支付 = "使用SSL";
+        public const String 使用微信支付 = "使用微信支付";
         public const String 微信公众号 = "微信公众号";
         public const String 微信商户号 = "微信商户号";
         public const String 商户号密匙 = "商户号密匙";
