@@ -21,7 +21,7 @@ namespace NORDALIO.General.Application.RPC
         internal string Send(string name, object[] args, InvokeType b, int timeout = 60000)
         {
             
-            var joinObj = JObject.FromObject(new RPC_JSON() { name = name, args = args, index= indexCount++ });
+            var joinObj = JObject.FromObject(new RPC_JSON() { name = name, args = args, index= System.Threading.Interlocked.Increment(ref indexCount) });
             joinObj.Merge(JObject.FromObject(new { ask = true, invoke = b }));
             var str = JsonConvert.SerializeObject(joinObj);
            
@@ -33,12 +33,12 @@ namespace NORDALIO.General.Application.RPC
 
                 var json = JsonConvert.DeserializeObject<RPC_Result>(str);
 
-                rList.Add(json);
+                lock (rList) rList.Add(json);//多个线程同时调用, 回复在接收线程里找
 
                 s.Write(str);
 				if (json.reciveFlag.WaitOne(timeout))
 				{
-					rList.Remove(json);
+					lock (rList) rList.Remove(json);
 					if (json.success)
 						return json.result;
 					throw new Exception(json.msg);
@@ -56,13 +56,16 @@ namespace NORDALIO.General.Application.RPC
 
 				if (json.ask == true)
 					return;
-				var item = rList.FindIndex(o => o.index == json.index);
-				if (item >= 0)
+				lock (rList)
 				{
-					rList[item].success = json.success;
-					rList[item].msg = json.msg;
-					rList[item].result = json.result;
-					rList[item].reciveFlag.Set();
+					var item = rList.FindIndex(o => o.index == json.index);
+					if (item >= 0)
+					{
+						rList[item].success = json.success;
+						rList[item].msg = json.msg;
+						rList[item].result = json.result;
+						rList[item].reciveFlag.Set();
+					}
 				}
 			}
             catch (System.Runtime.InteropServices.SEHException ex)
