@@ -110,6 +110,25 @@ namespace NORDALIO.Tests.Seats
             WaitFor(() => f.Online.Contains((1, false)));
         }
 
+        [Fact]
+        public void A_seat_that_links_again_stays_online()
+        {
+            Link();
+            seats[1].Dispose();
+            WaitFor(() => !f.Host.IsOnline(new MachineName("M162")));
+            using var first = new TcpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse("127.0.0.12"), 0));
+            first.Connect("127.0.0.1", 12001);
+            WaitFor(() => f.Host.IsOnline(new MachineName("M162")));
+            f.Online.Clear();
+
+            using var again = new TcpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse("127.0.0.12"), 0));
+            again.Connect("127.0.0.1", 12001);
+            WaitFor(() => first.Client.Poll(0, SelectMode.SelectRead)); // the host closed the old link
+            Thread.Sleep(300);
+            Assert.DoesNotContain((1, false), f.Online);
+            Assert.True(f.Host.Send(new MachineName("M162"), new BaseEventArg<EAppCmd>(EAppCmd.Stopplaying)));
+        }
+
         /// <summary>Two packets in one TCP read: the second is handed on with its seat too (ReadyGO needs the seat).</summary>
         [Fact]
         public void Packets_arriving_together_each_reach_the_state_machine_with_their_seat()

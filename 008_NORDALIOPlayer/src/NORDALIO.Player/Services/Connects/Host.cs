@@ -264,7 +264,16 @@ namespace NORDALIO.Player.Services.Connects
 
 		protected virtual void TcpLIstenServer(IAsyncResult ar)
 		{
-			TcpClient tcp = NetTcp.EndAcceptTcpClient(ar);
+			TcpClient tcp;
+			try
+			{
+				tcp = NetTcp.EndAcceptTcpClient(ar);
+			}
+			catch (Exception)
+			{
+				try { NetTcp.BeginAcceptTcpClient(TcpLIstenServer, NetTcp); } catch { }//接入时连接被重置: 接着等下一个; 监听已关闭: 停止
+				return;
+			}
 			NetTcp.BeginAcceptTcpClient(TcpLIstenServer, NetTcp);
 			if (Config.Trace) Console.WriteLine($"Host receivedTCPConnection request{tcp.Client.RemoteEndPoint}");
 			var item = Machines.FirstOrDefault(o => o.CheckIP((tcp.Client.RemoteEndPoint as IPEndPoint).Address));

@@ -127,6 +127,7 @@ namespace NORDALIO.Player.Services.Connects
 
 			} catch (Exception ex)
             {
+				if (client != Client) return;//Init 换了新连接: 旧连接的接收结束, 不算断开
 				Console.WriteLine("TCP Recive Erro - ");
 				Console.WriteLine(ex.Message);
 				IsConnected = false;
