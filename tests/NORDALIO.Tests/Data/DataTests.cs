@@ -67,7 +67,7 @@ namespace NORDALIO.Tests.Data
         }
 
         [Fact]
-        public void GameSettings_SetSearchExportImport_BadCellAborts()
+        public void GameSettings_SetSearchExportImport_BadCellRowLeft()
         {
             var helper = app.ServiceProvider.GetRequiredService<GamePriceInptOutputHelper>();
             db.UpdatePrice(a, 6f);
@@ -97,8 +97,8 @@ namespace NORDALIO.Tests.Data
             rows.Single(r => r[0] == b)[2] = "4";
             rows.Single(r => r[0] == c)[2] = "abc";
             new ExcelHanlder(xlsx).SetExcelData(rows.Select(r => r.Select(x => x ?? "").ToList()).ToList());
-            Assert.Throws<FormatException>(() => helper.Ui_InputGameSetting(null, xlsx));
-            Assert.Equal(0f, db.GetGames().Single(o => o.Id == b).Price);
+            helper.Ui_InputGameSetting(null, xlsx);
+            Assert.Equal((4f, 1f), (db.GetGames().Single(o => o.Id == b).Price, db.GetGames().Single(o => o.Id == c).Price)); // the row with the bad cell is left as it was
         }
     }
 }

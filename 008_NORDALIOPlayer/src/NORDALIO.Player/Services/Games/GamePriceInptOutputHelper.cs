@@ -158,13 +158,13 @@ namespace NORDALIO.Player.Services.Games
             var gs = db.GetGames();
             var gprice = list.ConvertAll(item =>
             {
-                if (item.Count > 4)
+                if (item.Count > 4 && float.TryParse(item[2], out var price) && int.TryParse(item[4], out var index))//单价或排序不是数字的行不改
                 {
                     return new DBHelper.GameDbDto
                     {
                         Id = item[0],
-                        Price = float.Parse(item[2]),
-                        Index = int.Parse(item[4])
+                        Price = price,
+                        Index = index
                     };
                 }
                 return null;

@@ -125,14 +125,14 @@ internal class UIGameConfigSettingHandler
         values.RemoveAt(0);
         values.RemoveAll(o => o == null || o.Count == 0 || string.IsNullOrEmpty(o.First()));
         var games = this.db.GetGames();
-        var data2 = values.ConvertAll(item => item.Count > 4 ? new local.DBHelper.GameDbDto
+        var data2 = values.ConvertAll(item => item.Count > 4 && float.TryParse(item[2], out var price) && int.TryParse(item[4], out var index) ? new local.DBHelper.GameDbDto
         {
             Id = item[0],
 
-            Price = float.Parse(item[2]),
+            Price = price,
 
-            Index = int.Parse(item[4])
-        } : null);
+            Index = index
+        } : null);//单价或排序不是数字的行不改
 
         data2.RemoveAll(o => o == null);
         
