@@ -101,10 +101,14 @@ namespace NORDALIO.Tests.Email
         }
 
         [Fact]
-        public void Test_mail_goes_to_the_given_address()
+        public void Test_mail_goes_to_the_given_address_and_a_failure_reaches_the_caller()
         {
-            Start(true, "report2@nordalio.test").TestEmail("check@nordalio.test");
+            var worker = Start(true, "report2@nordalio.test");
+            worker.TestEmail("check@nordalio.test");
             Assert.Equal("测试邮件", Assert.Single(smtp.MailsTo("check@nordalio.test")).Subject);
+
+            db.SetVal("发送端口", 1); // nothing listens there
+            Assert.ThrowsAny<Exception>(() => worker.TestEmail("check@nordalio.test"));
         }
 
         [Fact]

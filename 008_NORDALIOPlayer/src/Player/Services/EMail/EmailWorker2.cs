@@ -93,6 +93,7 @@ namespace NORDALIO.Player.Services.EMail
             catch (Exception ex)
             {
                 log.LogError(ex, "Email test");
+                throw;//调用方要知道测试邮件没发出去
             }
         }
 
