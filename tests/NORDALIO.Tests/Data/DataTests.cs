@@ -64,6 +64,11 @@ namespace NORDALIO.Tests.Data
             Assert.Equal((false, "", 1), (gb.Favorite, gb.Types, gb.Star));
             Assert.Equal(Path.Combine(dir, a + ".jpg"), ga.Img);
             Assert.Contains(a, File.ReadAllText(Path.Combine(Environment.CurrentDirectory, "Config", "GameInfo.json")));
+
+            games.CurrentIndex = Array.IndexOf(list, gb); // the shown game, not yet a favourite
+            games.SetFavorite(true);
+            Assert.True(gb.Favorite);
+            Assert.True(games.Init().Single(o => o.GameCode == b).Favorite);
         }
 
         [Fact]

@@ -268,6 +268,7 @@ namespace NORDALIO.Player.Services.Games
             }
             else
             {
+                game.Favorite = favorite;
                 db.InsertCategory(new DBHelper.CategoryDto() { IsBelong = favorite, GameCode = game.GameCode, ClassIndex = FAVORIT_INDEX });
             }
         }
