@@ -121,9 +121,9 @@ namespace NORDALIO.Player.Services
                             return true;
                         }
 
-                        if ((currentInPage + o) > 8)
+                        if ((currentInPage + o) > 7)
                         {
-                            o = 8 - currentInPage;
+                            o = 7 - currentInPage;
                         }
 
                         gameserver.CurrentIndex += o;
