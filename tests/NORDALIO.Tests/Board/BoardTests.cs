@@ -122,6 +122,33 @@ public class BoardTests
         rig.Board.Command("release");
     }
 
+    // The other two knob-button controllers beside ButtonController4, on the same press/release states.
+    [Fact]
+    public void Button_controllers_tell_clicks_from_double_clicks()
+    {
+        var got = new ConcurrentQueue<string>();
+        var b = new ButtonController();
+        b.Btn_Preesed += (s, e) => got.Enqueue("pressed");
+        b.Btn_DoublePreesed += (s, e) => got.Enqueue("double");
+        b.Btn_LongPreesed += (s, e) => got.Enqueue("long");
+        foreach (var state in new[] { true, false, true, false }) b.OnButtonStateChanged(state);
+        Thread.Sleep(600);
+        b.OnButtonStateChanged(true);
+        b.OnButtonStateChanged(false);
+        Assert.Equal(new[] { "pressed", "double", "pressed" }, got);
+
+        got.Clear();
+        var b3 = new ButtonController3();
+        b3.Btn_Preesed += (s, e) => got.Enqueue("pressed");
+        b3.Btn_DoublePreesed += (s, e) => got.Enqueue("double");
+        b3.Btn_LongPreesed += (s, e) => got.Enqueue("long");
+        foreach (var state in new[] { true, false, true }) b3.OnButtonStateChanged(state);
+        Thread.Sleep(700); // the second press held past the double-click time (0.5 s)
+        b3.OnButtonStateChanged(false);
+        Thread.Sleep(700);
+        Assert.Equal(new[] { "double" }, got);
+    }
+
     [Fact]
     public void A_frame_whose_tail_comes_later_is_not_lost()
     {

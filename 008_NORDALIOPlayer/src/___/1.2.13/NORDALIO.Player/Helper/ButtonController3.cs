@@ -37,6 +37,7 @@ public class ButtonController3
         else
         {
             Console.WriteLine(12);
+            timer.Stop();//第二次按下: 不再等单击超时, 松开时是双击
             clickCount++;
             longTimer.Start();
         }

@@ -102,31 +102,27 @@ namespace NORDALIO.Player.Services
                     }
                     else
                     {
-                        // 如果是长按
-                        if (!isLongPressed)
-                        {
-                            isLongPressed = true;
-                            lastPressedTime = currentTime;
-                            Btn_LongPreesed?.Invoke(this, null);
-                        }
+                        // 按下: 记下时间, 释放时按住够 longPressDuration 才是长按
+                        isLongPressed = true;
+                        lastPressedTime = currentTime;
                     }
                 }
                 else
                 {
                     // 如果是长按释放
-                    if (isLongPressed)
+                    if (isLongPressed && (DateTime.Now - lastPressedTime) >= longPressDuration)
                     {
                         isLongPressed = false;
+                        Btn_LongPreesed?.Invoke(this, null);
                     }
                     else
                     {
                         // 如果不是双击或长按释放，那就是普通单击
                         if (!isDoubleClick)
                         {
-                            isDoubleClick = false;
                             Btn_Preesed?.Invoke(this, null);
                         }
-
+                        isDoubleClick = false;
                     }
                 }
             }
