@@ -72,6 +72,17 @@ namespace NORDALIO.Tests.Data
         }
 
         [Fact]
+        public void Store_from_before_the_own_WeChat_pay_setting_keeps_its_choice()
+        {
+            var old = Path.Combine(dir, "old.db");
+            new DBHelper(old).Handler(c => c.Execute("delete from MainInfo where Name='使用微信支付'; insert into MainInfo (Name, Val) values ('使用SSL', 'True')"));
+            Assert.True(new DBHelper(old).GetVal<bool>("使用微信支付"));
+
+            db.SetVal("使用SSL", true); // the mail's SSL, set after the first start
+            Assert.False(new DBHelper(Path.Combine(dir, "nordalio.db")).GetVal<bool>("使用微信支付"));
+        }
+
+        [Fact]
         public void GameSettings_SetSearchExportImport_BadCellRowLeft()
         {
             var helper = app.ServiceProvider.GetRequiredService<GamePriceInptOutputHelper>();

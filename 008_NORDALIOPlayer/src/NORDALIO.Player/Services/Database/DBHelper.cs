@@ -29,7 +29,9 @@ create table if not exists NameTranslation (Id integer primary key autoincrement
 create table if not exists Language (Id integer primary key, ShowName text);
 create table if not exists PlayReport (Id integer primary key autoincrement, CreatedTime datetime, UnitPrice real, Totle real, GameCode text,
   ActualPeople integer, PlayPeople integer, PayType integer, CostCoin integer, PlayTime integer, GameName text);
-create table if not exists MainInfo (Id integer primary key autoincrement, Name text unique, Val text);";
+create table if not exists MainInfo (Id integer primary key autoincrement, Name text unique, Val text);
+insert or ignore into MainInfo (Name, Val) values ('使用微信支付', coalesce((select Val from MainInfo where Name='使用SSL'), 'False'));";
+        // 使用微信支付: 以前存在 使用SSL 里 (与邮件的 SSL 同键); 没有这一项的旧库第一次启动时沿用 使用SSL 的值, 新库为 False
 
         private readonly string connStr;
         private readonly object locker = new object();
