@@ -220,12 +220,12 @@ namespace AlvaLix
                         item.Socket.CloseAtime();
                         if (MakeSureFile(gameID, item.ip))
                         {
-                            TempFlg = true;
-                            TempGameID = gameID;
                             SFTPOperation sFTP = new SFTPOperation(item.ip, "1699", "root", "<sftp-password>");//ip/userid/pwd
                             TimeSpan tstart = TimeSpan.FromMilliseconds(0);//开始时间
                             if (sFTP.Get("/app/Documents/Movie/" + gameID + ".bin") != "")
                             {
+                                TempFlg = true;//读到了时长才记下
+                                TempGameID = gameID;
                                 t = TimeSpan.FromMilliseconds(Convert.ToInt32(sFTP.Get("/app/Documents/Movie/" + gameID + ".bin"), 16)).Subtract(tstart).Duration();
                             }
                         }
@@ -1302,6 +1302,7 @@ namespace AlvaLix
                 item.Socket.CloseAtime();//旧的模块连接停止查询
             }
             myLOTList = ReadFilejson.GetLotList(Cls_SocketUDP.resultStr);
+            TempFlg = false;//模块变了: 重新查文件
             if (myLOTList.Count != 0)
             {
                 foreach (var item in myLOTList)
@@ -1741,7 +1742,7 @@ namespace AlvaLix
         /// <returns></returns>
         public TimeSpan GetFileTime(string gameID, string modelName)
         {
-
+            TempFlg = false;//t 换成这个模块的
 
             if (myLOTList.Count != 0)
             {
