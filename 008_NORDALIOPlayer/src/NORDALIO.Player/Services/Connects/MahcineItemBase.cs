@@ -36,16 +36,17 @@ namespace NORDALIO.Player.Services.Connects
 
 		public virtual void Init(TcpClient tcp)
 		{
-			if (Tcp != null)
+			var old = Tcp;
+			Tcp = tcp;//先换上新连接: 旧连接的接收回调就知道自己是旧的
+			if (old != null)
 			{
-				Tcp.Close();
+				old.Close();
 			}
 			else
 			{
 				bufss = new byte[65535];
 				buffers.Add(new ArraySegment<byte>(bufss));
 			}
-			Tcp = tcp;
 
 			
 			
