@@ -22,6 +22,7 @@ namespace NORDALIO.General.Domain
                 p.Dispose();
                 p = null;
             }
+            isStart = false;//Close 后可以再 Start
         }
 
         ~CMDHandler()
