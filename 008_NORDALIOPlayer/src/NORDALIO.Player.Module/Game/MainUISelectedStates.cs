@@ -115,8 +115,9 @@ namespace NORDALIO.Player.Services
                     if (gameserver.GetCurrentDtos().Count() > 0)
                     {
                         var currentInPage = gameserver.CurrentIndex % 8;
+                        var last = gameserver.GetCurrentDtos().Count() - 1;//最后一页可能不满 8 个
 
-                        if (currentInPage == 7)
+                        if (currentInPage == 7 || gameserver.CurrentIndex >= last)
                         {
                             return true;
                         }
@@ -125,6 +126,7 @@ namespace NORDALIO.Player.Services
                         {
                             o = 7 - currentInPage;
                         }
+                        o = Math.Min(o, last - gameserver.CurrentIndex);
 
                         gameserver.CurrentIndex += o;
 
