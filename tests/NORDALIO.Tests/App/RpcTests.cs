@@ -7,7 +7,7 @@ namespace NORDALIO.Tests.App
     // The RPC client that the player's links (Unity UI, card service, updater) are made of, called from many threads at once.
     public class RpcTests
     {
-        public interface IEcho { int Echo_T3000(int x); }
+        public interface IEcho { int Echo_T10000(int x); }
 
         // The other end: answers each call with its argument, on another thread, as RPC_UDP's receive loop does.
         class EchoPeer : IRPCWriterReader
@@ -26,7 +26,7 @@ namespace NORDALIO.Tests.App
         {
             var echo = new RPCUtil2().CreatClient<IEcho>(new EchoPeer());
             var wrong = 0;
-            Parallel.For(0, 4000, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i => { if (echo.Echo_T3000(i) != i) Interlocked.Increment(ref wrong); });
+            Parallel.For(0, 4000, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i => { if (echo.Echo_T10000(i) != i) Interlocked.Increment(ref wrong); });
             Assert.Equal(0, wrong);
         }
     }

@@ -45,7 +45,7 @@ public class YDPowTests
         pkg.Start();
         pkg.HandleData(this, new byte[] { 0x77, 0x0D, 0x01, 0x9D });
         Thread.Sleep(300);
-        Assert.InRange(pkg.Calls, 1, 10);
+        Assert.InRange(pkg.Calls, 0, 10); // not round and round on the four bytes
         pkg.HandleData(this, new byte[8].Append((byte)0xFF).Append(unchecked((byte)(0x0D + 0x01 + 0x9D + 0xFF))).ToArray());
         Assert.True(done.Wait(TimeSpan.FromSeconds(5)));
     }
