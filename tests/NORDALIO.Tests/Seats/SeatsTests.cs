@@ -29,6 +29,18 @@ namespace NORDALIO.Tests.Seats
             WaitFor(() => f.Host.GetOnlineCharts.OrderBy(o => o).SequenceEqual(new[] { 1, 2 }));
         }
 
+        /// <summary>Seats 1 and 2 linked, then seat 2 switched off and linked again by hand: a raw TCP client from its address.</summary>
+        TcpClient Seat2ByHand()
+        {
+            Link();
+            seats[1].Dispose();
+            WaitFor(() => !f.Host.IsOnline(new MachineName("M162")));
+            var raw = new TcpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse("127.0.0.12"), 0));
+            raw.Connect("127.0.0.1", 12001);
+            WaitFor(() => f.Host.IsOnline(new MachineName("M162")));
+            return raw;
+        }
+
         List<object> Args(EMainTrigger t) => f.Fsm.Events.Where(o => o.Trigger == t).Select(o => o.Arg).ToList();
 
         [Fact]
@@ -113,12 +125,7 @@ namespace NORDALIO.Tests.Seats
         [Fact]
         public void A_seat_that_links_again_stays_online()
         {
-            Link();
-            seats[1].Dispose();
-            WaitFor(() => !f.Host.IsOnline(new MachineName("M162")));
-            using var first = new TcpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse("127.0.0.12"), 0));
-            first.Connect("127.0.0.1", 12001);
-            WaitFor(() => f.Host.IsOnline(new MachineName("M162")));
+            using var first = Seat2ByHand();
             f.Online.Clear();
 
             using var again = new TcpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse("127.0.0.12"), 0));
@@ -133,12 +140,7 @@ namespace NORDALIO.Tests.Seats
         [Fact]
         public void Packets_arriving_together_each_reach_the_state_machine_with_their_seat()
         {
-            Link();
-            seats[1].Dispose();
-            WaitFor(() => !f.Host.IsOnline(new MachineName("M162")));
-            using var raw = new TcpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Parse("127.0.0.12"), 0));
-            raw.Connect("127.0.0.1", 12001);
-            WaitFor(() => f.Host.IsOnline(new MachineName("M162")));
+            using var raw = Seat2ByHand();
 
             var progress = new Packet(Cmd.Broadcastpace, "{\"time\":\"00:00:10\",\"now\":\"00:00:01\"}", "M162").ToBytes();
             var ready = new Packet(Cmd.Readytoplayfromthemachine, "G007", "M162").ToBytes();
