@@ -54,7 +54,7 @@ namespace NORDALIO.General.Domain
         /// <summary>
         /// 替换程序窗口样式
         /// </summary>
-        public static void SetWindowStyleLong(IntPtr t, params WindowExStyles[] p)
+        public static void SetWindowStyleLongEx(IntPtr t, params WindowExStyles[] p)
         {
             int style = 0;
             foreach (var item in p)
@@ -64,7 +64,7 @@ namespace NORDALIO.General.Domain
             SetWindowLongEx(t, style);
         }
         #region 获取窗口样式
-        public static string FFGetWindowStyleLongStr(IntPtr t)
+        public static string GetWindowStyleLongStr(IntPtr t)
         {
             int style = GetWindowStyleLong(t);
             string ret = string.Empty;
@@ -754,18 +754,18 @@ namespace NORDALIO.General.Domain
                 {
                     StringBuilder sbText = new StringBuilder(512);
                     int titleLength = sbText.Capacity;
-                    StringBuilder sbBtnClassName = new StringBuilder(512);
                     StringBuilder sbWinTitle = new StringBuilder(512);
+                    StringBuilder sbBtnClassName = new StringBuilder(512);
 
                     Api.SendMessage(winPtr, 0x000D, (IntPtr)sbText.Capacity, sbText);
-                    Api.GetWindowText(winPtr, sbBtnClassName, sbBtnClassName.Capacity); //窗口标题
-                    Api.GetClassName(winPtr, sbWinTitle, sbWinTitle.Capacity); //按钮类名
-                    var windowTitle = sbBtnClassName.ToString();//窗口标题
-                    var btnClassName = sbWinTitle.ToString();//获按钮类名
-                    var propotiptitm = sbText.ToString(); //获取按钮文本
+                    Api.GetWindowText(winPtr, sbWinTitle, sbWinTitle.Capacity); //窗口标题
+                    Api.GetClassName(winPtr, sbBtnClassName, sbBtnClassName.Capacity); //按钮类名
+                    var windowTitle = sbWinTitle.ToString();//窗口标题
+                    var btnClassName = sbBtnClassName.ToString();//获按钮类名
+                    var text = sbText.ToString(); //获取按钮文本
 
                     if (btnClassName == "Button" &&
-                        propotiptitm.Equals(btnText, StringComparison.OrdinalIgnoreCase))
+                        text.Equals(btnText, StringComparison.OrdinalIgnoreCase))
                         return true;
                     return false;
                 }, deep);
