@@ -223,8 +223,7 @@ namespace NORDALIO.General.Domain
 
         public static bool CheckVisable(IntPtr hw)
         {
-            var a = GetWindowStyle(hw);
-            return a.HasFlag(WindowStyles.WS_VISIBLE);
+            return GetWindowStyle(hw).HasFlag(WindowStyles.WS_VISIBLE);
 
         }
         /// <summary>
@@ -351,9 +350,7 @@ namespace NORDALIO.General.Domain
         /// <returns></returns>
         public static IntPtr GetWindowFromPoint()
         {
-            POINT ee = GetCursorPos();
-            IntPtr e3 = Api.WindowFromPoint(ee);
-            return e3;
+            return Api.WindowFromPoint(GetCursorPos());
         }
         /// <summary>
         /// 获取当前鼠标窗口的坐标
@@ -589,7 +586,6 @@ namespace NORDALIO.General.Domain
         /// <returns></returns>
         public static int SetWindowText(IntPtr t, string s)
         {
-            var buf = new StringBuilder(s);
             return SendMessage(t, Api.WM_SETTEXT, IntPtr.Zero, s);
         }
         /// <summary>
@@ -601,9 +597,8 @@ namespace NORDALIO.General.Domain
         {
 
             StringBuilder title = new StringBuilder(512);
-            int titleLength = title.Capacity;
 
-            Api.SendMessage(t, Api.WM_GETTEXT, (IntPtr)title.Capacity, title);
+            Api.SendMessage(t, Api.WM_GETTEXT, title.Capacity, title);
             return title.ToString();
         }
 
@@ -641,7 +636,6 @@ namespace NORDALIO.General.Domain
         {
             StringBuilder buf = new StringBuilder();
             int count = Api.SendMessage(h, Api.CB_GETCOUNT, 0, 0);
-            byte[] bts = new byte[100];
             for (int i = 0; i < count; i++)
             {
                 buf = new StringBuilder(Api.SendMessage(h, Api.CB_GETLBTEXTLEN, i, 0) + 1);
@@ -753,11 +747,10 @@ namespace NORDALIO.General.Domain
                 IntPtr BtnPtr = EnumFindWindow(window, winPtr =>//找到按钮句柄
                 {
                     StringBuilder sbText = new StringBuilder(512);
-                    int titleLength = sbText.Capacity;
                     StringBuilder sbWinTitle = new StringBuilder(512);
                     StringBuilder sbBtnClassName = new StringBuilder(512);
 
-                    Api.SendMessage(winPtr, 0x000D, (IntPtr)sbText.Capacity, sbText);
+                    Api.SendMessage(winPtr, 0x000D, sbText.Capacity, sbText);
                     Api.GetWindowText(winPtr, sbWinTitle, sbWinTitle.Capacity); //窗口标题
                     Api.GetClassName(winPtr, sbBtnClassName, sbBtnClassName.Capacity); //按钮类名
                     var windowTitle = sbWinTitle.ToString();//窗口标题
