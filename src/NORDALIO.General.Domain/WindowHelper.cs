@@ -474,15 +474,15 @@ namespace NORDALIO.General.Domain
                 IntPtr startButton2 = Api.FindWindowEx(IntPtr.Zero, IntPtr.Zero, "Shell_SecondaryTrayWnd", null);//副屏任务栏是名为“Shell_SecondaryTrayWnd”的窗体
                 if (isHide)
                 {
-                    Api.ShowWindow(taskBar, 0); //隐藏任务栏
-                    Api.ShowWindow(startButton, 0); //隐藏任务栏开始按钮
-                    Api.ShowWindow(startButton2, 0);//隐藏
+                    Api.ShowWindow(taskBar, SW_HIDE); //隐藏任务栏
+                    Api.ShowWindow(startButton, SW_HIDE); //隐藏任务栏开始按钮
+                    Api.ShowWindow(startButton2, SW_HIDE);//隐藏
                 }
                 else
                 {
-                    Api.ShowWindow(taskBar, 1); //显示任务栏
-                    Api.ShowWindow(startButton, 1); //显示任务栏开始按钮
-                    Api.ShowWindow(startButton2, 1);//显示
+                    Api.ShowWindow(taskBar, SW_SHOWNORMAL); //显示任务栏
+                    Api.ShowWindow(startButton, SW_SHOWNORMAL); //显示任务栏开始按钮
+                    Api.ShowWindow(startButton2, SW_SHOWNORMAL);//显示
                 }
             }
             catch
@@ -750,7 +750,7 @@ namespace NORDALIO.General.Domain
                     StringBuilder sbWinTitle = new StringBuilder(512);
                     StringBuilder sbBtnClassName = new StringBuilder(512);
 
-                    Api.SendMessage(winPtr, 0x000D, sbText.Capacity, sbText);
+                    Api.SendMessage(winPtr, Api.WM_GETTEXT, sbText.Capacity, sbText);
                     Api.GetWindowText(winPtr, sbWinTitle, sbWinTitle.Capacity); //窗口标题
                     Api.GetClassName(winPtr, sbBtnClassName, sbBtnClassName.Capacity); //按钮类名
                     var windowTitle = sbWinTitle.ToString();//窗口标题
