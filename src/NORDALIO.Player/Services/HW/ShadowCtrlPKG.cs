@@ -14,17 +14,17 @@ namespace NORDALIO.Player.Services.HW
             if(bufs.Count > 8 && bufs.TryDequeue(out byte header0) && header0 == 0xaa && bufs.TryDequeue(out byte header1) && header1 == 0xaa)
             {
                 byte[] pkgSizeArry = new byte[2];
-                byte resverv0, resverv1;
-                if (bufs.TryDequeue(out resverv0) && bufs.TryDequeue(out resverv1))
+                byte lenHi, lenLo;
+                if (bufs.TryDequeue(out lenHi) && bufs.TryDequeue(out lenLo))
                 {
-                    pkgSizeArry[0] = resverv1;
-                    pkgSizeArry[1] = resverv0;
+                    pkgSizeArry[0] = lenLo;
+                    pkgSizeArry[1] = lenHi;
                     var size = BitConverter.ToInt16(pkgSizeArry);
                     if(size >0 && size < 50) 
                     {
                         if (bufs.Count >= size)
                         {
-                            List<byte> bs = new List<byte>() { header0, header1, resverv0, resverv1 };
+                            List<byte> bs = new List<byte>() { header0, header1, lenHi, lenLo };
                             for (int i = 0; i < size; i++)
                             {
                                 if (!bufs.TryDequeue(out byte b))
