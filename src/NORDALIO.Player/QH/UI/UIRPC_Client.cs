@@ -173,13 +173,13 @@ namespace NORDALIO.Player.QH.UI
                 }
             }
 
-            var c_index = index / 8;//外
-            var cc_index = index % 8;//内
-            if (vm_Main.GameLs_index != c_index)
+            var page = index / 8;//外
+            var slot = index % 8;//内
+            if (vm_Main.GameLs_index != page)
             {
-                vm_Main.RS(o => o.GameLs_index, c_index);
+                vm_Main.RS(o => o.GameLs_index, page);
             }
-            vm_Main.RS(o => o.Bind_Index, cc_index);
+            vm_Main.RS(o => o.Bind_Index, slot);
 
             vm_Main.Bind_Games[vm_Main.GameLs_index].Games[vm_Main.Bind_Index].RS(o => o.Selected, true);
 
