@@ -30,7 +30,7 @@ namespace NORDALIO.Player.QH.UI
             {
                 GameCode = gameCode,
                 Value = price
-            }); ;
+            });
         }
 
         public void SendChangeGameSettingSorting(string gameCode, int sorting)
@@ -39,7 +39,7 @@ namespace NORDALIO.Player.QH.UI
             {
                 GameCode = gameCode,
                 Value = sorting
-            }); ;
+            });
         }
 
         public void SendChangeGameSettingStars(string gameCode, int stars)
@@ -48,7 +48,7 @@ namespace NORDALIO.Player.QH.UI
             {
                 GameCode = gameCode,
                 Value = stars
-            }); ;
+            });
         }
 
         public void SendChangeGameSettingTime(string gameCode, int time)
@@ -57,7 +57,7 @@ namespace NORDALIO.Player.QH.UI
             {
                 GameCode = gameCode,
                 Value = time
-            }); ;
+            });
         }
 
         public void SendChangeLan(int lan)
@@ -306,7 +306,7 @@ namespace NORDALIO.Player.QH.UI
 
         public async void SendSetCast(bool arg)
         {
-            await Task.Run(async () =>
+            await Task.Run(() =>
             {
                 SetCast?.Invoke(this, arg);
             });
