@@ -37,7 +37,6 @@ namespace NORDALIO.Player._U3D
             this.db = db;
             this.uiClient = uiClient;
             this.lan = lan;
-            this.uiClient = uiClient;
         }
 
         public bool Connected { get; private set; }
