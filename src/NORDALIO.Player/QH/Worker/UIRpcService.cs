@@ -188,9 +188,9 @@ namespace NORDALIO.Player.QH.Worker
         public void SetSystemSettings(NETDATA_SystemSettings settings)
         {
             Connected = true;
-            db.SetVal("操作员密码", settings.OperatorPassword);
-            db.SetVal("管理员密码", settings.ManagerPassword);
-            db.SetVal("播放时间", settings.PlayTime);
+            db.SetVal(MainData.操作员密码, settings.OperatorPassword);
+            db.SetVal(MainData.管理员密码, settings.ManagerPassword);
+            db.SetVal(MainData.播放时间, settings.PlayTime);
         }
 
         /// <summary>
@@ -199,13 +199,13 @@ namespace NORDALIO.Player.QH.Worker
         public void SetPaymentSettings(NETDATA_PaymentSettings settings)
         {
             Connected = true;
-            db.SetVal("微信公众号", settings.APPID);
-            db.SetVal("商户号密匙", settings.KEY);
-            db.SetVal("微信商户号", settings.MACHID);
-            db.SetVal("一个币多少钱", settings.CoinMoneyConversionRate);
-            db.SetVal("使用游戏代币", settings.UseGameTokens);
-            db.SetVal("使用投币", settings.EnableCoinPayment);
-            db.SetVal("使用刷卡", settings.EnableICCardPayment);
+            db.SetVal(MainData.微信公众号, settings.APPID);
+            db.SetVal(MainData.商户号密匙, settings.KEY);
+            db.SetVal(MainData.微信商户号, settings.MACHID);
+            db.SetVal(MainData.一个币多少钱, settings.CoinMoneyConversionRate);
+            db.SetVal(MainData.使用游戏代币, settings.UseGameTokens);
+            db.SetVal(MainData.使用投币, settings.EnableCoinPayment);
+            db.SetVal(MainData.使用刷卡, settings.EnableICCardPayment);
             db.SetVal(MainData.使用微信支付, settings.EnableWXPayment);
         }
 

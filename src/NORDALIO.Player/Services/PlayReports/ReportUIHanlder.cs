@@ -5,6 +5,7 @@ using Volo.Abp.ObjectMapping;
 using NORDALIO.Player.QH.UI;
 using NORDALIO.Player.Services.Database;
 using NORDALIO.Player.Services.Games;
+using NORDALIO.Player.Services.Utils;
 using static NORDALIO.Player.UI.Tools.Setting_DataVM;
 
 namespace NORDALIO.Player.Services.PlayReports
@@ -91,7 +92,7 @@ namespace NORDALIO.Player.Services.PlayReports
         /// </summary>
         private List<PlayReportDto> GetData()
         {
-            var lans = db.GetGameNames(db.GetVal<int>("语言"));
+            var lans = db.GetGameNames(db.GetVal<int>(MainData.语言));
             var reports = db.GetReports() ?? new List<NormalModels.PlayReport>();
             var datas = reports.Where(o => (!Begin.HasValue || o.CreatedTime >= Begin) && (!End.HasValue || o.CreatedTime < End.Value.AddDays(1)))
                 .OrderByDescending(o => o.CreatedTime).Select(o =>
