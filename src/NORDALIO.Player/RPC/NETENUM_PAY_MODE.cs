@@ -1,6 +1,6 @@
 namespace NORDALIO.RPC;
 
-// 付款方式 on the Unity UI link (values as NoUIMapper names them)
+// Unity 界面连接上的付款方式 (NoUIMapper 与 EPayType 互转)
 public enum NETENUM_PAY_MODE
 {
     NULL,
