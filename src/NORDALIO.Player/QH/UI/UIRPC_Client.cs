@@ -672,11 +672,11 @@ namespace NORDALIO.Player.QH.UI
             vm_Data.RS(o => o.b_search, search);
             if (begin.HasValue)
             {
-                vm_Data.RS(o => o.b_begin, begin.HasValue ? begin.Value.ToString("yyyy/MM/dd") : null);
+                vm_Data.RS(o => o.b_begin, begin.Value.ToString("yyyy/MM/dd"));
             }
             if (end.HasValue)
             {
-                vm_Data.RS(o => o.b_end, end.HasValue ? end.Value.ToString("yyyy/MM/dd") : null);
+                vm_Data.RS(o => o.b_end, end.Value.ToString("yyyy/MM/dd"));
             }
         }
 
@@ -699,9 +699,6 @@ namespace NORDALIO.Player.QH.UI
         public void SetGameSettingData(List<GameSettingDto_VM> dtos)
         {
             var list = dtos.ConvertAll(o => new NORDALIO.Player.UI.Tools.Setting_PriceVM.GameSettingDto(o));
-            foreach (var item in list)
-            {
-            }
             vm_Price.RS(o => o.B_Infos, list);
         }
 
