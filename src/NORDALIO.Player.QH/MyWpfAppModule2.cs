@@ -114,7 +114,7 @@ namespace NORDALIO.Player
         public override async Task OnPreApplicationInitializationAsync(ApplicationInitializationContext context)
         {
 
-            var ss= context.ServiceProvider.GetRequiredService<IUIInit >() ;
+            context.ServiceProvider.GetRequiredService<IUIInit>();
 
         }
         

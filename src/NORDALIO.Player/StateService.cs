@@ -485,7 +485,7 @@ namespace NORDALIO.Player
 					hw.Init();
 					hw.Coin += (s, e) =>
 					{
-						bus.PublishAsync<PayMentEvent>(new PayMentEvent()
+						bus.PublishAsync(new PayMentEvent()
 						{
 							Message = "Local coin",
 							Coin = e,
@@ -591,8 +591,7 @@ namespace NORDALIO.Player
 			fsm_main.Configure(EMainState.PrepareReady)
 				.OnEntry(() =>
 				{
-					var sel = gameserver.AllDtos.FirstOrDefault(o => o.GameCode == pay.GameCode);
-					replay.playingDto = sel;
+					replay.playingDto = gameserver.AllDtos.FirstOrDefault(o => o.GameCode == pay.GameCode);
 
 					uiClient.ShowProcess(new C_ProgressMSG_Timespan());
 

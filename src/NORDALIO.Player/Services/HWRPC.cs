@@ -98,8 +98,8 @@ namespace NORDALIO.Player.Services
             this.rID = ls[5]; int oldcoins = 0;
             if (this.orID != rID)
             {
-                var CoinA = BitConverter.ToInt16(ls.ToArray().Skip(6).Take(2).Reverse().ToArray(), 0);
-                oldcoins = BitConverter.ToInt16(ls.ToArray().Skip(8).Take(2).Reverse().ToArray(), 0);
+                var CoinA = BitConverter.ToInt16(ls.Skip(6).Take(2).Reverse().ToArray(), 0);
+                oldcoins = BitConverter.ToInt16(ls.Skip(8).Take(2).Reverse().ToArray(), 0);
                 this.orID = rID;
 
                 var cs = CoinA + oldcoins;
@@ -111,13 +111,13 @@ namespace NORDALIO.Player.Services
 
         private void Pkg_PackageRecive(object sender, byte[] ls)
         {
-            if (ls[4] == (byte)45)
+            if (ls[4] == 45)
             {
                 this.DoCoin(ls);
                 return;
             }
 
-            if (ls[4] == (byte)'N')// Button
+            if (ls[4] == 'N')// Button
             {
                 var nbyte = ls[6];
 
@@ -138,7 +138,7 @@ namespace NORDALIO.Player.Services
                 return;
             }
 
-            if (ls[4] == (byte)'o')// Knob
+            if (ls[4] == 'o')// Knob
             {
                 var n = ls[5];
 

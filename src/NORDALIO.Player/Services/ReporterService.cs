@@ -19,8 +19,7 @@ namespace NORDALIO.Player.Services
             {
                 if (Current.CreatedTime.HasValue)
                 {
-                    var drv =  DateTime.Now - Current.CreatedTime.Value;
-                    this.End(drv);
+                    this.End(DateTime.Now - Current.CreatedTime.Value);
                 }
             }
         }

@@ -27,8 +27,7 @@ namespace NORDALIO.Player.Services.Update
             {
                 var rpcsImpl = new General.Application.RPC.RPC_UDP(10002, 10003);
                 service_Util.CreatServer<IRPC_Update>(rpcsImpl, () => rpc);
-                var a = rpc.SetUpdateExe();
-                if (a)
+                if (rpc.SetUpdateExe())
                 {
                     rpc.GetVer();
                 }
