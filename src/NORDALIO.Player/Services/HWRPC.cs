@@ -127,8 +127,8 @@ namespace NORDALIO.Player.Services
                 bitArray.CopyTo(res, 0);
 
                 h_Btn.OnButtonStateChanged(res[5]);
-                var rev = res[0];
-                EMCRecived?.Invoke(this, EMCReverse ? !rev : rev);
+                var emc = res[0];
+                EMCRecived?.Invoke(this, EMCReverse ? !emc : emc);
 
                 if (nbyte != lastSignal)
                 {
@@ -140,12 +140,12 @@ namespace NORDALIO.Player.Services
 
             if (ls[4] == 'o')// Knob
             {
-                var n = ls[5];
+                var dir = ls[5];
 
                 int steps = ls[6];
                 steps = steps / (int)op.CurrentValue.KnobSensitivity;
 
-                if (n != 1)
+                if (dir != 1)
                 {
                     h_Knod.OnLeftStepChanged(steps);
                     return;

@@ -191,15 +191,15 @@ namespace NORDALIO.Player.Services
             this.IsSelectedGame = this.fsm.IsInState(ESelectedStates.Game);
         }
 
-        internal void Select(int o, bool cw)
+        internal void Select(int steps, bool cw)
         {
             if (!cw)
             {
-                this.fsm.Fire<int>(ESelectedE.left, o);
+                this.fsm.Fire<int>(ESelectedE.left, steps);
             }
             else
             {
-                this.fsm.Fire<int>(ESelectedE.right, o);
+                this.fsm.Fire<int>(ESelectedE.right, steps);
             }
         }
     }

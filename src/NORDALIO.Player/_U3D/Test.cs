@@ -42,11 +42,11 @@ namespace NORDALIO.Player._U3D
 
         internal async Task Start()
         {
-            IHardWareWriter udpl2 = new EasyUDP()
+            IHardWareWriter commandUdp = new EasyUDP()
             {
                 Local = new IPEndPoint(IPAddress.Any, 17002),
             };
-            udpl2.Recive += (s, e) =>
+            commandUdp.Recive += (s, e) =>
             {
                 var str = System.Text.Encoding.UTF8.GetString(e);
 
@@ -83,13 +83,13 @@ namespace NORDALIO.Player._U3D
                             var data = db.GetCategoryData(i);
                             foreach (var item in data.DistinctBy(o => o.GameCode))
                             {
-                                var fs = data.Where(o => o.GameCode == item.GameCode && o.ClassIndex == i).ToList();
+                                var duplicates = data.Where(o => o.GameCode == item.GameCode && o.ClassIndex == i).ToList();
 
-                                if (fs.Count > 1)
+                                if (duplicates.Count > 1)
                                 {
-                                    for (int j = 1; j < fs.Count; j++)
+                                    for (int j = 1; j < duplicates.Count; j++)
                                     {
-                                        deletes.Add(fs[j].Id);
+                                        deletes.Add(duplicates[j].Id);
                                     }
                                 }
                             }
@@ -114,7 +114,7 @@ namespace NORDALIO.Player._U3D
                         break;
                 }
             };
-            udpl2.InitComponent();
+            commandUdp.InitComponent();
         }
     }
 
@@ -123,14 +123,14 @@ namespace NORDALIO.Player._U3D
         public  static RPC_UDP udp;
 
         private readonly UIRpcService uiClient;
-        private readonly UIRpcClientAdapter uiServer;
+        private readonly UIRpcClientAdapter uiAdapter;
         private readonly ILogger<UIConnectInit> log;
         private readonly IOptionsMonitor<DebugConfig> op;
 
-        public UIConnectInit(UIRpcService uiClient, UIRpcClientAdapter uiServer, ILogger<UIConnectInit> log, IOptionsMonitor<DebugConfig> op)
+        public UIConnectInit(UIRpcService uiClient, UIRpcClientAdapter uiAdapter, ILogger<UIConnectInit> log, IOptionsMonitor<DebugConfig> op)
         {
             this.uiClient = uiClient;
-            this.uiServer = uiServer;
+            this.uiAdapter = uiAdapter;
             this.log = log;
             this.op = op;
         }
@@ -142,7 +142,7 @@ namespace NORDALIO.Player._U3D
             udp.Trace = op.CurrentValue.TraceUIUdp;
             udp.HandlerErro += Udp_HandlerErro;
             //建立双向通讯
-            uiClient.NeedSend += uiServer.NeedSend;
+            uiClient.NeedSend += uiAdapter.NeedSend;
 
             //建立接收器
             RPCUtil2 util = new RPCUtil2();

@@ -87,8 +87,8 @@ namespace NORDALIO.Player.Services.Excels
                     }
                 }
 
-                using FileStream ruoTasks = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
-                workbook.Write(ruoTasks, false);
+                using FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite);
+                workbook.Write(stream, false);
                 return true;
             }
             catch

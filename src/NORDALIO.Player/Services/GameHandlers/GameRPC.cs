@@ -60,8 +60,8 @@ namespace NORDALIO.Player.Services.GameHandlers
                 LanguageId = db.GetVal<int>("语言")
             };
             log.LogInformation($"Send information from machine");
-            var item = selecteds.Select((o, i) => o ? i + 1 : -1).Where(o => o > 0).ToArray();
-            host.SendAll(new BaseEventArg<EAppCmd>(EAppCmd.Playafilm, d), item);
+            var sends = selecteds.Select((o, i) => o ? i + 1 : -1).Where(o => o > 0).ToArray();
+            host.SendAll(new BaseEventArg<EAppCmd>(EAppCmd.Playafilm, d), sends);
         }
         internal void Stop()
         {

@@ -50,7 +50,7 @@ namespace NORDALIO.Player.Services.PayMent
 
         public override async Task Execute(IJobExecutionContext context)
         {
-            #region serialport
+            #region 微信支付设置, 界面的付款按钮
             WxPayMent.ConfigDto c = new WxPayMent.ConfigDto();
             c.appid = db.GetVal("微信公众号");
             c.key = db.GetVal("商户号密匙");
