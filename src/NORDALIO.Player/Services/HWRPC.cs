@@ -102,9 +102,7 @@ namespace NORDALIO.Player.Services
                 oldcoins = BitConverter.ToInt16(ls.Skip(8).Take(2).Reverse().ToArray(), 0);
                 this.orID = rID;
 
-                var cs = CoinA + oldcoins;
-
-                this.Coin?.Invoke(this, cs);
+                this.Coin?.Invoke(this, CoinA + oldcoins);
                 HardWareWriterHelper.Write(hw, ls);
             }
         }

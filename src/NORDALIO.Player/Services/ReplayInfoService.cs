@@ -22,24 +22,24 @@ namespace NORDALIO.Player.Services
 
         internal void Check()
         {
-            var a = this.op.CurrentValue;
+            var options = this.op.CurrentValue;
 
-            if (!(a.Time.HasValue))
+            if (!(options.Time.HasValue))
             {
                 this.LastIsPlay = false; return;
             }
 
-            if ((a.Time.Value.AddDays(1)) <= DateTime.Now)
+            if ((options.Time.Value.AddDays(1)) <= DateTime.Now)
             {
                 this.LastIsPlay = false; return;
             }
 
-            LastIsPlay = a.IsPlaying;
+            LastIsPlay = options.IsPlaying;
 
             if (this.LastIsPlay)
             {
-                this.playingDto = a.Dto;
-                this.playingReport = a.Report;
+                this.playingDto = options.Dto;
+                this.playingReport = options.Report;
             }
         }
 
