@@ -115,7 +115,7 @@ namespace NORDALIO.Player.Services.HW
         private void SetPort()
         {
             //先释放端口
-            (port as System.ComponentModel.IComponent)?.Dispose();
+            port?.Dispose();
 
             port = new System.IO.Ports.SerialPort(Name,Baund);
 

@@ -118,7 +118,7 @@ namespace NORDALIO.Player.Services.HW.MDB
         //串口收到信息
         protected void Port_DataReceived(object sender, byte[] e)
         {
-            string txt = Encoding.ASCII.GetString(e.ToArray()).Replace(" ", "").Replace("\r\n", "-");
+            string txt = Encoding.ASCII.GetString(e).Replace(" ", "").Replace("\r\n", "-");
             ShowMsg?.Invoke(txt.Replace("\r\n", "\\r\\n"));
             ShowMsg?.Invoke($"State:{state}");
             switch (state)

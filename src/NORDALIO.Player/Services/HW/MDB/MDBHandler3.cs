@@ -9,7 +9,7 @@ namespace NORDALIO.Player.Services.HW.MDB
         public event EventHandler PayOver;
         RPC_UDP udp;
         IMDBRpcClient client;
-        private IMDBRpcServer qz()
+        private IMDBRpcServer AsServer()
         {
             return this;
         }
