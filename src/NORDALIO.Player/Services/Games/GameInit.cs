@@ -33,14 +33,14 @@ namespace NORDALIO.Player.Services.Games
         public string CurrentSearchStr { get; set; }
         public List<NormalModels.Game> Games { get; private set; }
 
-        public GameLoadDto[] GetCategoryGames(int e, string search = "")
+        public GameLoadDto[] GetCategoryGames(int category, string search = "")
         {
             List<NormalModels.Game> all = this.db.GetGames();
             if (this.Trace) log.LogInformation($"Games Init {all.Count}");
             all.RemoveAll(ConfirmGame);
             if (this.Trace) log.LogInformation($"Games Pics {all.Count}");
 
-            var classes = this.db.GetCategoryData(e);
+            var classes = this.db.GetCategoryData(category);
 
             all.RemoveAll(o =>
             {
@@ -229,11 +229,10 @@ namespace NORDALIO.Player.Services.Games
         private int CalRecommend(string id, Dictionary<string, int> cp, int maxCount, int minCount)
         {
             maxCount = Math.Max(1, maxCount);
-            var pw = new Dictionary<string, double>();
-            var _w = 0;
-            cp.TryGetValue(id, out _w);
-            var _1 = Math.Round((_w - minCount) / ((double)maxCount - minCount) * 4 + 1);
-            return (int)_1;
+            var count = 0;
+            cp.TryGetValue(id, out count);
+            var recommend = Math.Round((count - minCount) / ((double)maxCount - minCount) * 4 + 1);
+            return (int)recommend;
         }
 
         public void SetFavorite(string gamecode, bool favorite)
