@@ -81,18 +81,18 @@ public class LanInit
         if (ls != null)
         {
 #if WINDOWS
-            var defaultExcetptionDictionaryList = Application.Current.Resources.MergedDictionaries
+            var defaultTransDictionaryList = Application.Current.Resources.MergedDictionaries
                 .Where(o => o.Source.ToString().Contains("DefaultTrans.xaml")).ToList();
-            var defaultExcetptionDictionary = defaultExcetptionDictionaryList
+            var defaultTransDictionary = defaultTransDictionaryList
                 .First();
-            defaultExcetptionDictionaryList.ForEach(o => Application.Current.Resources.MergedDictionaries.Remove(o));
+            defaultTransDictionaryList.ForEach(o => Application.Current.Resources.MergedDictionaries.Remove(o));
        
 
             foreach (var item in ls)
             {
-                defaultExcetptionDictionary[item.Name] = item.Translation;
+                defaultTransDictionary[item.Name] = item.Translation;
             }
-            Application.Current.Resources.MergedDictionaries.Add(defaultExcetptionDictionary);
+            Application.Current.Resources.MergedDictionaries.Add(defaultTransDictionary);
 #endif
         }
     }
@@ -106,7 +106,7 @@ public class LanInit
 
     public void ChangeLan(string lan)
     {
-        var ls= lanNames.FindIndex(o=>o.ShowName==lan);
-        ChangeLan(lanNames[ls].Id);
+        var index= lanNames.FindIndex(o=>o.ShowName==lan);
+        ChangeLan(lanNames[index].Id);
     }
 }
