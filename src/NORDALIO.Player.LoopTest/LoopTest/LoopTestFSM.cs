@@ -149,7 +149,7 @@ namespace NORDALIO.Player.LoopTest
                     VMBaseHelper.RS(ui, o => o.b_Total, ui.b_Total + 1);
                     VMBaseHelper.RS(ui, o => o.b_Progress, 0d);
 
-                    Task task = new Task(new Action(() =>
+                    Task task = new Task(() =>
                     {
                         DateTime _dt = DateTime.Now;
                         //5分钟超时
@@ -159,7 +159,7 @@ namespace NORDALIO.Player.LoopTest
                             if (!fsm_main.IsInState(EState.准备游戏)) return;
                         }
                         fsm_main.Fire(ETrigger.播放出错);
-                    }));
+                    });
                     task.Start();
                 });
 
@@ -262,9 +262,9 @@ namespace NORDALIO.Player.LoopTest
         {
             for (int a = 0; a < 6; a++)
             {
-                var b = host.IsOnline(new MachineName($"M16{a + 1}"));
-                VMBaseHelper.RS(ui.b_Connects[a], o => o.v1, b ? Visibility.Collapsed : Visibility.Visible);
-                VMBaseHelper.RS(ui.b_Connects[a], o => o.v2, b ? Visibility.Visible : Visibility.Collapsed);
+                var online = host.IsOnline(new MachineName($"M16{a + 1}"));
+                VMBaseHelper.RS(ui.b_Connects[a], o => o.v1, online ? Visibility.Collapsed : Visibility.Visible);
+                VMBaseHelper.RS(ui.b_Connects[a], o => o.v2, online ? Visibility.Visible : Visibility.Collapsed);
             }
         }
 

@@ -63,13 +63,13 @@ namespace NORDALIO.Player.LoopTest
             for (int i = 0; i < 24; i++)
             {
 
-                var cc = new EffDto(i);
-                cc.ValChanged += (s, e) =>
+                var eff = new EffDto(i);
+                eff.ValChanged += (s, e) =>
                 {
                     C_ServoEffect c = new C_ServoEffect() { Type = EEffectType.电动板和特效板上的特效, Effects = b_Effs.Select(o => o.Val).ToArray() };
                     host.Send(new BaseEventArg<EAppCmd>(EAppCmd.Setspecialeffects, c));
                 };
-                b_Effs.Add(cc);
+                b_Effs.Add(eff);
             }
 
             this.b_Connects = new();
@@ -110,8 +110,8 @@ namespace NORDALIO.Player.LoopTest
                 {
                     db.Handler(s =>
                     {
-                        var cc = s.DeleteAll<DBHelper.PRDto>();
-                        ShowMsg("删除播放记录 :" + (cc ? "OK" : "NG"));
+                        var deleted = s.DeleteAll<DBHelper.PRDto>();
+                        ShowMsg("删除播放记录 :" + (deleted ? "OK" : "NG"));
                     });
                 });
             }
