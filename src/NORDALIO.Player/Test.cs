@@ -272,9 +272,9 @@ namespace NORDALIO.Player
                 await Task.Delay(5000);
                 Environment.Exit(0);
             }
-            if (ArgHelper.CheckArg("dellan", out int bs))
+            if (ArgHelper.CheckArg("dellan", out int lanId))
             {
-                db.DelLan(bs);
+                db.DelLan(lanId);
                 Environment.Exit(0);
             }
             if (ArgHelper.CheckArg("logo1")) {

@@ -113,9 +113,8 @@ namespace NORDALIO.Player._U3D
 
 		public async Task HandleEventAsync(EMCSignal eventData)
 		{
-			bool State2 = eventData.Stop;
 			{
-				uiAdapter.UI.ShowEMC(State2);
+				uiAdapter.UI.ShowEMC(eventData.Stop);
 				emc = eventData.Stop;
 			}
 		}
