@@ -27,8 +27,7 @@ namespace AlvaLix
         public List<Cls_Servo> Readjson(string TempFile)
         {
             servoList.Clear();
-            string file = TempFile;
-            using (StreamReader sr = File.OpenText(file))
+            using (StreamReader sr = File.OpenText(TempFile))
             {
                 using (JsonTextReader reader = new JsonTextReader(sr))
                 {
@@ -163,9 +162,8 @@ namespace AlvaLix
         public void ReadjsonFile(string TempFile, string Gamename)
         {
             List<Cls_Servo> servoList = new List<Cls_Servo>();
-            string file = TempFile;
 
-            using (StreamReader sr = File.OpenText(file))
+            using (StreamReader sr = File.OpenText(TempFile))
             {
                 using (JsonTextReader reader = new JsonTextReader(sr))
                 {
@@ -298,8 +296,7 @@ namespace AlvaLix
             {
                 newItemlist = newItemlist.Concat(item.ScaleItemList).ToList();
             }
-            var newItemlist2 = newItemlist.OrderBy(x => x.Time).ThenBy(x => x.Index);
-            newItemlist = newItemlist2.ToList();
+            newItemlist = newItemlist.OrderBy(x => x.Time).ThenBy(x => x.Index).ToList();
 
             //处理特效列表             
             if (servoList[0].EffectList != null)
@@ -318,7 +315,7 @@ namespace AlvaLix
                 {
                     if (servoList[0].EffectList.Count != 0)
                     {
-                        var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                        var time = newItemlist[i].Time.ToString("X8").ToUpper();
                         bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -343,7 +340,7 @@ namespace AlvaLix
                     }
                     else
                     {
-                        var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                        var time = newItemlist[i].Time.ToString("X8").ToUpper();
                         bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -361,7 +358,7 @@ namespace AlvaLix
                 }
                 else
                 {
-                    var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                    var time = newItemlist[i].Time.ToString("X8").ToUpper();
                     bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                     bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                     bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -376,7 +373,7 @@ namespace AlvaLix
                     bytes.Add((byte)0);
                     bytes.Add((byte)0);
                 }
-                var time1 = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                var time1 = newItemlist[i].Time.ToString("X8").ToUpper();
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(0, 2), 16));
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(2, 2), 16));
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(4, 2), 16));
@@ -403,10 +400,9 @@ namespace AlvaLix
                 }
             }
             cls_ExecutiveCommunication.PCSendCommand = bytes;//拼接内容
-            byte[] FileContent = new byte[3145728];//取文件内容
-            FileContent = cls_ExecutiveCommunication.PCSendCommand.ToArray();/*文件内容赋值*/
+            byte[] FileContent = cls_ExecutiveCommunication.PCSendCommand.ToArray();/*文件内容赋值*/
 
-            bool flag = ByteToFile(FileContent, AppDomain.CurrentDomain.BaseDirectory + Gamename + ".bin");//保存动作库
+            ByteToFile(FileContent, AppDomain.CurrentDomain.BaseDirectory + Gamename + ".bin");//保存动作库
 
             #endregion
 
@@ -423,8 +419,7 @@ namespace AlvaLix
             bool flag = false;
             if (EffectList.Count != 0)
             {
-                var effectList2 = EffectList.OrderBy(x => x.Time);
-                EffectList = effectList2.ToList();//排序
+                EffectList = EffectList.OrderBy(x => x.Time).ToList();//排序
                 times = EffectList.Select(p => p.Time).ToList();//遍历出所有的毫秒位置
                 times = times.Distinct().ToList();
                 for (int i = 0; i < times.Count; i++)
@@ -623,8 +618,7 @@ namespace AlvaLix
             {
                 newItemlist = newItemlist.Concat(item.ScaleItemList).ToList();
             }
-            var newItemlist2 = newItemlist.OrderBy(x => x.Time).ThenBy(x => x.Index);
-            newItemlist = newItemlist2.ToList();
+            newItemlist = newItemlist.OrderBy(x => x.Time).ThenBy(x => x.Index).ToList();
 
             //处理特效列表             
             if (servoList[0].EffectList != null)
@@ -643,7 +637,7 @@ namespace AlvaLix
                 {
                     if (servoList[0].EffectList.Count != 0)
                     {
-                        var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                        var time = newItemlist[i].Time.ToString("X8").ToUpper();
                         bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -668,7 +662,7 @@ namespace AlvaLix
                     }
                     else
                     {
-                        var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                        var time = newItemlist[i].Time.ToString("X8").ToUpper();
                         bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -686,7 +680,7 @@ namespace AlvaLix
                 }
                 else
                 {
-                    var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                    var time = newItemlist[i].Time.ToString("X8").ToUpper();
                     bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                     bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                     bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -701,7 +695,7 @@ namespace AlvaLix
                     bytes.Add((byte)0);
                     bytes.Add((byte)0);
                 }
-                var time1 = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                var time1 = newItemlist[i].Time.ToString("X8").ToUpper();
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(0, 2), 16));
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(2, 2), 16));
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(4, 2), 16));
@@ -728,10 +722,9 @@ namespace AlvaLix
                 }
             }
             cls_ExecutiveCommunication.PCSendCommand = bytes;//拼接内容
-            byte[] FileContent = new byte[3145728];//取文件内容
-            FileContent = cls_ExecutiveCommunication.PCSendCommand.ToArray();/*文件内容赋值*/
+            byte[] FileContent = cls_ExecutiveCommunication.PCSendCommand.ToArray();/*文件内容赋值*/
 
-            bool flag = ByteToFile(FileContent, AppDomain.CurrentDomain.BaseDirectory + Gamename + ".bin");//保存动作库
+            ByteToFile(FileContent, AppDomain.CurrentDomain.BaseDirectory + Gamename + ".bin");//保存动作库
 
             #endregion
         }
@@ -788,7 +781,7 @@ namespace AlvaLix
                         else
                         {
                             IsRinght = true;
-                            HelpP = Convert.ToInt32(servo.ScaleItemList[j].Position)+0.0;
+                            HelpP = Convert.ToInt32(servo.ScaleItemList[j].Position);
                         }
                         if (HelpT > 1)
                         {
@@ -826,8 +819,7 @@ namespace AlvaLix
             {
                 newItemlist = newItemlist.Concat(item.ScaleItemList).ToList();
             }
-            var newItemlist2 = newItemlist.OrderBy(x => x.Time).ThenBy(x => x.Index);
-            newItemlist = newItemlist2.ToList();
+            newItemlist = newItemlist.OrderBy(x => x.Time).ThenBy(x => x.Index).ToList();
 
 
             //处理特效列表             
@@ -847,7 +839,7 @@ namespace AlvaLix
                 {
                     if (TservoList[0].EffectList.Count != 0)
                     {
-                        var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                        var time = newItemlist[i].Time.ToString("X8").ToUpper();
                         bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -872,7 +864,7 @@ namespace AlvaLix
                     }
                     else
                     {
-                        var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                        var time = newItemlist[i].Time.ToString("X8").ToUpper();
                         bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                         bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -890,7 +882,7 @@ namespace AlvaLix
                 }
                 else
                 {
-                    var time = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                    var time = newItemlist[i].Time.ToString("X8").ToUpper();
                     bytes.Add((byte)Convert.ToInt16(time.Substring(0, 2), 16));
                     bytes.Add((byte)Convert.ToInt16(time.Substring(2, 2), 16));
                     bytes.Add((byte)Convert.ToInt16(time.Substring(4, 2), 16));
@@ -905,7 +897,7 @@ namespace AlvaLix
                     bytes.Add((byte)0);
                     bytes.Add((byte)0);
                 }
-                var time1 = Convert.ToInt32(newItemlist[i].Time).ToString("X8").ToUpper();
+                var time1 = newItemlist[i].Time.ToString("X8").ToUpper();
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(0, 2), 16));
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(2, 2), 16));
                 bytes.Add((byte)Convert.ToInt16(time1.Substring(4, 2), 16));
@@ -932,10 +924,9 @@ namespace AlvaLix
                 }
             }
             cls_ExecutiveCommunication.PCSendCommand = bytes;//拼接内容
-            byte[] FileContent = new byte[3145728];//取文件内容
-            FileContent = cls_ExecutiveCommunication.PCSendCommand.ToArray();/*文件内容赋值*/
+            byte[] FileContent = cls_ExecutiveCommunication.PCSendCommand.ToArray();/*文件内容赋值*/
 
-            bool flag = ByteToFile(FileContent, AppDomain.CurrentDomain.BaseDirectory + Gamename + ".bin");//保存动作库
+            ByteToFile(FileContent, AppDomain.CurrentDomain.BaseDirectory + Gamename + ".bin");//保存动作库
 
             #endregion
         }

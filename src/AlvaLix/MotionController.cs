@@ -233,7 +233,7 @@ namespace AlvaLix
                         {
                             TempFlg = false;
                             item.Socket.OpenAtime();
-                            throw new Exception(string.Format("没有动作文件"));
+                            throw new Exception("没有动作文件");
                         }
                         item.Socket.OpenAtime();
                     }
@@ -586,13 +586,7 @@ namespace AlvaLix
             Ldata.Add(0x00);
             Ldata.Add(0x00);
             ExComm.PCSendCommand = AlvaLix.MotionController.crc16(Ldata);
-            buffer = new byte[1024 * 3 * 1024];
             buffer = ExComm.PCSendCommand.ToArray();
-            string a = "";
-            foreach (var item in buffer)
-            {
-                a += item + " ";
-            }
             SendSingleMessage(buffer, myLOT);
         }
         public void StartOrStopPlay(string StrStar)
@@ -620,13 +614,7 @@ namespace AlvaLix
             Ldata.Add(0x00);
             Ldata.Add(0x00);
             ExComm.PCSendCommand = AlvaLix.MotionController.crc16(Ldata);
-            buffer = new byte[1024 * 3 * 1024];
             buffer = ExComm.PCSendCommand.ToArray();
-            string a = "";
-            foreach (var item in buffer)
-            {
-                a += item + " ";
-            }
 
             SendMessage(buffer);
         }
@@ -659,7 +647,6 @@ namespace AlvaLix
 
             tempData.Add(Convert.ToByte(0x00));
             tempExComm.PCSendCommand = AlvaLix.MotionController.crc16(tempData);//CRC校验生成数组
-            buffer = new byte[1024 * 3 * 1024];
             buffer = tempExComm.PCSendCommand.ToArray();//1297
             SendMessage(buffer);
         }
@@ -688,7 +675,6 @@ namespace AlvaLix
 
             tempData.Add(Convert.ToByte(0x00));
             tempExComm.PCSendCommand = AlvaLix.MotionController.crc16(tempData);//CRC校验生成数组
-            buffer = new byte[1024 * 3 * 1024];
             buffer = tempExComm.PCSendCommand.ToArray();//1297
             SendSingleMessage(buffer, myLOT);
         }
@@ -748,13 +734,11 @@ namespace AlvaLix
         }
         private void StartSend(List<byte> bytelist)
         {
-            buffer = new byte[1024 * 3 * 1024];
             buffer = bytelist.ToArray();
             SendMessage(buffer);
         }
         public void StartSend(List<byte> bytelist,LotRecord myLOT)
         {
-            buffer = new byte[1024 * 3 * 1024];
             buffer = bytelist.ToArray();
             SendSingleMessage(buffer, myLOT);
         }
@@ -921,13 +905,7 @@ namespace AlvaLix
             Ldata.Add(0x00);
             ExComm.PCSendCommand = AlvaLix.MotionController.crc16(Ldata);
 
-            buffer = new byte[1024 * 3 * 1024];
             buffer = ExComm.PCSendCommand.ToArray();
-            string a = "";
-            foreach (var item in buffer)
-            {
-                a += item + " ";
-            }
             SendMessage(buffer);
         }
         public void SendfilemTime(string Strtime,LotRecord myLOT)
@@ -955,13 +933,7 @@ namespace AlvaLix
             Ldata.Add(0x00);
             ExComm.PCSendCommand = AlvaLix.MotionController.crc16(Ldata);
 
-            buffer = new byte[1024 * 3 * 1024];
             buffer = ExComm.PCSendCommand.ToArray();
-            string a = "";
-            foreach (var item in buffer)
-            {
-                a += item + " ";
-            }
             SendSingleMessage(buffer, myLOT);
         }
 
@@ -1035,13 +1007,7 @@ namespace AlvaLix
             Ldata.Add(Convert.ToByte(0x00));
             Ldata.Add(Convert.ToByte(0x00));
             ExComm.PCSendCommand = AlvaLix.MotionController.crc16(Ldata);
-            buffer = new byte[1024 * 3 * 1024];
             buffer = ExComm.PCSendCommand.ToArray();
-            string a = "";
-            foreach (var item in buffer)
-            {
-                a += item + " ";
-            }
             SendMessage(buffer);
         }
         /// <summary>
@@ -1065,13 +1031,7 @@ namespace AlvaLix
             Ldata.Add(Convert.ToByte(0x00));
             Ldata.Add(Convert.ToByte(0x00));
             ExComm.PCSendCommand = AlvaLix.MotionController.crc16(Ldata);
-            buffer = new byte[1024 * 3 * 1024];
             buffer = ExComm.PCSendCommand.ToArray();
-            string a = "";
-            foreach (var item in buffer)
-            {
-                a += item + " ";
-            }
             SendSingleMessage(buffer, myLOT);
         }
         #endregion
@@ -1313,7 +1273,7 @@ namespace AlvaLix
                     models.IsOnline = true;
                     models.Name = item.name;
                 }
-                string mystr = socketOnline();//处理IOT
+                socketOnline();//处理IOT
             }
         }
         private List<ServoInfo> ChangList(LotRecord myLOT)

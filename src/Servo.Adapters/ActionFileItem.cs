@@ -59,7 +59,7 @@ namespace ServoAdpater
         {
             servo.CheckFile(M_StopActionName);
 
-            TimeSpan time = servo.GetFileTime(M_StopActionName);
+            servo.GetFileTime(M_StopActionName);
 
             servo.StartAction(M_StopActionName);
         }

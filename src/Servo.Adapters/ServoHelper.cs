@@ -40,7 +40,7 @@ namespace ServoAdpater
 			{
 				if (!ax.Contains(o)) return;
 
-				int index = axList.ToList().IndexOf(o);
+				int index = axList.IndexOf(o);
 				waits[index].Set();
 			};
 
@@ -72,7 +72,7 @@ namespace ServoAdpater
 			{
 				if (!ax.Contains(o)) return;
 
-				int index = axList.ToList().IndexOf(o);
+				int index = axList.IndexOf(o);
 				waits[index].Set();
 			};
 
