@@ -17,7 +17,7 @@ namespace AlvaLix
         /// </summary>
         public int NumBer { get => _NumBer; set => _NumBer = value; }
 
-        public double Threshold { get => _t0; set => _t0 = value; }
+        public double Threshold { get => _threshold; set => _threshold = value; }
 
         /// <summary>
         /// 存储
@@ -1017,7 +1017,7 @@ namespace AlvaLix
 
         private List<Cls_Servo> servoList = new List<Cls_Servo>();
 
-        private double _t0 = 50;
+        private double _threshold = 50;
 
         private bool IsRinght = false;
     }

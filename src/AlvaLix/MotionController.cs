@@ -380,7 +380,7 @@ namespace AlvaLix
                     item.Socket.MyLOT = item;
                     item.Socket.DIChange += Socket_DIChange;
                     item.Socket.GoZero += Socket_GoZero;
-                    item.Socket.Alam += Form1_ZeroDeleOver1;
+                    item.Socket.Alam += Socket_Alam;
                     item.Socket.ServoLoad += Socket_ServoLoad;//报警
                     item.Socket.IOTerror += Socket_IOTerror;//断开连接提示ModelStateChanged
                     item.Socket.ISOkGoZero = false;
@@ -416,7 +416,7 @@ namespace AlvaLix
             ModelStateChanged?.Invoke(model);
         }
 
-        void Form1_ZeroDeleOver1(object obj, EventArgs e)
+        void Socket_Alam(object obj, EventArgs e)
         {
             ServoInfo servoinfo = (ServoInfo)obj;
             Alarm?.Invoke(servoinfo);
@@ -692,16 +692,16 @@ namespace AlvaLix
             }
             return TempNum;
         }
-        public List<byte> SingleSend(string strA, string strB, string strC, string strD, string strE)
+        public List<byte> SingleSend(string index, string position, string speed, string state, string io)
         {
             Cls_Servo Servo = new Cls_Servo();//临时的对象 
-            Servo.AxisIndex = strA;
+            Servo.AxisIndex = index;
             Servo.ScaleItemList = new List<Cls_ScaleItem>();
             Cls_ScaleItem Item = new Cls_ScaleItem();
-            Item.Position = strB;
-            Item.Speed = strC;
-            Item.State = strD;
-            Item.IO = strE;
+            Item.Position = position;
+            Item.Speed = speed;
+            Item.State = state;
+            Item.IO = io;
             Servo.ScaleItemList.Add(Item);
             tempExComm = new Cls_ExecutiveCommunication();
             tempData = new List<byte>();//临时数据集合设定0X0C方式
@@ -1363,20 +1363,20 @@ namespace AlvaLix
             TempFlg = false;
             if (fileObject != null)
             {
-                List<Cls_Servo> servers = new List<Cls_Servo>();//对象集合
-                if (servers.Count == 0)
+                List<Cls_Servo> servos = new List<Cls_Servo>();//对象集合
+                if (servos.Count == 0)
                 {
                     foreach (var item in fileObject.Actions.Keys)
                     {
                         Cls_Servo servo = new Cls_Servo();//临时的对象 
                         servo.AxisIndex = item.ToString();
-                        servers.Add(servo);//加进对象集合里面去
+                        servos.Add(servo);//加进对象集合里面去
                     }
                 }
                 int Index = 0;
                 foreach (var item in fileObject.Actions.Values)//域进行动作设定
                 {
-                    servers[Index].ScaleItemList = SetItemList(item);
+                    servos[Index].ScaleItemList = SetItemList(item);
                     Index++;
                 }
                 //处理脉冲
@@ -1384,21 +1384,21 @@ namespace AlvaLix
                 {
                     if (fileObject.Effects.Count != 0)
                     {
-                        if (servers.Count == 0)
+                        if (servos.Count == 0)
                         {
                             foreach (var item in fileObject.Effects.Keys)
                             {
                                 Cls_Servo servo = new Cls_Servo();//临时的对象 
                                 servo.AxisIndex = item.ToString();
-                                servers.Add(servo);//加进对象集合里面去
+                                servos.Add(servo);//加进对象集合里面去
                             }
                         }
                         int theIndex = 0;
                         foreach (var item in fileObject.Effects.Values)
                         {
-                            if (theIndex < servers.Count)
+                            if (theIndex < servos.Count)
                             {
-                                servers[theIndex].EffectList = SetEffctList(item);
+                                servos[theIndex].EffectList = SetEffctList(item);
                                 theIndex++;
                             }
 
@@ -1406,7 +1406,7 @@ namespace AlvaLix
                     }
                 }
 
-                ReadFilejson.ReadjsonScaleItem(servers, gameCode); //写入ScaleItem
+                ReadFilejson.ReadjsonScaleItem(servos, gameCode); //写入ScaleItem
                 if (myLOTList.Count!=0)
                 {
                     //发送到IOT模块里面去

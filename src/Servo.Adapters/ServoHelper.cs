@@ -9,8 +9,8 @@ namespace ServoAdpater
 	{
 		public static IServoController CreatHCInstance(this IServoController s)
 		{
-			string super = "AlvaLix.MotionController,AlvaLix";
-			Type t = Type.GetType(super);
+			string typeName = "AlvaLix.MotionController,AlvaLix";
+			Type t = Type.GetType(typeName);
 			return (IServoController)Activator.CreateInstance(t);
 		}
 		public static void NoExceptionDelete(this IServoController s, string gameID)
