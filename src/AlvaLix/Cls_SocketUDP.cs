@@ -35,7 +35,7 @@ namespace AlvaLix
              data = Encoding.Default.GetBytes(Tempurl);
              sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
              sock.SendTo(data, iep1);
-             FindT = new Thread(BroadcastMessage);
+             FindT = new Thread(ReceiveMessage);
              FindT.IsBackground = true;
              FindT.Start();
         }
@@ -58,7 +58,7 @@ namespace AlvaLix
         }
 
         //线程监听接受的数据
-        private void BroadcastMessage()
+        private void ReceiveMessage()
         {
             while (!teFlag)
             {
