@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic.CompilerServices;
 using Microsoft.VisualBasic;
 
-public class oblaVel
+public class StereoPlayer
 {
 	// Methods
 	public void FInit()
@@ -33,20 +33,18 @@ public class oblaVel
 			}
 		}
 		NewLateBinding.LateCall(this.BPlayer, null, "CloseVideo", new object[0], null, null, null, true);
-		object bPlayer = this.BPlayer;
-		object[] array3 = args = new object[] {file};
+		args = new object[] {file};
 		array = new bool[] {true};
-		NewLateBinding.LateCall(bPlayer, null, "OpenFile", args, null, null, array, true);
-		bool flag3 = array[0];
-		if (flag3)
+		NewLateBinding.LateCall(this.BPlayer, null, "OpenFile", args, null, null, array, true);
+		if (array[0])
 		{
-			file = Conversions.ToString(RuntimeHelpers.GetObjectValue(Conversions.ChangeType(RuntimeHelpers.GetObjectValue(array3[0]), typeof(string))));
+			file = Conversions.ToString(RuntimeHelpers.GetObjectValue(Conversions.ChangeType(RuntimeHelpers.GetObjectValue(args[0]), typeof(string))));
 		}
 	}
 
 	public double FGetPosition()
 	{
-		object objectValue = RuntimeHelpers.GetObjectValue(null);
+		object objectValue = null;
 		object[] args = new object[] {objectValue};
 		bool[] array = new bool[] {true};
 		NewLateBinding.LateCall(this.BPlayer, null, "GetPosition", args, null, null, array, true);
@@ -111,7 +109,7 @@ public class oblaVel
 		NewLateBinding.LateCall(this.BPlayer, null, "CloseVideo", new object[0], null, null, null, true);
 	}
 
-	public oblaVel()
+	public StereoPlayer()
 	{
 		this.BIsOpened = false;
 		if (Process.GetProcessesByName("StereoPlayer").Length == 0)
