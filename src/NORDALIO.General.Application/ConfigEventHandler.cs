@@ -84,7 +84,7 @@ namespace NORDALIO.General.Application
                 // 不是最后一个键，递归查找下层对象
                 if (jsonObject[keys[index]] is JObject childObject)
                 {
-                    UpdateJsonValueRecursive((JObject)childObject, keys, index + 1, newValue);
+                    UpdateJsonValueRecursive(childObject, keys, index + 1, newValue);
                 }
                 else
                 {

@@ -17,7 +17,7 @@ namespace NORDALIO.General.Application.RPC
 
             return t;
         }
-        public void CreatServer<T>(IRPCWriterReader sender, Func<T> sold)
+        public void CreatServer<T>(IRPCWriterReader sender, Func<T> factory)
         {
             sender.Recive += (s, e) =>
             {
@@ -36,7 +36,7 @@ namespace NORDALIO.General.Application.RPC
 
                 try
                 {
-                    T t = sold.Invoke();
+                    T t = factory.Invoke();
                     var method = typeof(T).GetMethod(r.name);
                     var ts = method.GetParameters();
                     var objs = r.args.Select(o => JsonConvert.SerializeObject(o))

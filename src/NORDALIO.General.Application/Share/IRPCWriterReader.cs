@@ -13,6 +13,6 @@ namespace NORDALIO.General.Share
     public interface IRPCUtil
     {
         T CreatClient<T>(IRPCWriterReader s);
-        void CreatServer<T>(IRPCWriterReader sender, Func<T> sold);
+        void CreatServer<T>(IRPCWriterReader sender, Func<T> factory);
     }
 }
