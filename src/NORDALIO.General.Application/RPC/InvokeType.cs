@@ -1,4 +1,4 @@
-// NORDALIO.General.Application.RPC.InvokeType, missing from the first commit. It travels as an int in RPC_Result.invoke.
+// InvokeType travels as an int in RPC_Result.invoke.
 namespace NORDALIO.General.Application.RPC
 {
     public enum InvokeType

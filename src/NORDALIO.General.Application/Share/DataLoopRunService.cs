@@ -1,5 +1,4 @@
-// NORDALIO.General.Share.DataLoopRunService<T>, missing from the first commit: items added are handed, in order,
-// to one action on one background thread (RPC_UDP dispatches its datagrams through it).
+// Items added are handed, in order, to one action on one background thread (RPC_UDP dispatches its datagrams through it).
 using System;
 using System.Collections.Concurrent;
 using System.Threading;

@@ -1,4 +1,4 @@
-// NORDALIO.General.Share types the RPC files use but the first commit lacks (shapes from their callers).
+// NORDALIO.General.Share types the RPC files use.
 using System;
 
 namespace NORDALIO.General.Share

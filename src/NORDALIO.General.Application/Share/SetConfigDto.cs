@@ -1,4 +1,4 @@
-// Settings events missing from the first commit (shapes from ConfigEventHandler and the view models that publish them).
+// Settings events (the config tool's view models and the replay service publish them), handled by ConfigEventHandler.
 using System;
 
 namespace NORDALIO.General.Share
