@@ -1,7 +1,7 @@
 namespace NORDALIO.General.Application.RPC
 {
-    // The .NET Framework 4.5 build of the RPC (003) joined to this one: its RealProxy client and its server
-    // are replaced by RPCUtil's, so both ends speak the same protocol.
+    // The RPC utility the card service uses (named for its .NET Framework 4.5 build): RPCUtil's client and server,
+    // so both ends speak the same protocol.
     public class RPCUtil_Net45 : RPCUtil
     {
     }
