@@ -14,29 +14,29 @@ public class StereoPlayer
 
 	public void FOpen(string file)
 	{
-		object objectValue = null;
-		object[] args = new object[] {objectValue};
-		bool[] array = new bool[] {true};
-		NewLateBinding.LateCall(this.BPlayer, null, "GetReady", args, null, null, array, true);
-		if (array[0])
+		object ready = null;
+		object[] args = new object[] {ready};
+		bool[] copyBack = new bool[] {true};
+		NewLateBinding.LateCall(this.BPlayer, null, "GetReady", args, null, null, copyBack, true);
+		if (copyBack[0])
 		{
-			objectValue = RuntimeHelpers.GetObjectValue(args[0]);
+			ready = RuntimeHelpers.GetObjectValue(args[0]);
 		}
-		while (Conversions.ToBoolean(Operators.NotObject(objectValue)))
+		while (Conversions.ToBoolean(Operators.NotObject(ready)))
 		{
-			args = new object[] {objectValue};
-			array = new bool[] {true};
-			NewLateBinding.LateCall(this.BPlayer, null, "GetReady", args, null, null, array, true);
-			if (array[0])
+			args = new object[] {ready};
+			copyBack = new bool[] {true};
+			NewLateBinding.LateCall(this.BPlayer, null, "GetReady", args, null, null, copyBack, true);
+			if (copyBack[0])
 			{
-				objectValue = RuntimeHelpers.GetObjectValue(args[0]);
+				ready = RuntimeHelpers.GetObjectValue(args[0]);
 			}
 		}
 		NewLateBinding.LateCall(this.BPlayer, null, "CloseVideo", new object[0], null, null, null, true);
 		args = new object[] {file};
-		array = new bool[] {true};
-		NewLateBinding.LateCall(this.BPlayer, null, "OpenFile", args, null, null, array, true);
-		if (array[0])
+		copyBack = new bool[] {true};
+		NewLateBinding.LateCall(this.BPlayer, null, "OpenFile", args, null, null, copyBack, true);
+		if (copyBack[0])
 		{
 			file = Conversions.ToString(RuntimeHelpers.GetObjectValue(Conversions.ChangeType(RuntimeHelpers.GetObjectValue(args[0]), typeof(string))));
 		}
@@ -44,15 +44,15 @@ public class StereoPlayer
 
 	public double FGetPosition()
 	{
-		object objectValue = null;
-		object[] args = new object[] {objectValue};
-		bool[] array = new bool[] {true};
-		NewLateBinding.LateCall(this.BPlayer, null, "GetPosition", args, null, null, array, true);
-		if (array[0])
+		object position = null;
+		object[] args = new object[] {position};
+		bool[] copyBack = new bool[] {true};
+		NewLateBinding.LateCall(this.BPlayer, null, "GetPosition", args, null, null, copyBack, true);
+		if (copyBack[0])
 		{
-			objectValue = RuntimeHelpers.GetObjectValue(args[0]);
+			position = RuntimeHelpers.GetObjectValue(args[0]);
 		}
-		return Conversions.ToDouble(objectValue);
+		return Conversions.ToDouble(position);
 	}
 
 	public void FClose()
@@ -74,12 +74,12 @@ public class StereoPlayer
 
 	public void FSetPosition(object Position)
 	{
-		object[] array = new object[] {Position};
-		bool[] array2 = new bool[] {true};
-		NewLateBinding.LateCall(this.BPlayer, null, "SetPosition", array, null, null, array2, true);
-		if (array2[0])
+		object[] args = new object[] {Position};
+		bool[] copyBack = new bool[] {true};
+		NewLateBinding.LateCall(this.BPlayer, null, "SetPosition", args, null, null, copyBack, true);
+		if (copyBack[0])
 		{
-			Position = RuntimeHelpers.GetObjectValue(array[0]);
+			Position = RuntimeHelpers.GetObjectValue(args[0]);
 		}
 	}
 
@@ -95,12 +95,12 @@ public class StereoPlayer
 
 	public void FSetPlaybackState(comStatType state)
 	{
-		object[] array = new object[] {state};
-		bool[] array2 = new bool[] {true};
-		NewLateBinding.LateCall(this.BPlayer, null, "SetPlaybackState", array, null, null, array2, true);
-		if (array2[0])
+		object[] args = new object[] {state};
+		bool[] copyBack = new bool[] {true};
+		NewLateBinding.LateCall(this.BPlayer, null, "SetPlaybackState", args, null, null, copyBack, true);
+		if (copyBack[0])
 		{
-			state = (comStatType) Conversions.ChangeType(RuntimeHelpers.GetObjectValue(array[0]), typeof(comStatType));
+			state = (comStatType) Conversions.ChangeType(RuntimeHelpers.GetObjectValue(args[0]), typeof(comStatType));
 		}
 	}
 
