@@ -27,7 +27,7 @@ namespace NORDALIO.General.Application
             {
                 throw new Exception("设置配置 类型不对 " + dto.Name);
             }
-            var pinaem = pi.Name;
+            var key = pi.Name;
 
             var optionFilePath = "D:\\Config\\NORDALIO\\app.json";
 
@@ -37,11 +37,11 @@ namespace NORDALIO.General.Application
                 json[eventData.NAME] = new JObject();
             }
 
-            if (((JObject)json[eventData.NAME]).TryGetValue(pinaem, StringComparison.OrdinalIgnoreCase, out var oldValue))
+            if (((JObject)json[eventData.NAME]).TryGetValue(key, StringComparison.OrdinalIgnoreCase, out var oldValue))
             {
-                pinaem = ((JProperty)oldValue.Parent).Name;
+                key = ((JProperty)oldValue.Parent).Name;
             }
-            json[eventData.NAME][pinaem] = JToken.FromObject(dto.Value);
+            json[eventData.NAME][key] = JToken.FromObject(dto.Value);
             // Serialize JSON to a string and then write string to a file
             string newConfigString = Convert.ToString(json);
             await File.WriteAllTextAsync(optionFilePath, newConfigString, Encoding.UTF8);

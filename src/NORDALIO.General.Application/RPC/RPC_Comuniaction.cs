@@ -58,13 +58,13 @@ namespace NORDALIO.General.Application.RPC
 					return;
 				lock (rList)
 				{
-					var item = rList.FindIndex(o => o.index == json.index);
-					if (item >= 0)
+					var index = rList.FindIndex(o => o.index == json.index);
+					if (index >= 0)
 					{
-						rList[item].success = json.success;
-						rList[item].msg = json.msg;
-						rList[item].result = json.result;
-						rList[item].reciveFlag.Set();
+						rList[index].success = json.success;
+						rList[index].msg = json.msg;
+						rList[index].result = json.result;
+						rList[index].reciveFlag.Set();
 					}
 				}
 			}

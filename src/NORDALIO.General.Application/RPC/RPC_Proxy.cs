@@ -13,7 +13,7 @@ namespace NORDALIO.General.Application.RPC
 		protected override object Invoke(MethodInfo targetMethod, object[] args)
 		{
 			InvokeType b = targetMethod.ReturnType == typeof(void) ? InvokeType.异步返回 : InvokeType.同步等待;
-			var m2 = r1.Match(targetMethod.Name);
+			var m2 = timeoutSuffix.Match(targetMethod.Name);
 			var ps = targetMethod.GetParameters();
 			if (ps.Any() && ps[0].ParameterType == typeof(System.Net.IPEndPoint))
 			{
@@ -66,15 +66,15 @@ namespace NORDALIO.General.Application.RPC
 	}
     public class RPC_Proxy : DispatchProxy
     {
-        protected Regex r1 = new Regex(@"_T(\d+)");
-        protected Regex r2 = new Regex(@"_Async$");
+        protected Regex timeoutSuffix = new Regex(@"_T(\d+)");
+        protected Regex asyncSuffix = new Regex(@"_Async$");
         internal RPC_Comuniaction Comunication;
 
         protected override object Invoke(MethodInfo targetMethod, object[] args)
         {
-            InvokeType b = r2.Match(targetMethod.Name).Success ? InvokeType.异步返回 : InvokeType.同步等待;
+            InvokeType b = asyncSuffix.Match(targetMethod.Name).Success ? InvokeType.异步返回 : InvokeType.同步等待;
 
-            var m2 = r1.Match(targetMethod.Name);
+            var m2 = timeoutSuffix.Match(targetMethod.Name);
             var ps = targetMethod.GetParameters();
             if (ps.Any() && ps[0].ParameterType == typeof(System.Net.IPEndPoint))
             {
