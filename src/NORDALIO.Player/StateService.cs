@@ -49,7 +49,7 @@ namespace NORDALIO.Player
 		protected readonly ILogger<StateService> log;
 		protected readonly IObjectMapper mapper;
 		protected readonly NetInit net;
-		protected readonly IOptionsMonitor<NormalConfig> op_Hw;
+		protected readonly IOptionsMonitor<NormalConfig> op_Normal;
 		protected readonly IOptionsMonitor<CastConfig> op_Cast;
 		protected readonly PayMentWorker pay;
 		protected readonly PassWordService pw;
@@ -83,7 +83,7 @@ namespace NORDALIO.Player
 		public StateService(UIRPC_Client uiClient, UIRPC_Server uiServer, Host host, DBHelper db,
 			GAMERPC game, ReadyPlayStates readyPlayStates, IObjectMapper mapper, PassWordService pw, LanInit lan, DogInit dog,
 			NetInit net, GameInit gameserver, HWRPC hw, ReplayInfoService replay, ReporterService report, PayMentWorker pay,
-			MainUISelectedStates knob, ICastScreen cast, IOptionsMonitor<NormalConfig> op_hw, IOptionsMonitor<CastConfig> op_cast,
+			MainUISelectedStates knob, ICastScreen cast, IOptionsMonitor<NormalConfig> op_normal, IOptionsMonitor<CastConfig> op_cast,
 			ILocalEventBus bus, ILogger<StateService> log)
 		{
 			this.uiClient = uiClient;
@@ -104,7 +104,7 @@ namespace NORDALIO.Player
 			this.pay = pay;
 			this.knob = knob;
 			this.cast = cast;
-			this.op_Hw = op_hw;
+			this.op_Normal = op_normal;
 			this.op_Cast = op_cast;
 			this.bus = bus;
 			this.log = log;
@@ -182,7 +182,7 @@ namespace NORDALIO.Player
 		{
 			hw.EMCRecived += (s, e) =>
 			{
-				if (op_Hw.CurrentValue.MachineType == EMachineType.VR)
+				if (op_Normal.CurrentValue.MachineType == EMachineType.VR)
 				{
 					return;
 				}

@@ -27,10 +27,10 @@ namespace NORDALIO.Player.QH
 		public StateServiceV2(UIRPC_Client uiClient, UIRPC_Server uiServer, Host host, DBHelper db,
 			GAMERPC game, ReadyPlayStates readyPlayStates, IObjectMapper mapper, PassWordService pw, LanInit lan, DogInit dog,
 			NetInit net, GameInit gameserver, HWRPC hw, ReplayInfoService replay, ReporterService report, PayMentWorker pay,
-			MainUISelectedStates knob, ICastScreen cast, IOptionsMonitor<NormalConfig> op_hw, IOptionsMonitor<CastConfig> op_cast,
+			MainUISelectedStates knob, ICastScreen cast, IOptionsMonitor<NormalConfig> op_normal, IOptionsMonitor<CastConfig> op_cast,
 			ILocalEventBus bus, ILogger<StateService> log)
 			: base(uiClient, uiServer, host, db, game, readyPlayStates, mapper, pw, lan, dog, net, gameserver, hw, replay, report, pay,
-				knob, cast, op_hw, op_cast, bus, log)
+				knob, cast, op_normal, op_cast, bus, log)
 		{
 		}
 

@@ -65,7 +65,7 @@ namespace NORDALIO.Player._U3D
 		private readonly IUI_Client_LoadGames uiLoadGames;
 		private readonly IUI_Client_Logo uiLogo;
 		private readonly IRPCReceive uiService;
-		private readonly IOptionsMonitor<NormalConfig> op_Hw;
+		private readonly IOptionsMonitor<NormalConfig> op_Normal;
 		private readonly IUI_Client_Pay uiShowPay;
 		private readonly IUI_Client_ShowProcess uiShowProcess;
 		private bool emc = false;
@@ -74,7 +74,7 @@ namespace NORDALIO.Player._U3D
 			Host host, IUI_Client_Pay uiShowPay, IUI_Client_ShowProcess uiShowProcess, DBHelper db,
 			GAMERPC game, ReadyPlayStates readyPlayStates, IObjectMapper mapper, IUI_Client_LoadGames uiLoadGames, PassWordService pw, UIRpcClientAdapter uiAdapter, IUI_Client_Logo uiLogo, LanInit lan, DogInit dog,
 			NetInit net, GameInit gameserver, HWRPC hw, ReplayInfoService replay, ReporterService report, IRPCReceive uiService
-			, IOptionsMonitor<NormalConfig> op_hw, ILocalEventBus bus, ILogger<StateService> log)
+			, IOptionsMonitor<NormalConfig> op_normal, ILocalEventBus bus, ILogger<StateService> log)
 		{
 			this.log = log;
 			this.host = host;
@@ -99,7 +99,7 @@ namespace NORDALIO.Player._U3D
 			this.uiReports = uiReports;
 			this.uiClient = uiClient;
 			this.uiService = uiService;
-			this.op_Hw = op_hw;
+			this.op_Normal = op_normal;
 			this.bus = bus;
 		}
 
@@ -167,7 +167,7 @@ namespace NORDALIO.Player._U3D
         {
             hw.EMCRecived += (s, e) =>
             {
-				if (op_Hw.CurrentValue.MachineType == EMachineType.VR)
+				if (op_Normal.CurrentValue.MachineType == EMachineType.VR)
 				{
 					return;
 				}
